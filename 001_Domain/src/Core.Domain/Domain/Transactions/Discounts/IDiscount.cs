@@ -1,0 +1,8 @@
+namespace MelriVik.Mobile.POS.Core.Domain.Transactions.Discounts
+{
+    public enum DiscountEntryType
+    {
+        Percentage,
+        Amount
+    }
+}

@@ -1,0 +1,10 @@
+namespace MelriVik.Mobile.POS.Core.Domain.Currencies.SpecialCase
+{
+    public class UnknownCurrencyExchRate : CurrencyExchRate
+    {
+        public UnknownCurrencyExchRate(string currencyCode)
+            : base(currencyCode)
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite
+{
+    public class POSSQLException : Exception
+    {
+        public SQLStatusCode StatusCode { get; set; }
+
+        public POSSQLException()
+        { }
+
+        public POSSQLException(SQLStatusCode statusCode, Exception innerException = null)
+            :base(string.Format("SQLException, code {0}", statusCode.ToString()), innerException)
+        {
+            StatusCode = statusCode;
+        }
+    }
+}

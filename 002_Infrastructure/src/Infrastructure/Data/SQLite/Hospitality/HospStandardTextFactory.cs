@@ -1,0 +1,24 @@
+using System.Data;
+using MelriVik.Mobile.POS.Core.Domain.Hospitality;
+
+namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
+{
+	class HospStandardTextFactory
+	{
+		internal static class Fieldnames
+		{			
+			public const string Id = "Id";
+			public const string Description = "description";
+		}
+
+		public HospStandardText BuildEntity(IDataReader reader)
+		{
+			HospStandardText hospStandardText = new HospStandardText(reader[Fieldnames.Id].ToString())
+			{
+				Description = reader[Fieldnames.Description].ToString(),
+				Selected = false
+			};
+			return hospStandardText;
+		}
+	}
+}

@@ -1,0 +1,40 @@
+namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
+{
+    public enum TableName
+    {
+        Item = 1,
+        Barcode,
+        ExtendedVariantValues,
+        ItemCategory,
+        ProductGroup,
+        Staff,
+        UnitOfMeasure,
+        ItemVariantRegistration,
+        Price,
+        Currency,
+        Customer,
+        Discounts,
+        Store,
+        TaxSetup,
+        Terminal,
+        TenderType,
+        StoreTenderType,
+        Plu,
+        HospAction,
+        HospDiningTblMainStatus,
+        HospStatusActionSet,
+        HospStatusActionSetline,
+        HospStatusColorSet = 24,
+        HospStatusColorSetline,
+        HospType,
+        RestaurantMenuType,
+        StaffStoreLink,
+        CurrencyExchRate,
+        StoreTenderTypeCurrency,
+        HospStandardText,
+        SystemSettings,
+        ItemUOM,
+        BarcodeMask,
+        BarcodeMaskSegment
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using DordaVia.Contracts.Data.POS;
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport;
+using DordaViaServicePCL;
+
+namespace Infrastructure.Replication
+{
+	public class HospStatusColorSetReplication : BaseReplication
+	{
+		private HospStatusColorSetImportRepository importRepository;
+		public HospStatusColorSetReplication()
+		{
+			importRepository = new HospStatusColorSetImportRepository();
+		}
+
+		public void Replicate(bool fullReplication, int batchSize = 100)
+		{
+			string lastKey = "";
+			string maxKey = "";
+			int counter = 0;
+			int recordsRemaining = 0;
+			int replicCount = 0;
+			TotalCount = 0;
+			if (!fullReplication)
+			{
+				lastKey = GetLastKey(TableName.HospStatusColorSet);
+			}
+			do
+			{
+				var response = ReplicateHospStatusColorSet(batchSize, fullReplication, lastKey, maxKey);
+				recordsRemaining = response.RecordsRemaining;
+				lastKey = response.LastKey;
+				maxKey = response.MaxKey;
+				replicCount = replicCount + response.HospStatusColorSets.Count;
+                if (counter == 0)
+                {
+                    TotalCount = recordsRemaining + replicCount;
+                }
+                if (fullReplication && counter == 0)
+                {
+                    DeleteAll();
+                }
+                SaveToSql(response.HospStatusColorSets);
+				SaveLastKey(TableName.HospStatusColorSet, fullReplication, lastKey, replicCount, TotalCount, ThreadId, recordsRemaining == 0);
+				counter++;
+			} while (recordsRemaining > 0 && counter < 200);
+		}
+
+        private ReplHospStatusColorSetResponse ReplicateHospStatusColorSet(int batchSize, bool fullReplication, string lastKey, string maxKey)
+        {
+            POS service = new POS();
+            ReplHospStatusColorSetResponse response = null;
+            for (int i = 1; i <= retryCounter; i++)
+            {
+                try
+                {
+                    response = service.ReplicateHospStatusColorSet(batchSize, fullReplication, lastKey, maxKey);
+                }
+                catch (Exception)
+                {
+                    if (i == retryCounter)
+                    {
+                        throw;
+                    }
+                    continue;
+                }
+                break;
+            }
+            return response;
+        }
+
+        private void SaveToSql(List<HospStatusColorSet> list)
+        {
+            for (int i = 1; i <= sqlRetryCounter; i++)
+            {
+                try
+                {
+                    importRepository.Save(list);
+                }
+                catch (Exception)
+                {
+                    if (i == sqlRetryCounter)
+                    {
+                        throw;
+                    }
+                    continue;
+                }
+                break;
+            }
+        }
+
+        private void DeleteAll()
+        {
+            importRepository.DeleteAll();
+        }
+
+    }
+}

@@ -1,0 +1,109 @@
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport;
+using DordaViaServicePCL;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Infrastructure.Replication
+{
+    public class HospDiningTblMainStatusReplication : BaseReplication
+    {
+        private HospDiningTblMainStatusImportRepository importRepository;
+
+        public HospDiningTblMainStatusReplication()
+        {
+            importRepository = new HospDiningTblMainStatusImportRepository();
+        }
+
+        public void Replicate(bool fullReplication, int batchSize = 100)
+        {
+            string lastKey = "";
+            string maxKey = "";
+            int iteration = 0;
+            int itemCountToReplicate = 0;
+            int countSoFar = 0;
+            TotalCount = 0;
+
+            if (!fullReplication)
+            {
+                lastKey = GetLastKey(TableName.HospDiningTableStatus);
+            }
+
+            // do replication from last key
+            do
+            {
+                DordaVia.Contracts.Data.POS.ReplHospDiningTblMainStatusResponse replResponse = ReplicateHospDiningTblMainStatus(batchSize, fullReplication, lastKey, maxKey);
+                itemCountToReplicate = replResponse.RecordsRemaining;
+                lastKey = replResponse.LastKey;
+                maxKey = replResponse.MaxKey;
+                countSoFar = countSoFar + replResponse.HospDiningTblMainStatuses.Count;
+
+                // get total count
+                if (iteration == 0)
+                {
+                    TotalCount = itemCountToReplicate + countSoFar;
+                }
+                if (fullReplication && iteration == 0)
+                {
+                    DeleteAll();
+                }
+
+                //store the data in SQL lite database
+                SaveToSql(replResponse.HospDiningTblMainStatuses);
+
+                // save the last key in sql
+                SaveLastKey(TableName.HospDiningTableStatus, fullReplication, lastKey, countSoFar, TotalCount, ThreadId, itemCountToReplicate == 0);
+                iteration++;
+            }
+            while (itemCountToReplicate > 0 && iteration < 200);
+        }
+
+        private DordaVia.Contracts.Data.POS.ReplHospDiningTblMainStatusResponse ReplicateHospDiningTblMainStatus(int batchSize, bool fullReplication, string lastKey, string maxKey)
+        {
+            POS posService = new POS();
+            DordaVia.Contracts.Data.POS.ReplHospDiningTblMainStatusResponse result = null;
+            for (int attempt = 1; attempt <= retryCounter; attempt++)
+            {
+                try
+                {
+                    result = posService.ReplicateHospDiningTblMainStatus(batchSize, fullReplication, lastKey, maxKey);
+                    break; // successful - drop out of the loop
+                }
+                catch (Exception ex)
+                {
+                    // if last attempt - throw exception                
+                    if (attempt == retryCounter)
+                    {
+                        throw ex;
+                    }
+                }
+            }
+
+            return result;
+        }
+
+        private void SaveToSql(List<DordaVia.Contracts.Data.POS.HospDiningTblMainStatus> hospDiningTblMainStatus)
+        {
+            for (int attempt = 1; attempt <= sqlRetryCounter; attempt++)
+            {
+                try
+                {
+                    importRepository.Save(hospDiningTblMainStatus);
+                    break; // successful - drop out of the loop
+                }
+                catch (Exception ex)
+                {
+                    if (attempt == sqlRetryCounter)
+                    {
+                        throw ex;
+                    }
+                }
+            }
+        }
+
+        private void DeleteAll()
+        {
+            importRepository.DeleteAll();
+        }
+    }
+}

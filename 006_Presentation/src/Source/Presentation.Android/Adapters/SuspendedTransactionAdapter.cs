@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+using MelriVik.Mobile.POS.Core.Domain.Transactions;
+using Presentation.Utils.Utils;
+
+namespace Presentation.Adapters
+{
+    public class SuspendedTransactionAdapter : RecyclerView.Adapter
+    {
+        private Action<SuspendedTransaction> itemClickedListener;
+        private List<SuspendedTransaction> items;
+
+        public SuspendedTransactionAdapter(Action<SuspendedTransaction> itemClickedListener)
+        {
+            this.itemClickedListener = itemClickedListener;
+        }
+
+        public void SetItems(List<SuspendedTransaction> items)
+        {
+            this.items = items;
+            NotifyDataSetChanged();
+        }
+
+        public override int ItemCount
+        {
+            get
+            {
+                if (items == null)
+                {
+                    return 0;
+                }
+                return items.Count;
+            }
+        }
+
+        public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+        {
+            SuspendedTransaction item = items[position];
+            SuspendedTransactionViewHolder viewHolder = (holder as SuspendedTransactionViewHolder);
+            if (item != null && viewHolder != null)
+            {
+                viewHolder.ItemTitle.Text = item.SearchKey + " [" + item.Date + "]";
+            }
+        }
+
+        public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            RecyclerView.ViewHolder viewHolder = new SuspendedTransactionViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_suspended_transaction, parent, true), position =>
+            {
+                itemClickedListener.Invoke(items[position]);
+            });
+            return viewHolder;
+        }
+
+        public class SuspendedTransactionViewHolder : RecyclerView.ViewHolder, View.IOnClickListener
+        {
+            public TextView ItemTitle { get; private set; }
+
+            private Action<int> itemClicked;
+
+            public SuspendedTransactionViewHolder(View itemView, Action<int> itemClicked) : base(itemView)
+            {
+                ItemTitle = itemView.FindViewById<TextView>(Resource.Id.suspended_transaction_title);
+
+                this.itemClicked = itemClicked;
+                itemView.SetOnClickListener(this);
+            }
+
+            public void OnClick(View v)
+            {
+                itemClicked.Invoke(AdapterPosition);
+            }
+        }
+    }
+
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Presentation.Models;
+using Infrastructure.Replication;
+using Presentation.Utils;
+using Presentation.Utils.Utils;
+using Timer = System.Timers.Timer;
+
+namespace Presentation.Activities.Base
+{
+    [Application]
+    public class PosApplication : Application
+    {
+        private Timer autoLogoffTimer;
+        private Timer replicationTimer;
+        private TransactionModel transactionModel;
+
+        protected PosApplication(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+            Init();
+        }
+
+        public PosApplication() : base()
+        {
+            Init();
+        }
+
+        private void Init()
+        {
+            autoLogoffTimer = new Timer();
+            replicationTimer = new Timer();
+            transactionModel = new TransactionModel(this, null);
+        }
+
+        public void Login(int autologoffTimeout)
+        {
+            if (autologoffTimeout == 0)
+            {
+                return;
+            }
+            autoLogoffTimer.Interval = autologoffTimeout * 1000 * 60; //sec * ms * min
+            autoLogoffTimer.Elapsed += AutoLogoffTimerOnElapsed;
+            autoLogoffTimer.Start();
+        }
+
+        public void Logoff()
+        {
+            autoLogoffTimer.Elapsed -= AutoLogoffTimerOnElapsed;
+            autoLogoffTimer.Stop();
+        }
+
+        public void StartReplicationTimer()
+        {
+            int intervalMinutes = PreferenceUtils.GetInt(this, "UpdateFrequency", 0);
+            replicationTimer.Interval = intervalMinutes * 1000 * 60; //sec * ms * min
+            replicationTimer.Elapsed += ReplicationTimerOnElapsed;
+        }
+
+        private async void ReplicationTimerOnElapsed(object sender, System.Timers.ElapsedEventArgs elapsedEventArgs)
+        {
+            var rep = new Main("");
+            var storeId = PreferenceUtils.GetString(this, "StoreId", "");
+            var terminalId = PreferenceUtils.GetString(this, "TerminalId", "");
+            var batchSize = PreferenceUtils.GetInt(this, "BatchSize", 0);
+
+            await Task.Run(() =>
+            {
+                try
+                {
+                    rep.ReplicateAll(storeId, terminalId, false, batchSize, null);
+                }
+                catch (Exception)
+                {
+                    //do nothing
+                }
+            });
+        }
+
+        private void AutoLogoffTimerOnElapsed(object sender, System.Timers.ElapsedEventArgs elapsedEventArgs)
+        {
+            if (AppData.Transaction != null)
+            {
+                transactionModel.SaveLocalRetailTransaction();
+            }
+            BroadcastUtils.SendBroadcast(this, "Com.Melrivik.Omni.Pos.Logoff");            
+        }
+
+        public override void OnTrimMemory(Android.Content.TrimMemory level)
+        {
+            //Timer instances are rooted by Timer so can't relly on finalizer to save transaction
+            //save the transaction when memory is low.
+            if (AppData.Transaction != null)
+            {
+                transactionModel.SaveLocalRetailTransaction();
+            }
+            base.OnTrimMemory(level);
+        }
+
+        public void ScreenTouched()
+        {
+            if (autoLogoffTimer.Enabled)
+            {
+                autoLogoffTimer.Stop();
+                autoLogoffTimer.Start();
+            }
+        }
+    }
+}
