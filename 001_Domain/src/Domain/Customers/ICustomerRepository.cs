@@ -5,6 +5,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Customers
     public enum CustomerSearchType
     {
         CustomerId,
+        AccountNumber = CustomerId,
         PhoneNumber,
         Email,
         Name

@@ -220,7 +220,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
         /// Adds Sale Line with seatId to Sales Transaction
         /// </summary>
         /// <param name="item">Item to add as a SaleLine</param>
-        internal void AddSaleLine(Item item, decimal quantity, int seatId)
+        internal void AddSaleLine(Items.Item item, decimal quantity, int seatId)
         {
             SaleLine saleline = new SaleLine(this.NumberOfSaleLines + 1, item, quantity, this.terminal.Store.Currency, this.priceCalculator, ReturnNextSaleLine);
             saleline.SeatId = seatId;

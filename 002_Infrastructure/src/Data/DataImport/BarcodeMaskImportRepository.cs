@@ -72,7 +72,7 @@ VALUES(@ID, @MASK, @DESCRIPTION, @TYPE, @PREFIX, @SYMBOLOGY, @NUMBER_SERIES)
                             else
                             {
                                 parBarcodeMaskId.Value = barcodeMask.Id;
-                                parMask.Value = barcodeMask.MaskType;
+                                parMask.Value = barcodeMask.Mask;
                                 parDescription.Value = barcodeMask.Description;
                                 parMaskType.Value = barcodeMask.MaskType;
                                 parPrefix.Value = barcodeMask.Prefix;

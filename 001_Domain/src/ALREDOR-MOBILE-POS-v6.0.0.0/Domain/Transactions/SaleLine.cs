@@ -20,9 +20,9 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
 
         private PriceCalculator priceCalculator;
 
-        private Item item;
+        private Items.Item item;
 
-        public Item Item
+        public Items.Item Item
         {
             get => item;
             set
@@ -190,7 +190,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
             this.menuTypeCodeRO = String.Empty;
         }
 
-        public SaleLine(int lineNumber, Item item, decimal qty, Currency currency, PriceCalculator priceCalculator, bool isReturnLine = false) : base(lineNumber)
+        public SaleLine(int lineNumber, Items.Item item, decimal qty, Currency currency, PriceCalculator priceCalculator, bool isReturnLine = false) : base(lineNumber)
         {
             this.priceCalculator = priceCalculator;
             dirty = true;
@@ -554,7 +554,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
             dirty = true;
         }
 
-        public static SaleLine FromRepository(int lineNumber, Item item, decimal qty, Currency currency, PriceCalculator priceCalculator, bool isReturnLine, bool isVoided,
+        public static SaleLine FromRepository(int lineNumber, Items.Item item, decimal qty, Currency currency, PriceCalculator priceCalculator, bool isReturnLine, bool isVoided,
             decimal manualPrice, List<Discount> discounts, decimal manualDiscountPercentige, decimal manualDiscountAmount, decimal netPrice, decimal price, decimal netAmount, decimal taxAmount, List<HospStandardText> hospStandardTexts, int seatId, string externalIdRO, string kitchenRoutingRO, string lineKitchenStatusRO,
             string lineKitchenStatusCodeRO, string itemDescriptionRO, string menuTypeId, string menuTypeCode)
         {

@@ -18,7 +18,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
         HospTransaction CreateHospTransaction(Terminal terminal, DiningTable diningTable, HospType hosptype);
         RetailTransaction AddCustomerToRetailTransaction(RetailTransaction transaction, Customer customer);
         RetailTransaction AddItemToRetailTransaction(RetailTransaction transaction, RetailItem item, decimal quantity);
-        HospTransaction AddItemToHospTransaction(HospTransaction transaction, Item item, decimal quantity, int coverId);
+        HospTransaction AddItemToHospTransaction(HospTransaction transaction, Items.Item item, decimal quantity, int coverId);
         void ValidateTransactionCanBeSuspendedRemotely(RetailTransaction transaction);
         void SuspendRetailTransactionRemotely(IRemoteTransactionRepository iRepository, RetailTransaction transaction, string identifier);
         void SuspendHospTransactionRemotely(IRemoteTransactionRepository iRepository, HospTransaction transaction, string identifier);

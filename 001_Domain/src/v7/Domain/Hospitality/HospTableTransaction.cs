@@ -1,34 +1,10 @@
 using System;
+using MelriVik.Mobile.POS.Core.Domain.Transactions;
 
 namespace MelriVik.Mobile.POS.Core.Domain.Hospitality
 {
     public class HospTableTransaction : Base.EntityBase, Base.IAggregateRoot
     {
-        public enum KitchenStatus
-        {
-            NotSent = 0,
-            NASError = 1,
-            KDSError = 2,
-            Sent = 3,
-            Started = 4,
-            Finished = 5,
-            Served = 6,
-            Posted = 7,
-            Voided = 8,
-            Unknown = 99
-        }
-
-        public enum TransactionStatus
-        {
-            Open = 0,
-            BillPrintedNotServed = 1,
-            PaidNotServed = 2,
-            BillPrintedServed = 3,
-            PaidServed = 4,
-            Voided = 5,
-            Unknown = 99
-        }
-
         public HospTableTransaction() : this (null)
         {
             ActiveOrder = string.Empty;
@@ -65,7 +41,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Hospitality
         public string StaffId { get; set; }
         public TimeSpan TransTime { get; set; }
         public TransactionStatus Status { get; set; }
-        public KitchenStatus CurrentKitchenStatus { get; set; }
+        public int CurrentKitchenStatus { get; set; }
         public int NumberOfCovers { get; set; }
 
         public bool IsSplitBillOffspringTransaction

@@ -1,4 +1,5 @@
 using System;
+using MelriVik.Mobile.POS.Core.Domain.Transactions;
 
 namespace MelriVik.Mobile.POS.Core.Domain.Hospitality
 {
@@ -16,17 +17,6 @@ namespace MelriVik.Mobile.POS.Core.Domain.Hospitality
             Unknown = 7,
             Posted = 8,
             Voided = 9
-        }
-
-        public enum TransactionStatus
-        {
-            Open = 0,
-            BillPrintedNotServed = 1,
-            PaidNotServed = 2,
-            BillPrintedServed = 3,
-            PaidServed = 4,
-            Voided = 5,
-            Unknown = 99
         }
 
         public KOTStatus() : this (null)

@@ -5,7 +5,7 @@ using Mono.Data.Sqlite;
 using System.Collections.Generic;
 using System.Data.Common;
 using MelriVik.Mobile.POS.Core.Domain.DTO.Domain;
-using MelriVik.Mobile.POS.Core.Domain.Payments.CardPayment;
+using static MelriVik.Mobile.POS.Core.Domain.Payments.CardPayment;
 using MelriVik.Mobile.POS.Core.Domain.Payments;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
 

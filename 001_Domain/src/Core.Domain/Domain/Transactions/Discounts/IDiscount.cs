@@ -3,6 +3,8 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions.Discounts
     public enum DiscountEntryType
     {
         Percentage,
-        Amount
+        Amount,
+        Percent = Percentage,
+        Currency = Amount
     }
 }

@@ -132,7 +132,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Hospitality.Menus
 
         public bool Equals(DealLine dealLine)
         {
-            if (!base.Equals(dealLine))
+            if (dealLine == null || this.Id != dealLine.Id)
             {
                 return false;
             }

@@ -84,7 +84,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
             return transaction;
         }
 
-        public HospTransaction AddItemToHospTransaction(HospTransaction transaction, Item item, decimal quantity, int seatId)
+        public HospTransaction AddItemToHospTransaction(HospTransaction transaction, Items.Item item, decimal quantity, int seatId)
         {
             transaction.AddSaleLine(item, quantity, seatId);            
             return transaction;
@@ -383,7 +383,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
             return iRepository.SendSlip(retailTransaction.Terminal.Store.Id, retailTransaction.Terminal.Id, retailTransaction.ReceiptNumber, retailTransaction.TransactionNumber, slipPayments);
         }
 
-        public List<TransactionForStaticDisplay> TransactionSearch(string cardId, string accountId, string search)
+        public List<TransactionForStaticDisplay> TransactionSearch(IRemoteTransactionRepository iRepository, string cardId, string accountId, string search)
         {
             return iRepository.TransactionSearch(cardId, accountId, search);
         }

@@ -93,7 +93,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
             foreach (var replTransaction in allTransactions)
             {
                 var fromDTO = new TransactionDTO();
-                fromDTO.iItemLocalRepository = new ItemRepository();
+                fromDTO.iItemLocalRepository = new Items.ItemRepository();
                 
                 fromDTO.Id = replTransaction.Id;
                 fromDTO.BeginDate = replTransaction.Da;
@@ -185,7 +185,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                         if (tenderType.Function == TenderTypeFunction.Card)
                         {
                             var payment = new CardPayment();
-                            Currency currency = currencyService.GetCurrency(tenderLine.currencyCode);
+                            Domain.Currencies.Currency currency = currencyService.GetCurrency(tenderLine.currencyCode);
                             payment.Amount = new Money(tenderLine.amount, currency);
                             payment.AuthenticationCode = tenderLine.EFTAuthCode;
                             payment.CardNumber = tenderLine.EFTCardNumber;
@@ -202,7 +202,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                         else if (tenderType.Function == TenderTypeFunction.Cash)
                         {
                             var payment = new CashPayment();
-                            Currency currency = currencyService.GetCurrency(tenderLine.currencyCode);
+                            Domain.Currencies.Currency currency = currencyService.GetCurrency(tenderLine.currencyCode);
                             payment.Amount = new Money(tenderLine.amount, currency);
                             payment.TenderType = tenderType;
                             tenderLine.payment = payment;
@@ -419,9 +419,9 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                         for (int i = 0; i < transaction.NumberOfTransactionLines; i++)
                         {
                             var line = transaction.GetTransactionLine(i + 1);
-                            if (line is SaleLine)
+                            if (line is Domain.Transactions.SaleLine)
                             {
-                                var sl = line as SaleLine;
+                                var sl = line as Domain.Transactions.SaleLine;
 
                                 id.Value = transaction.Id;
                                 lineno.Value = sl.LineNumber;
@@ -590,7 +590,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                                 no.Value = discLineNo;
                                 periodicdisctype.Value = "";
                                 description.Value = (line.LineDiscount).Description;
-                                discounttype.Value = DiscountLineDTO.DiscType.Total;
+                                discounttype.Value = Convert.ToInt32(DiscountType.LineDiscount);
                                 periodicdiscgroup.Value = "";
                                 discountpercent.Value = (line.LineDiscount).Percentage;
                                 discountamount.Value = (line.LineDiscount).AmountWithTax.Value;
@@ -608,7 +608,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                                 no.Value = discLineNo;
                                 periodicdisctype.Value = "";
                                 description.Value = (line.TotalDiscount).Description;
-                                discounttype.Value = DiscountLineDTO.DiscType.Line;
+                                discounttype.Value = Convert.ToInt32(DiscountType.TotalDiscount);
                                 periodicdiscgroup.Value = "";
                                 discountpercent.Value = (line.TotalDiscount).Percentage;
                                 discountamount.Value = (line.TotalDiscount).AmountWithTax.Value;
@@ -628,7 +628,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                                     no.Value = discLineNo;
                                     periodicdisctype.Value = "";
                                     description.Value = disc.Description;
-                                    discounttype.Value = DiscountLineDTO.DiscType.Auto;
+                                    discounttype.Value = Convert.ToInt32(DiscountType.PeriodicDiscount);
                                     periodicdiscgroup.Value = "";
                                     discountpercent.Value = disc.Percentage;
                                     discountamount.Value = disc.AmountWithTax.Value;
@@ -884,7 +884,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
         {
             List<TransactionHistoryDTO> transactionList = new List<TransactionHistoryDTO>();
 
-            var sqlCategory = "SELECT * FROM TRANSHISTORY ORDER BY TRANSDATE";
+            var sqlCategory = "SELECT * FROM TRANSHISTORY ORDER BY ROWID DESC";
 
             using (var conn = new SqliteConnection(DB.SqliteHelper.DatabaseConnectionString()))
             {
@@ -918,7 +918,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
         }
 
 
-        public void SaveTenderLineToTenderHistory(string retailTransactionId, TenderLine tenderLine)
+        public void SaveTenderLineToTenderHistory(string retailTransactionId, Domain.Transactions.TenderLine tenderLine)
         {
             var sqlTransHistory = @"
 				INSERT OR REPLACE INTO TENDERHISTORY 
@@ -1034,7 +1034,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
         }
 
 
-        public void RemoveTenderLineFromTenderHistory(string retailTransactionId, TenderLine tenderLine)
+        public void RemoveTenderLineFromTenderHistory(string retailTransactionId, Domain.Transactions.TenderLine tenderLine)
         {
             using (var connection = new Connection())
             {

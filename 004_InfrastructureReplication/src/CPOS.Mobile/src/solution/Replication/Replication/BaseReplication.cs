@@ -31,5 +31,13 @@ namespace Infrastructure.Replication
         {
             replicationStatusRepository.Save(tableName.ToString(), isFullReplication, lastKey, recordCount, totalCount, threadId, isFinal);
         }
+
+        /// <summary>
+        /// Pause before the web service is called again after a failed call.
+        /// </summary>
+        public static void LongWait()
+        {
+            System.Threading.Thread.Sleep(2000);
+        }
     }
 }

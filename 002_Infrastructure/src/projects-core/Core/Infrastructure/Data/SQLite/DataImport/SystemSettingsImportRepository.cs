@@ -22,7 +22,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
             }
         }
 
-        public void Save(List<SystemSettings> settings)
+        public void Save(List<DordaVia.Contracts.Data.POS.SystemSettings> settings)
         {
             if (settings == null || settings.Count == 0) return;
 

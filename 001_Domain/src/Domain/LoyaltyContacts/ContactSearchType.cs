@@ -1,0 +1,10 @@
+namespace MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts
+{
+    public enum ContactSearchType
+    {
+        Name,
+        Email,
+        Phone,
+        Address
+    }
+}

@@ -1,0 +1,8 @@
+namespace MelriVik.Mobile.POS.Core.Domain.OffersAndCoupons
+{
+    public enum OfferCode
+    {
+        Offers,
+        Coupons
+    }
+}

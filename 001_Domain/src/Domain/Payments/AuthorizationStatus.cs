@@ -1,0 +1,12 @@
+namespace MelriVik.Mobile.POS.Core.Domain.Payments
+{
+    public enum AuthorizationStatus
+    {
+        Approved,
+        Declined,
+        Pending,
+        NotSent,
+        Error,
+        Unknown
+    }
+}

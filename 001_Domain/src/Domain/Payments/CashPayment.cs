@@ -1,0 +1,6 @@
+namespace MelriVik.Mobile.POS.Core.Domain.Payments
+{
+    public class CashPayment : Payment
+    {
+    }
+}

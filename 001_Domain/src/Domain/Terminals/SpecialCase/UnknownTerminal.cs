@@ -1,0 +1,6 @@
+namespace MelriVik.Mobile.POS.Core.Domain.Terminals.SpecialCase
+{
+    public class UnknownTerminal : Terminal
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace MelriVik.Mobile.POS.Core.Domain.Transactions.SpecialCase
+{
+    public class UnknownSuspendedTransaction : SuspendedTransaction
+    {
+        public UnknownSuspendedTransaction(string id)
+            : base(id)
+        {
+        }
+    }
+}

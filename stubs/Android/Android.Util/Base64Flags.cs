@@ -1,0 +1,8 @@
+// Stand-in for Mono.Android's Android.Util.Base64Flags.
+namespace Android.Util
+{
+    public enum Base64Flags
+    {
+        Default = 0
+    }
+}
