@@ -1,6 +1,6 @@
-// The device's side of the Android stand-in: starts and finishes activities, runs the lifecycles of activities,
-// fragments, pagers and list adapters on the UI thread, and keeps what is shown over them (dialogs, hints, toasts),
-// the registered broadcast receivers and the camera scanner.
+// Stand-in for the Android system's side of the app: starts and finishes activities, runs the lifecycles of activities,
+// fragments, pagers and list adapters on the UI thread, and keeps what is shown over them (dialogs, hints, toasts), the
+// registered broadcast receivers and the camera scanner.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -92,11 +92,6 @@ namespace AndroidHost
             }
         }
 
-        public void Toast(string text)
-        {
-            Note("toast: " + text);
-        }
-
         public void SendBroadcast(Intent intent)
         {
             looper.Enqueue(() =>
@@ -113,12 +108,12 @@ namespace AndroidHost
 
         public void RegisterReceiver(Context context, BroadcastReceiver receiver, IntentFilter filter)
         {
-            looper.Run(() => receivers.Add((context, receiver, filter)));
+            OnUiThread(() => receivers.Add((context, receiver, filter)));
         }
 
         public void UnregisterReceiver(BroadcastReceiver receiver)
         {
-            looper.Run(() => receivers.RemoveAll(r => r.Receiver == receiver));
+            OnUiThread(() => receivers.RemoveAll(r => r.Receiver == receiver));
         }
 
         public void RequestPermissions(Activity activity, string[] permissions, int requestCode)
@@ -155,7 +150,7 @@ namespace AndroidHost
             }
         }
 
-        internal void Note(string line)
+        public void Note(string line)
         {
             lock (Notes)
             {
@@ -273,6 +268,18 @@ namespace AndroidHost
             lock (Overlays)
             {
                 return Overlays.ToList();
+            }
+        }
+
+        private void OnUiThread(Action action)
+        {
+            if (looper.IsUiThread)
+            {
+                action();
+            }
+            else
+            {
+                looper.Enqueue(action);
             }
         }
 

@@ -1,5 +1,6 @@
-// The device's UI thread: a message loop with its SynchronizationContext, so that RunOnUiThread, posted work and
-// awaited continuations of the app run here one at a time, and the host can tell when the app has gone idle.
+// Stand-in for the Android device's UI thread (main looper): a message loop with its SynchronizationContext, so that
+// RunOnUiThread, posted work and awaited continuations of the app run here one at a time, and the host can tell when
+// the app has gone idle.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -62,10 +63,17 @@ namespace AndroidHost
             return this;
         }
 
+        /// <summary>Queues work for the UI thread; once the device is shut down, work (say from an app timer) is dropped.</summary>
         internal void Enqueue(Action action)
         {
-            Interlocked.Increment(ref posted);
-            queue.Add(action);
+            lock (queue)
+            {
+                if (!queue.IsAddingCompleted)
+                {
+                    Interlocked.Increment(ref posted);
+                    queue.Add(action);
+                }
+            }
         }
 
         /// <summary>Runs on the UI thread and waits; exceptions come back to the caller.</summary>
@@ -74,6 +82,10 @@ namespace AndroidHost
             if (IsUiThread)
             {
                 return function();
+            }
+            if (queue.IsAddingCompleted)
+            {
+                throw new ObjectDisposedException("The device is shut down");
             }
             var result = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
             Enqueue(() =>
@@ -128,7 +140,10 @@ namespace AndroidHost
 
         public void Dispose()
         {
-            queue.CompleteAdding();
+            lock (queue)
+            {
+                queue.CompleteAdding();
+            }
         }
 
         private void Loop()

@@ -29,7 +29,7 @@ namespace Android.App
 
         internal List<(int Which, string Text, EventHandler<DialogClickEventArgs> Handler)> Buttons { get; } = new List<(int, string, EventHandler<DialogClickEventArgs>)>();
 
-        public void SetMessage(string message)
+        public virtual void SetMessage(string message)
         {
             Message = message;
         }

@@ -26,7 +26,7 @@ namespace Android.Runtime
 
         void Dismiss(object overlay);
 
-        void Toast(string text);
+        void Note(string line);
 
         void SendBroadcast(Intent intent);
 

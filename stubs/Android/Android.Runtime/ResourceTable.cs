@@ -202,9 +202,20 @@ namespace Android.Runtime
         {
             var result = new StringBuilder();
             var quoted = false;
+            var space = false;
             for (var i = 0; i < text.Length; i++)
             {
                 var c = text[i];
+                if (char.IsWhiteSpace(c) && !quoted)
+                {
+                    space = result.Length > 0;
+                    continue;
+                }
+                if (space)
+                {
+                    result.Append(' ');
+                    space = false;
+                }
                 if (c == '"')
                 {
                     quoted = !quoted;
@@ -214,19 +225,12 @@ namespace Android.Runtime
                     var next = text[++i];
                     result.Append(next == 'n' ? '\n' : next == 't' ? '\t' : next);
                 }
-                else if (char.IsWhiteSpace(c) && !quoted)
-                {
-                    if (result.Length > 0 && result[result.Length - 1] != ' ')
-                    {
-                        result.Append(' ');
-                    }
-                }
                 else
                 {
                     result.Append(c);
                 }
             }
-            return result.ToString().Trim(' ');
+            return result.ToString();
         }
     }
 }

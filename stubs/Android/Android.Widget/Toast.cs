@@ -25,7 +25,7 @@ namespace Android.Widget
 
         public void Show()
         {
-            Device.Host.Toast(text);
+            Device.Host.Note("toast: " + text);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace Infrastructure.Data.SQLite
             statement.AddField("ISVOIDED", line.Voided ? 1 : 0, DbType.Byte);
             statement.AddField("ACCOUNTNUMBER", line.AccountNumber);
             statement.AddField("AMOUNT", line.Amount.Value, DbType.Decimal);
-            statement.AddField("TENDERLINEREFERENCE", line.AccountNumber);
+            statement.AddField("TENDERLINEREFERENCE", line.TenderLineReference);
             statement.AddField("CURRENCYCODE", transaction.Terminal.Store.Currency.Id);
 
             Save(connection, statement);

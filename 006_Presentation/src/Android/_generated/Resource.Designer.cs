@@ -1166,6 +1166,399 @@ namespace Presentation {
 
 			// aapt resource value: 0x7f0b001c
 			public const int status_bar_notification_info_overflow = 2131427356;
+
+			// aapt resource value: 0x7f0b0183
+			public const int AvailablePoints = 2131427715;
+
+			// aapt resource value: 0x7f0b0184
+			public const int CheckingLicence = 2131427716;
+
+			// aapt resource value: 0x7f0b0185
+			public const int Close = 2131427717;
+
+			// aapt resource value: 0x7f0b0186
+			public const int Discount_Format = 2131427718;
+
+			// aapt resource value: 0x7f0b0187
+			public const int Discount_Title = 2131427719;
+
+			// aapt resource value: 0x7f0b0188
+			public const int ErrorLogin = 2131427720;
+
+			// aapt resource value: 0x7f0b0189
+			public const int ItemBarcodeNotExists = 2131427721;
+
+			// aapt resource value: 0x7f0b018a
+			public const int ItemBlocked = 2131427722;
+
+			// aapt resource value: 0x7f0b018b
+			public const int ItemNotOnFile = 2131427723;
+
+			// aapt resource value: 0x7f0b018c
+			public const int LoyaltyContactDetailFragmentTitle = 2131427724;
+
+			// aapt resource value: 0x7f0b018d
+			public const int LoyaltyContactHouseholds = 2131427725;
+
+			// aapt resource value: 0x7f0b018e
+			public const int LoyaltyContactIdentities = 2131427726;
+
+			// aapt resource value: 0x7f0b018f
+			public const int LoyaltyContactOfferFragmentTitle = 2131427727;
+
+			// aapt resource value: 0x7f0b0190
+			public const int LoyaltyContactPhildren = 2131427728;
+
+			// aapt resource value: 0x7f0b0191
+			public const int LoyaltyContactPointsFormat = 2131427729;
+
+			// aapt resource value: 0x7f0b0192
+			public const int LoyaltyContactProperties = 2131427730;
+
+			// aapt resource value: 0x7f0b0193
+			public const int LoyaltyContactTransactionFragmentTitle = 2131427731;
+
+			// aapt resource value: 0x7f0b0194
+			public const int NotActivate_InvalidLicense = 2131427732;
+
+			// aapt resource value: 0x7f0b0195
+			public const int NotActivate_NoNetwork = 2131427733;
+
+			// aapt resource value: 0x7f0b0196
+			public const int NotActivate_Trial = 2131427734;
+
+			// aapt resource value: 0x7f0b0197
+			public const int NotActivate_TrialExpired = 2131427735;
+
+			// aapt resource value: 0x7f0b0198
+			public const int NotActivate_WrongDB = 2131427736;
+
+			// aapt resource value: 0x7f0b0199
+			public const int OK = 2131427737;
+
+			// aapt resource value: 0x7f0b019a
+			public const int Other_Title = 2131427738;
+
+			// aapt resource value: 0x7f0b019b
+			public const int PreparingLogin = 2131427739;
+
+			// aapt resource value: 0x7f0b019c
+			public const int ProblemReplication = 2131427740;
+
+			// aapt resource value: 0x7f0b019d
+			public const int ProgressViewDataLoading = 2131427741;
+
+			// aapt resource value: 0x7f0b019e
+			public const int RetailPosDrawerBasketDiscountAmount = 2131427742;
+
+			// aapt resource value: 0x7f0b019f
+			public const int RetailPosDrawerBasketDiscountPercentage = 2131427743;
+
+			// aapt resource value: 0x7f0b01a0
+			public const int RetailPosDrawerBasketHeader = 2131427744;
+
+			// aapt resource value: 0x7f0b01a1
+			public const int RetailPosDrawerBasketSuspend = 2131427745;
+
+			// aapt resource value: 0x7f0b01a2
+			public const int RetailPosDrawerBasketVoid = 2131427746;
+
+			// aapt resource value: 0x7f0b01a3
+			public const int RetailPosDrawerDiscountAmountFormatter = 2131427747;
+
+			// aapt resource value: 0x7f0b01a4
+			public const int RetailPosDrawerDiscountAmountPrompt = 2131427748;
+
+			// aapt resource value: 0x7f0b01a5
+			public const int RetailPosDrawerDiscountPercentFormatter = 2131427749;
+
+			// aapt resource value: 0x7f0b01a6
+			public const int RetailPosDrawerDiscountPercentPrompt = 2131427750;
+
+			// aapt resource value: 0x7f0b01a7
+			public const int RetailPosDrawerLookupHeader = 2131427751;
+
+			// aapt resource value: 0x7f0b01a8
+			public const int RetailPosDrawerLookupPLU = 2131427752;
+
+			// aapt resource value: 0x7f0b01a9
+			public const int RetailPosDrawerLookupReturn = 2131427753;
+
+			// aapt resource value: 0x7f0b01aa
+			public const int RetailPosDrawerTransactionHeader = 2131427754;
+
+			// aapt resource value: 0x7f0b01ab
+			public const int RetailPosDrawerTransactionLookup = 2131427755;
+
+			// aapt resource value: 0x7f0b01ac
+			public const int RetailPosTotalDiscountFormatter = 2131427756;
+
+			// aapt resource value: 0x7f0b01ad
+			public const int RetailPosTotalItemsFormatter = 2131427757;
+
+			// aapt resource value: 0x7f0b01ae
+			public const int RetailPosTotalTaxFormatter = 2131427758;
+
+			// aapt resource value: 0x7f0b01af
+			public const int RetailPos_Description_Line3 = 2131427759;
+
+			// aapt resource value: 0x7f0b01b0
+			public const int RetailPos_Qty = 2131427760;
+
+			// aapt resource value: 0x7f0b01b1
+			public const int RetailPos_VoidTendertype = 2131427761;
+
+			// aapt resource value: 0x7f0b01b2
+			public const int RetailPos_Voided = 2131427762;
+
+			// aapt resource value: 0x7f0b01b3
+			public const int RetailScanLookupCustomersTab = 2131427763;
+
+			// aapt resource value: 0x7f0b01b4
+			public const int RetailScanLookupItemsTab = 2131427764;
+
+			// aapt resource value: 0x7f0b01b5
+			public const int SelectedCoupons = 2131427765;
+
+			// aapt resource value: 0x7f0b01b6
+			public const int Subtotal_Title = 2131427766;
+
+			// aapt resource value: 0x7f0b01b7
+			public const int Take = 2131427767;
+
+			// aapt resource value: 0x7f0b01b8
+			public const int Tax_Title = 2131427768;
+
+			// aapt resource value: 0x7f0b01b9
+			public const int Total_Title = 2131427769;
+
+			// aapt resource value: 0x7f0b01ba
+			public const int Untake = 2131427770;
+
+			// aapt resource value: 0x7f0b01bb
+			public const int ValidateConfirmPassw = 2131427771;
+
+			// aapt resource value: 0x7f0b01bc
+			public const int ValidateEmail = 2131427772;
+
+			// aapt resource value: 0x7f0b01bd
+			public const int ValidateFirstName = 2131427773;
+
+			// aapt resource value: 0x7f0b01be
+			public const int ValidatePassword = 2131427774;
+
+			// aapt resource value: 0x7f0b01bf
+			public const int ValidateUsername = 2131427775;
+
+			// aapt resource value: 0x7f0b01c0
+			public const int button_ok = 2131427776;
+
+			// aapt resource value: 0x7f0b01c1
+			public const int calculating_trans = 2131427777;
+
+			// aapt resource value: 0x7f0b01c2
+			public const int cancel = 2131427778;
+
+			// aapt resource value: 0x7f0b01c3
+			public const int cancel_dialog = 2131427779;
+
+			// aapt resource value: 0x7f0b01c4
+			public const int email_receipt = 2131427780;
+
+			// aapt resource value: 0x7f0b01c5
+			public const int exc_error_generic = 2131427781;
+
+			// aapt resource value: 0x7f0b01c6
+			public const int exc_overtendering_exceeds_allowed_limit = 2131427782;
+
+			// aapt resource value: 0x7f0b01c7
+			public const int exc_overtendering_not_allowed = 2131427783;
+
+			// aapt resource value: 0x7f0b01c8
+			public const int exc_sqlstatuscode_commit_error = 2131427784;
+
+			// aapt resource value: 0x7f0b01c9
+			public const int exc_sqlstatuscode_connection_error = 2131427785;
+
+			// aapt resource value: 0x7f0b01ca
+			public const int exc_sqlstatuscode_constraint_error = 2131427786;
+
+			// aapt resource value: 0x7f0b01cb
+			public const int exc_sqlstatuscode_create_table_error = 2131427787;
+
+			// aapt resource value: 0x7f0b01cc
+			public const int exc_sqlstatuscode_general_error = 2131427788;
+
+			// aapt resource value: 0x7f0b01cd
+			public const int exc_sqlstatuscode_insert_error = 2131427789;
+
+			// aapt resource value: 0x7f0b01ce
+			public const int exc_sqlstatuscode_not_implemented = 2131427790;
+
+			// aapt resource value: 0x7f0b01cf
+			public const int exc_sqlstatuscode_query_error = 2131427791;
+
+			// aapt resource value: 0x7f0b01d0
+			public const int exc_sqlstatuscode_rollback_error = 2131427792;
+
+			// aapt resource value: 0x7f0b01d1
+			public const int exc_sqlstatuscode_update_error = 2131427793;
+
+			// aapt resource value: 0x7f0b01d2
+			public const int exc_suspendedtransactionnotfound = 2131427794;
+
+			// aapt resource value: 0x7f0b01d3
+			public const int exc_uierrorcode_item_blocked = 2131427795;
+
+			// aapt resource value: 0x7f0b01d4
+			public const int exc_uierrorcode_item_has_variant_registration = 2131427796;
+
+			// aapt resource value: 0x7f0b01d5
+			public const int exc_uierrorcode_item_quantity_zero = 2131427797;
+
+			// aapt resource value: 0x7f0b01d6
+			public const int exc_uierrorcode_no_data_in_request = 2131427798;
+
+			// aapt resource value: 0x7f0b01d7
+			public const int exc_uierrorcode_not_connected = 2131427799;
+
+			// aapt resource value: 0x7f0b01d8
+			public const int exc_uierrorcode_not_data_in_model = 2131427800;
+
+			// aapt resource value: 0x7f0b01d9
+			public const int exc_uierrorcode_price_error = 2131427801;
+
+			// aapt resource value: 0x7f0b01da
+			public const int exc_uierrorcode_quantity_not_available = 2131427802;
+
+			// aapt resource value: 0x7f0b01db
+			public const int exc_uierrorcode_request_error = 2131427803;
+
+			// aapt resource value: 0x7f0b01dc
+			public const int exc_uierrorcode_result_error = 2131427804;
+
+			// aapt resource value: 0x7f0b01dd
+			public const int exc_uierrorcode_result_no_data = 2131427805;
+
+			// aapt resource value: 0x7f0b01de
+			public const int exc_uierrorcode_server_no_api_response = 2131427806;
+
+			// aapt resource value: 0x7f0b01df
+			public const int exc_uierrorcode_vendor_error = 2131427807;
+
+			// aapt resource value: 0x7f0b01e0
+			public const int exc_undertendering_not_allowed = 2131427808;
+
+			// aapt resource value: 0x7f0b01e1
+			public const int exc_webexception_start = 2131427809;
+
+			// aapt resource value: 0x7f0b01e2
+			public const int exception_line_discount_amount_too_high = 2131427810;
+
+			// aapt resource value: 0x7f0b01e3
+			public const int exception_line_discount_percentage_too_high = 2131427811;
+
+			// aapt resource value: 0x7f0b01e4
+			public const int exception_total_discount_amount_too_high = 2131427812;
+
+			// aapt resource value: 0x7f0b01e5
+			public const int exception_total_discount_perentage_too_high = 2131427813;
+
+			// aapt resource value: 0x7f0b01e6
+			public const int exception_total_discount_zero_gross_amount = 2131427814;
+
+			// aapt resource value: 0x7f0b01e7
+			public const int exception_void_due_to_tenderlines = 2131427815;
+
+			// aapt resource value: 0x7f0b01e8
+			public const int get_suspended_transaction_message = 2131427816;
+
+			// aapt resource value: 0x7f0b01e9
+			public const int hint_pay_message = 2131427817;
+
+			// aapt resource value: 0x7f0b01ea
+			public const int hint_pay_title = 2131427818;
+
+			// aapt resource value: 0x7f0b01eb
+			public const int loyaltycontactoffercoupon_header_coupons = 2131427819;
+
+			// aapt resource value: 0x7f0b01ec
+			public const int loyaltycontactoffercoupon_header_line_discounts = 2131427820;
+
+			// aapt resource value: 0x7f0b01ed
+			public const int loyaltycontactoffercoupon_header_mix_match_offers = 2131427821;
+
+			// aapt resource value: 0x7f0b01ee
+			public const int loyaltycontactoffercoupon_header_multiline_discounts = 2131427822;
+
+			// aapt resource value: 0x7f0b01ef
+			public const int loyaltycontactoffercoupon_header_promotion_offers = 2131427823;
+
+			// aapt resource value: 0x7f0b01f0
+			public const int order_coupons_unknown_contact = 2131427824;
+
+			// aapt resource value: 0x7f0b01f1
+			public const int printing_trans = 2131427825;
+
+			// aapt resource value: 0x7f0b01f2
+			public const int progress_contact_create = 2131427826;
+
+			// aapt resource value: 0x7f0b01f3
+			public const int progress_contact_get_one = 2131427827;
+
+			// aapt resource value: 0x7f0b01f4
+			public const int progress_contact_search = 2131427828;
+
+			// aapt resource value: 0x7f0b01f5
+			public const int progress_customer_get_multiple = 2131427829;
+
+			// aapt resource value: 0x7f0b01f6
+			public const int progress_customer_get_one = 2131427830;
+
+			// aapt resource value: 0x7f0b01f7
+			public const int suspend_dialog = 2131427831;
+
+			// aapt resource value: 0x7f0b01f8
+			public const int suspend_invalid_message = 2131427832;
+
+			// aapt resource value: 0x7f0b01f9
+			public const int suspend_null_transaction = 2131427833;
+
+			// aapt resource value: 0x7f0b01fa
+			public const int suspend_with_no_sale_lines = 2131427834;
+
+			// aapt resource value: 0x7f0b01fb
+			public const int suspended_transaction_not_found = 2131427835;
+
+			// aapt resource value: 0x7f0b01fc
+			public const int suspending_trans = 2131427836;
+
+			// aapt resource value: 0x7f0b01fd
+			public const int transaction_not_voided = 2131427837;
+
+			// aapt resource value: 0x7f0b01fe
+			public const int transaction_voided_locally = 2131427838;
+
+			// aapt resource value: 0x7f0b01ff
+			public const int txt_permissionerror_md = 2131427839;
+
+			// aapt resource value: 0x7f0b0200
+			public const int txt_permissionerror_md_settings = 2131427840;
+
+			// aapt resource value: 0x7f0b0201
+			public const int unknown_customer = 2131427841;
+
+			// aapt resource value: 0x7f0b0202
+			public const int void_transaction = 2131427842;
+
+			// aapt resource value: 0x7f0b0203
+			public const int void_transaction_dialog = 2131427843;
+
+			// aapt resource value: 0x7f0b0204
+			public const int void_transaction_message = 2131427844;
+
+			// aapt resource value: 0x7f0b0205
+			public const int wrongUsernameOrPassword = 2131427845;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -136,6 +136,8 @@ namespace Infrastructure.Data.SQLite
 
                 OfflineTenderLineProvider offlineTenderLineProvider = new OfflineTenderLineProvider();
                 offlineTenderLineProvider.DeleteLines(connection, id);
+
+                new OfflineIncomeExpenseLineProvider().DeleteLines(connection, id);
             }
         }
 
@@ -273,6 +275,13 @@ namespace Infrastructure.Data.SQLite
                 if (transactionID != newID)
                 {
                     statement.AddField("ID", newID, DbType.String);
+                    foreach (string linesTable in new[] { "OFFLINE_TRANSACTIONLINE", "OFFLINE_TRANSACTIONINCOMEEXPENSELINE", "OFFLINE_TENDERLINES" })
+                    {
+                        Statement lines = new Statement(linesTable, Statement.StatementType.Update);
+                        lines.AddField("TRANSACTIONID", newID, DbType.String);
+                        lines.AddCondition("TRANSACTIONID", transactionID);
+                        Save(connection, lines);
+                    }
                 }
 
                 statement.AddField("TRANSACTIONNO", newTransactionNumber);

@@ -800,7 +800,7 @@ namespace Infrastructure.Data.WS.Transactions
         }
 
         #region TransactionPOS helpers
-        private Discount BuildEntity(TransactionPOSLineDisc transactionPosLineDisc)
+        private MelriVik.Mobile.POS.Core.Domain.Transactions.Discounts.Discount BuildEntity(TransactionPOSLineDisc transactionPosLineDisc)
         {
             Discount discount;
 
@@ -2354,7 +2354,7 @@ namespace Infrastructure.Data.WS.Transactions
             return text;
         }
 
-        private List<DordaVia.Contracts.Data.POS.TextModifierLine> GetFreeTextDTOs(List<HospStandardText> texts)
+        private List<DordaVia.Contracts.Data.POS.TextModifierLine> GetFreeTextDTOs(List<MelriVik.Mobile.POS.Core.Domain.Hospitality.HospStandardText> texts)
         {
             List<DordaVia.Contracts.Data.POS.TextModifierLine> dtos = new List<DordaVia.Contracts.Data.POS.TextModifierLine>();
 
@@ -2366,7 +2366,7 @@ namespace Infrastructure.Data.WS.Transactions
             return dtos;
         }
 
-        private DordaVia.Contracts.Data.POS.TextModifierLine GetFreeTextDTO(HospStandardText text)
+        private DordaVia.Contracts.Data.POS.TextModifierLine GetFreeTextDTO(MelriVik.Mobile.POS.Core.Domain.Hospitality.HospStandardText text)
         {
             return new DordaVia.Contracts.Data.POS.TextModifierLine
             {

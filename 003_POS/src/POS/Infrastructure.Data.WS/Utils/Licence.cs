@@ -15,7 +15,10 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Utils
             NoLicence,
             LicenceOnDevice,
             LicenceOnAnotherDevice,
-            LicenceBroken
+            LicenceBroken,
+            Valid = LicenceOnDevice,
+            WrongDatabase = LicenceOnAnotherDevice,
+            InValid = LicenceBroken
         }
         private const string LicenseSettingsKey = "LicenceKey";
 

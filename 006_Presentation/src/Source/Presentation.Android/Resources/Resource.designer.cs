@@ -2,7 +2,6 @@
 
 namespace Presentation
 {
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource
 	{
 		public class Id
@@ -840,6 +839,166 @@ namespace Presentation
 			private Id()
 			{
 			}
+
+			public const int ConfirmPassword = 2131362205;
+
+			public const int CreateButton = 2131362206;
+
+			public const int DetailFragment = 2131362207;
+
+			public const int DrawerLayout = 2131362208;
+
+			public const int Email = 2131362209;
+
+			public const int FirstName = 2131362210;
+
+			public const int Home = 2131362211;
+
+			public const int LoginButton = 2131362212;
+
+			public const int LoyaltyContactAddToTransactionButton = 2131362213;
+
+			public const int LoyaltyContactOfferList = 2131362214;
+
+			public const int LoyaltyContactViewPager = 2131362215;
+
+			public const int Password = 2131362216;
+
+			public const int RecyclerView = 2131362217;
+
+			public const int Username = 2131362218;
+
+			public const int checkBox1 = 2131362219;
+
+			public const int editTextField = 2131362220;
+
+			public const int itemLoyaltyContactTransactionDetailDiscount = 2131362221;
+
+			public const int itemLoyaltyContactTransactionDetailQty = 2131362222;
+
+			public const int itemLoyaltyContactTransactionDetailTitle = 2131362223;
+
+			public const int itemLoyaltyContactTransactionDetailTotal = 2131362224;
+
+			public const int itemLoyaltyContactTransactionDetailTotalAmount = 2131362225;
+
+			public const int itemLoyaltyContactTransactionDetailTotalDescription = 2131362226;
+
+			public const int itemLoyaltyContactTransactionDetailVariant = 2131362227;
+
+			public const int itemLoyaltyContactTransactionSubtitle = 2131362228;
+
+			public const int itemLoyaltyContactTransactionTitle = 2131362229;
+
+			public const int itemQty = 2131362230;
+
+			public const int itemRetailItemImage = 2131362231;
+
+			public const int itemRetailItemName = 2131362232;
+
+			public const int itemRetailItemNumber = 2131362233;
+
+			public const int itemRetailItemStockStock = 2131362234;
+
+			public const int itemRetailItemStockSubtitle = 2131362235;
+
+			public const int itemRetailItemStockTitle = 2131362236;
+
+			public const int license = 2131362237;
+
+			public const int linedescription = 2131362238;
+
+			public const int linediscount = 2131362239;
+
+			public const int linetotal = 2131362240;
+
+			public const int linevariants = 2131362241;
+
+			public const int login_errorlog = 2131362242;
+
+			public const int login_inventory = 2131362243;
+
+			public const int login_settings = 2131362244;
+
+			public const int loyaltyContactDetailFragmentAddress1 = 2131362245;
+
+			public const int loyaltyContactDetailFragmentEmail = 2131362246;
+
+			public const int loyaltyContactDetailFragmentItemPoints = 2131362247;
+
+			public const int loyaltyContactDetailFragmentName = 2131362248;
+
+			public const int loyaltyContactDetailFragmentProfile = 2131362249;
+
+			public const int loyaltyContactDetailFragmentSchemeDescription = 2131362250;
+
+			public const int loyaltyContactSearchFragmentList = 2131362251;
+
+			public const int loyaltyContactSearchFragmentSearchKey = 2131362252;
+
+			public const int loyaltyContactSearchFragmentSearchType = 2131362253;
+
+			public const int loyaltyContactTransactionFragmentList = 2131362254;
+
+			public const int loyalty_contact_coupons = 2131362255;
+
+			public const int loyalty_contact_title = 2131362256;
+
+			public const int menu_add = 2131362257;
+
+			public const int menu_scan_barcode = 2131362258;
+
+			public const int navdrawer_header = 2131362259;
+
+			public const int pos_total_approx = 2131362260;
+
+			public const int pos_total_discount = 2131362261;
+
+			public const int pos_total_items = 2131362262;
+
+			public const int pos_total_pay = 2131362263;
+
+			public const int pos_total_tax = 2131362264;
+
+			public const int pos_total_total = 2131362265;
+
+			public const int retailCartImage = 2131362266;
+
+			public const int retail_scan_lookup_fragment_pager = 2131362267;
+
+			public const int retail_scan_lookup_fragment_tab_layout = 2131362268;
+
+			public const int select_unit_of_measure_fragment_items = 2131362269;
+
+			public const int select_variant_fragment_items = 2131362270;
+
+			public const int suspended_transaction_title = 2131362271;
+
+			public const int textView = 2131362272;
+
+			public const int textView1 = 2131362273;
+
+			public const int textView2 = 2131362274;
+
+			public const int textViewEmail = 2131362275;
+
+			public const int textViewHeader = 2131362276;
+
+			public const int textViewOfferDetails = 2131362277;
+
+			public const int textViewOfferTitle = 2131362278;
+
+			public const int textViewProductName = 2131362279;
+
+			public const int unit_of_measure_name = 2131362280;
+
+			public const int variant_name = 2131362281;
+
+			public const int vertical_navdrawer_icon = 2131362282;
+
+			public const int vertical_navdrawer_subtitle = 2131362283;
+
+			public const int vertical_navdrawer_title = 2131362284;
 		}
 
 		public class Integer
@@ -1150,6 +1309,74 @@ namespace Presentation
 			private Layout()
 			{
 			}
+
+			public const int AutocompleteListItem = 2130903167;
+
+			public const int DialogEditText = 2130903168;
+
+			public const int ItemLoyaltyContactTransaction = 2130903169;
+
+			public const int ItemLoyaltyContactTransactionDetail = 2130903170;
+
+			public const int ItemLoyaltyContactTransactionDetailTotal = 2130903171;
+
+			public const int ItemRetailItemSearch = 2130903172;
+
+			public const int ItemRetailItemStock = 2130903173;
+
+			public const int Login = 2130903174;
+
+			public const int LoyaltyContactCreate = 2130903175;
+
+			public const int LoyaltyContactListItem = 2130903176;
+
+			public const int LoyaltyContactOfferAndCouponHeader = 2130903177;
+
+			public const int LoyaltyContact_Detail_Fragment = 2130903178;
+
+			public const int LoyaltyContact_Fragment = 2130903179;
+
+			public const int LoyaltyContact_OfferAndCoupon_Fragment = 2130903180;
+
+			public const int LoyaltyContact_Search_Fragment = 2130903181;
+
+			public const int LoyaltyContact_Transaction_Fragment = 2130903182;
+
+			public const int PickListItem = 2130903183;
+
+			public const int SimpleSpinnerDropDownItem = 2130903184;
+
+			public const int SimpleSpinnerItem = 2130903185;
+
+			public const int drawer_layout = 2130903186;
+
+			public const int drawer_layout_phone = 2130903187;
+
+			public const int drawer_layout_tablet = 2130903188;
+
+			public const int list_item_drawer_main = 2130903189;
+
+			public const int list_item_drawer_section = 2130903190;
+
+			public const int list_item_loyalty_contact = 2130903191;
+
+			public const int list_item_payment = 2130903192;
+
+			public const int list_item_retail_cart = 2130903193;
+
+			public const int list_item_suspended_transaction = 2130903194;
+
+			public const int list_item_unit_of_measure = 2130903195;
+
+			public const int list_item_variant = 2130903196;
+
+			public const int pos_total_fragment = 2130903197;
+
+			public const int retail_scan_lookup_fragment = 2130903198;
+
+			public const int select_unit_of_measure_fragment = 2130903199;
+
+			public const int select_variant_fragment = 2130903200;
 		}
 
 		public class Menu
@@ -1185,6 +1412,90 @@ namespace Presentation
 			private Menu()
 			{
 			}
+
+			public const int addButtonMenu = 2131558412;
+
+			public const int login = 2131558413;
+
+			public const int login_inventory = 2131558414;
+
+			public const int scanBarcodeButtonMenu = 2131558415;
+		}
+
+		public class Color
+		{
+			public const int backgroundgray = 2131034112;
+
+			public const int colorPrimary = 2131034113;
+
+			public const int half_transparent_white = 2131034114;
+
+			public const int item_stock_not_available = 2131034115;
+
+			public const int item_stock_ok = 2131034116;
+
+			public const int light_grey = 2131034117;
+
+			public const int lsPosActionBarBackgroundColor = 2131034118;
+
+			public const int lsPosActionBarSelectedTabColor = 2131034119;
+
+			public const int lsPosActionBarTabColor = 2131034120;
+
+			public const int lsPosBackgroundColor = 2131034121;
+
+			public const int menu_control_highlight = 2131034122;
+
+			public const int primary = 2131034123;
+
+			public const int sale_line = 2131034124;
+
+			public const int sale_line_voided = 2131034125;
+
+			public const int white = 2131034126;
+		}
+
+		public class Dimension
+		{
+			public const int dimen_xxsmall = 2131099648;
+
+			public const int divider_height_regular = 2131099649;
+
+			public const int drawer_margin_min = 2131099650;
+
+			public const int drawer_width_max = 2131099651;
+
+			public const int splashscreen_margin = 2131099652;
+		}
+
+		public class Drawable
+		{
+			public const int displaybox_bg_highlight = 2130837504;
+
+			public const int displaybox_bg_highlight_voided = 2130837505;
+
+			public const int icon_cash_white = 2130837506;
+
+			public const int icon_factor_white = 2130837507;
+
+			public const int icon_list_white = 2130837508;
+
+			public const int icon_pause_white = 2130837509;
+
+			public const int icon_returns_white = 2130837510;
+
+			public const int icon_search_white = 2130837511;
+
+			public const int icon_trash_white = 2130837512;
+
+			public const int imgNoImage = 2130837513;
+
+			public const int splashscreen = 2130837514;
+		}
+
+		public class Style
+		{
+			public const int posShowcaseStyle = 2131623936;
 		}
 	}
 }

@@ -507,7 +507,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                             transaction.LoyaltyContact.PublishedOffers.Count > 0)
                         {
                             var offers = transaction.LoyaltyContact.PublishedOffers.Where(x => x.Selected).ToList();
-                            int lineno2 = transaction.NumberOfSaleLines + 1;
+                            int lineno2 = transaction.NumberOfTransactionLines + 1;
                             if (offers.Count > 0)
                             {
                                 foreach (var offer in offers)

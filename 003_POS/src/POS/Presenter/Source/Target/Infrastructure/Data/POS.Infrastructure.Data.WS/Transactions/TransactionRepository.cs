@@ -421,7 +421,7 @@ namespace Infrastructure.Data.WS.Transactions
             }
         }
 
-        public string PrintTenderReceipt(TenderLine tenderLine, bool printAsCopy, bool printCustomerPaymentReceiptCopy, bool printMerchantPaymentReceiptCopy)
+        public string PrintTenderReceipt(MelriVik.Mobile.POS.Core.Domain.Transactions.TenderLine tenderLine, bool printAsCopy, bool printCustomerPaymentReceiptCopy, bool printMerchantPaymentReceiptCopy)
         {
             try
             {

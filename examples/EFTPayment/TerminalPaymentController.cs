@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using DordaVia.Infrastructure.ExternalAccessory.EFT;
 using DordaVia.Infrastructure.ExternalAccessory.Payment;
-using MelriVik.Mobile.POS.Core.Domain.Base;
+using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Payments;
 using MelriVik.Mobile.POS.Core.Domain.TenderTypes;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using DomainAuthorizationStatus = MelriVik.Mobile.POS.Core.Domain.Payments.AuthorizationStatus;
 using EFTAuthorizationStatus = DordaVia.Infrastructure.ExternalAccessory.EFT.AuthorizationStatus;
 
-namespace CardPayment
+namespace EFTPayment
 {
     /// <summary>
     /// Takes one card payment on a payment terminal and turns the terminal's answer into a tender line.
@@ -88,7 +88,7 @@ namespace CardPayment
                 response.EftPaymentInfo.authCode, response.EftPaymentInfo.cardNumber, response.EftPaymentInfo.cardType,
                 response.EftPaymentInfo.eftMessage, response.EftPaymentInfo.eftTransactionId, terminalId, staffId, DateTime.Now,
                 ToVerificationMethod(response.EftPaymentInfo.eftVerificationMethod), ToAuthorizationStatus(response.AuthorizationStatus),
-                PaymentTransactionType.Sale, response.EftReceiptInfo);
+                MelriVik.Mobile.POS.Core.Domain.Payments.PaymentTransactionType.Sale, response.EftReceiptInfo);
         }
 
         private static DomainAuthorizationStatus ToAuthorizationStatus(EFTAuthorizationStatus status)

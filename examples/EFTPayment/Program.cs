@@ -4,14 +4,14 @@
 using System;
 using System.Threading.Tasks;
 using DordaVia.Infrastructure.ExternalAccessory.Payment;
-using MelriVik.Mobile.POS.Core.Domain.Base;
+using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Currencies;
 using MelriVik.Mobile.POS.Core.Domain.TenderTypes;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions;
 using PaymentTerminal;
 
-namespace CardPayment
+namespace EFTPayment
 {
     public static class Program
     {
