@@ -343,7 +343,6 @@ namespace Tests
             public RetailTransaction LoadUnconcludedRetailTransaction(RetailTransaction baseTrans) => throw new NotSupportedException();
             public void Save(RetailTransaction transaction) => throw new NotSupportedException();
             public void Delete(RetailTransaction transaction) => throw new NotSupportedException();
-            public List<TransactionForStaticDisplay> TransactionSearch(string cardId, string accountId, string search) => throw new NotSupportedException();
             public void SaveToTransactionHistory(RetailTransaction transaction) => throw new NotSupportedException();
             public void DeleteTransactionHistory() => throw new NotSupportedException();
             public List<TransactionHistoryDTO> GetTransactionHistory() => throw new NotSupportedException();

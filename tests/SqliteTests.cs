@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using DordaVia.Contracts.Data.POS;
 using MelriVik.Mobile.POS.Core.Domain.Currencies;
@@ -247,6 +248,9 @@ namespace Tests
 
         #region Transactions
 
+        /// <summary>
+        /// Two coffees at 12.50 less 10%, a box of dark coffee at 70.00 and a deposit of 5.00: 97.50 in all.
+        /// </summary>
         private static RetailTransaction Sale(TransactionService service)
         {
             var items = new ItemRepository();
@@ -254,6 +258,7 @@ namespace Tests
             service.AddItemToRetailTransaction(transaction, items.GetRetailItemById("40020"), 2);
             service.AddItemToRetailTransaction(transaction, items.GetRetailItemByBarcode("5701234567899"), 1);
             transaction.SetLineDiscountPercentage(1, 10);
+            transaction.AddIncomeExpenseLine("DEPOSIT", 5, "TL1");
             return transaction;
         }
 
@@ -264,7 +269,6 @@ namespace Tests
             ImportItems();
             var service = new TransactionService(new TransactionRepository());
             RetailTransaction sale = Sale(service);
-            sale.AddIncomeExpenseLine("DEPOSIT", 5, "TL1");
             sale.AddLoyaltyContact(new LoyaltyContact("M1") { CardId = "CARD1", PublishedOffers = new List<PublishedOffer> { new PublishedOffer("OFFER1") { Selected = true } } }, true);
 
             service.SaveLocalRetailTransaction(sale);
@@ -291,8 +295,7 @@ namespace Tests
             var repository = new TransactionRepository();
             var service = new TransactionService(repository);
             RetailTransaction sale = Sale(service);
-            sale.AddIncomeExpenseLine("DEPOSIT", 5, "TL1");
-            Assert.Equal(97.50M, sale.BalanceAmount.Value);
+            sale.BeginDateTime = new DateTime(2026, 3, 25, 10, 30, 0);
             sale.AddTenderLine(new CashPayment
             {
                 Amount = new Money(97.50M, sale.Terminal.Store.Currency),
@@ -300,26 +303,36 @@ namespace Tests
                 StoreId = StoreId,
                 TerminalId = "T01",
                 StaffId = "101",
-                DateTime = new DateTime(2026, 3, 2, 10, 30, 0)
+                DateTime = new DateTime(2026, 3, 25, 10, 31, 0, DateTimeKind.Utc)
             });
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("da-DK");
+            try
+            {
+                repository.PostOffLineTransaction(new OffLineTransaction(sale));
+                repository.DeleteOffLineTransaction(sale.Id, true);
+                repository.PostOffLineTransaction(new OffLineTransaction(sale));
+                repository.MarkOffLineTransactionAsPosted(sale.Id, "BO-1", "77");
 
-            repository.PostOffLineTransaction(new OffLineTransaction(sale));
-            repository.DeleteOffLineTransaction(sale.Id, true);
-            repository.PostOffLineTransaction(new OffLineTransaction(sale));
-            repository.MarkOffLineTransactionAsPosted(sale.Id, "BO-1", "77");
+                Assert.Equal(1, repository.GetOffLineTransactonCount());
+                OffLineTransaction queued = repository.GetFirstOffLineTransaction(true);
+                Assert.True(queued.Posted);
+                Assert.Equal("BO-1", queued.RetailTransaction.Id);
+                Assert.Equal("77", queued.RetailTransaction.TransactionNumber);
+                Assert.Equal(sale.BeginDateTime, queued.RetailTransaction.BeginDateTime);
+                Assert.Equal(new[] { "40020", "40020" }, queued.RetailTransaction.SaleLines.Select(l => l.Item.Id));
+                Assert.Equal("TL1", queued.RetailTransaction.IncomeExpenseLines.Single().TenderLineReference);
+                Payment payment = queued.RetailTransaction.TenderLines.Single().Payment;
+                Assert.Equal(97.50M, payment.Amount.Value);
+                Assert.Equal(new DateTime(2026, 3, 25, 10, 31, 0), payment.DateTime.ToUniversalTime());
 
-            Assert.Equal(1, repository.GetOffLineTransactonCount());
-            OffLineTransaction queued = repository.GetFirstOffLineTransaction(true);
-            Assert.True(queued.Posted);
-            Assert.Equal("BO-1", queued.RetailTransaction.Id);
-            Assert.Equal("77", queued.RetailTransaction.TransactionNumber);
-            Assert.Equal(new[] { "40020", "40020" }, queued.RetailTransaction.SaleLines.Select(l => l.Item.Id));
-            Assert.Equal("TL1", queued.RetailTransaction.IncomeExpenseLines.Single().TenderLineReference);
-            Assert.Equal(97.50M, queued.RetailTransaction.TenderLines.Single().Payment.Amount.Value);
-            Assert.Equal(new DateTime(2026, 3, 2, 10, 30, 0), queued.RetailTransaction.TenderLines.Single().Payment.DateTime);
-
-            repository.DeleteOffLineTransaction("BO-1", true);
-            Assert.Equal(0, repository.GetOffLineTransactonCount());
+                repository.DeleteOffLineTransaction("BO-1", true);
+                Assert.Equal(0, repository.GetOffLineTransactonCount());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         #endregion
@@ -332,7 +345,8 @@ namespace Tests
             var settings = new SystemSettingsRepository();
 
             Assert.True(settings.IsValidTrialLicense());
-            Assert.Equal(29, settings.TrialLicenseDaysLeft());
+            Assert.Equal(29, settings.TrialLicenseDaysLeft()); // whole days left, the first one under way
+            Assert.InRange(new DateTime(long.Parse(settings.GetSystemSettingValueById(SystemSettingsRepository.TrialLicenseKey))), DateTime.Now.AddMinutes(-1), DateTime.Now);
         }
 
         [Fact]

@@ -69,8 +69,8 @@ namespace DordaViaServicePCL.BackOffice
             sale.IncomeExpAmount = valid.Where(l => l.LineType == LineType.IncomeExpense).Sum(l => l.NetAmount);
             sale.NetAmountRO = itemLines.Sum(l => l.NetAmount) + sale.IncomeExpAmount;
             sale.GrossAmountRO = itemLines.Sum(l => l.NetAmount + l.TAXAmount) + sale.IncomeExpAmount;
-            sale.LineDiscountRO = itemLines.SelectMany(l => l.TransactionLineDiscounts)
-                .Where(d => d.DiscountType != DiscountType.TotalDiscount).Sum(d => d.DiscountAmount);
+            // Every discount on the lines (periodic, line and total): the POS adds it to the total to get the amount before discounts.
+            sale.LineDiscountRO = itemLines.Sum(l => l.DiscountAmount);
         }
 
         private static IEnumerable<TransactionPOSLine> ItemLines(TransactionPOS sale)

@@ -14,7 +14,7 @@ using MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.WebService;
 using MelriVik.Omni.GUIExtensions.Android.Dialog;
 using Presentation.Activities.Base;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Models
 {

@@ -3,7 +3,7 @@ using Android.Content;
 using MelriVik.Mobile.POS.Core.Domain.OffersAndCoupons;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using System.Collections.Generic;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using Presentation.Utils;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.WS;
 

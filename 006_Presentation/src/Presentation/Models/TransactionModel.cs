@@ -357,7 +357,7 @@ namespace Presentation.Models
             if (ValidateTransactionCanBeSuspended())
             {
                 EditTextDialog dialog = new EditTextDialog(Context, title: "", message: Context.Resources.GetString(Resource.String.suspend_dialog),
-                    onPositive: (string identifier) =>
+                    onOk: (string identifier) =>
                     {
                         if (string.IsNullOrEmpty(identifier))
                         {
@@ -367,7 +367,7 @@ namespace Presentation.Models
 
                         SuspendTransactionRemotely(identifier, onSuccess, progressMessage, validateTransactionCanBeSuspended: false);
                     },
-                    onNegative: () =>
+                    onCancel: () =>
                     {
                     });
                 dialog.Show();

@@ -33,7 +33,7 @@ namespace Presentation.Models
 
         public void RetailItemSearch(string criteria, Action<List<RetailItem>> onSuccess)
         {
-            ShowIndicator();
+            ShowIndicator(true);
             localItemService.RetailItemSearchAsync(criteria, AppData.TaskPool, list =>
             {
                 onSuccess(list);

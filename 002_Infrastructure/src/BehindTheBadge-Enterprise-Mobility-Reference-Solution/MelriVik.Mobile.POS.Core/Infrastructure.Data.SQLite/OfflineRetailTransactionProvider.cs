@@ -95,13 +95,13 @@ namespace Infrastructure.Data.SQLite
             string beginDateTimeString = (string)dr["BEGINDATE"];
             if (!string.IsNullOrEmpty(beginDateTimeString))
             {
-                transaction.BeginDateTime = Convert.ToDateTime(beginDateTimeString);
+                transaction.BeginDateTime = Convert.ToDateTime(beginDateTimeString, CultureInfo.InvariantCulture);
             }
 
             string endDateTimeString = (string)dr["ENDDATE"];
             if (!string.IsNullOrEmpty(endDateTimeString))
             {
-                transaction.EndDateTime = Convert.ToDateTime(endDateTimeString);
+                transaction.EndDateTime = Convert.ToDateTime(endDateTimeString, CultureInfo.InvariantCulture);
             }
 
             transaction.Terminal.Store.TaxGroupId = (string) dr["BUSINESSTAXCODE"];

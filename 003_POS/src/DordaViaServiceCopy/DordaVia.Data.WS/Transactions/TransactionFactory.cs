@@ -71,14 +71,14 @@ namespace Infrastructure.Data.WS.Transactions
                     }
                     else
                     {
-                        Item item;
+                        MelriVik.Mobile.POS.Core.Domain.Items.Item item;
                         SaleLine saleLine = null;
 
                         bool voided = transactionLine.EntryStatus == EntryStatus.Voided;
 
                         #region Hospitality
 
-                        List<HospStandardText> freeTexts = new List<HospStandardText>();
+                        List<MelriVik.Mobile.POS.Core.Domain.Hospitality.HospStandardText> freeTexts = new List<MelriVik.Mobile.POS.Core.Domain.Hospitality.HospStandardText>();
                         int covers = 0;
                         string hospitalityExternalIdRO = string.Empty;
                         string hospitalityKitchenRoutingRO = string.Empty;
@@ -100,7 +100,7 @@ namespace Infrastructure.Data.WS.Transactions
                             {
                                 if (line.IsFreeText) //every text that is not free text is localy saved
                                 {
-                                    HospStandardText text = new HospStandardText();
+                                    MelriVik.Mobile.POS.Core.Domain.Hospitality.HospStandardText text = new MelriVik.Mobile.POS.Core.Domain.Hospitality.HospStandardText();
                                     text.Description = line.Description;
                                     text.Selected = line.Quantity > 0;
                                     text.ExternalIdRO = line.ExternalIdRO;
@@ -145,7 +145,7 @@ namespace Infrastructure.Data.WS.Transactions
                             }
                         }
 
-                        var discounts = new List<Discount>();
+                        var discounts = new List<MelriVik.Mobile.POS.Core.Domain.Transactions.Discounts.Discount>();
                         foreach (TransactionPOSLineDisc transactionPosLineDisc in transactionLine.TransactionLineDiscounts)
                         {
                             discounts.Add(BuildEntity(transactionPosLineDisc));
@@ -570,7 +570,7 @@ namespace Infrastructure.Data.WS.Transactions
 
                 if (loyaltyOffers.Count > 0)
                 {
-                    foreach (PublishedOffer loyaltyOffer in loyaltyOffers)
+                    foreach (MelriVik.Mobile.POS.Core.Domain.OffersAndCoupons.PublishedOffer loyaltyOffer in loyaltyOffers)
                     {
                         //Create a new line object
                         TransactionPOSLine tLine = new TransactionPOSLine();
@@ -802,7 +802,7 @@ namespace Infrastructure.Data.WS.Transactions
         #region TransactionPOS helpers
         private MelriVik.Mobile.POS.Core.Domain.Transactions.Discounts.Discount BuildEntity(TransactionPOSLineDisc transactionPosLineDisc)
         {
-            Discount discount;
+            MelriVik.Mobile.POS.Core.Domain.Transactions.Discounts.Discount discount;
 
             switch (transactionPosLineDisc.DiscountType)
             {
@@ -899,7 +899,7 @@ namespace Infrastructure.Data.WS.Transactions
             }
 
             TenderType localTenderType = tenderTypeService.GetTenderById(tenderLine.TenderTypeId, tenderLine.StoreId);
-            Currency localCurrency = currencyService.GetCurrency(tenderLine.CurrencyCode);
+            MelriVik.Mobile.POS.Core.Domain.Currencies.Currency localCurrency = currencyService.GetCurrency(tenderLine.CurrencyCode);
 
             Payment payment;
             if (localTenderType.Function == TenderTypeFunction.Cash)
@@ -907,7 +907,7 @@ namespace Infrastructure.Data.WS.Transactions
                 if (localTenderType.ForeignCurrency)
                 {
                     payment = new CurrencyPayment();
-                    CurrencyExchRate currencyExchRate = new CurrencyExchRate(tenderLine.CurrencyCode);
+                    MelriVik.Mobile.POS.Core.Domain.Currencies.CurrencyExchRate currencyExchRate = new MelriVik.Mobile.POS.Core.Domain.Currencies.CurrencyExchRate(tenderLine.CurrencyCode);
 
                     currencyExchRate.CurrencyFactor = SafeDecimal(tenderLine.CurrencyFactor);
 
@@ -937,7 +937,7 @@ namespace Infrastructure.Data.WS.Transactions
             {
                 payment = new PointPayment();
 
-                CurrencyExchRate currencyExchRate = new CurrencyExchRate(tenderLine.CurrencyCode);
+                MelriVik.Mobile.POS.Core.Domain.Currencies.CurrencyExchRate currencyExchRate = new MelriVik.Mobile.POS.Core.Domain.Currencies.CurrencyExchRate(tenderLine.CurrencyCode);
 
                 currencyExchRate.CurrencyFactor = SafeDecimal(tenderLine.CurrencyFactor);
 
@@ -996,8 +996,8 @@ namespace Infrastructure.Data.WS.Transactions
             returnTrans.NetAmount = transaction.NetAmount;
             returnTrans.ReceiptNumber = transaction.ReceiptNumber;
             returnTrans.Staff = transaction.Staff;
-            returnTrans.Terminal = new Terminal(transaction.Terminal);
-            returnTrans.Terminal.Store = new Store(transaction.StoreId);
+            returnTrans.Terminal = new MelriVik.Mobile.POS.Core.Domain.Terminals.Terminal(transaction.Terminal);
+            returnTrans.Terminal.Store = new MelriVik.Mobile.POS.Core.Domain.Terminals.Store(transaction.StoreId);
             returnTrans.Terminal.Store.Name = transaction.StoreName;
             returnTrans.VatAmount = transaction.VatAmount;
 
@@ -1028,7 +1028,7 @@ namespace Infrastructure.Data.WS.Transactions
                     sl.Item.Description = saleLine.ItemDescription;
                     sl.Item.SelectedVariant = new Variant(saleLine.Variant);
                     sl.Item.SelectedVariant.VariantDimension1 = saleLine.VariantDescription;
-                    sl.Item.UnitOfMeasure = new UnitOfMeasure(saleLine.Uom);
+                    sl.Item.UnitOfMeasure = new MelriVik.Mobile.POS.Core.Domain.Items.UnitOfMeasure(saleLine.Uom);
                     sl.Item.UnitOfMeasure.Description = saleLine.UomDescription;
                 }
                 sl.Quantity = saleLine.Quantity;
@@ -1158,7 +1158,7 @@ namespace Infrastructure.Data.WS.Transactions
                         journalTransactionTenderLine.EFTVerificationMethod = CardPayment.VerificationMethod.Unkown;
                         break;
                 }
-                Currency currency = immRepository.GetCurrency(tenderLine.CurrencyCode);
+                MelriVik.Mobile.POS.Core.Domain.Currencies.Currency currency = immRepository.GetCurrency(tenderLine.CurrencyCode);
                 journalTransactionTenderLine.NetAmount = new Money(SafeDecimal(tenderLine.NetAmount), currency);
                 journalTransactionTenderLine.TAXAmount = new Money(SafeDecimal(tenderLine.TAXAmount), currency);
                 journalTransactionTenderLine.TAXPercentage = taxPercentage;
@@ -1172,7 +1172,7 @@ namespace Infrastructure.Data.WS.Transactions
             {
                 JournalTransactionSaleLine journalTransactionSaleLine = new JournalTransactionSaleLine();
 
-                Currency currency = immRepository.GetCurrency(itemLine.CurrencyCode);
+                MelriVik.Mobile.POS.Core.Domain.Currencies.Currency currency = immRepository.GetCurrency(itemLine.CurrencyCode);
                 journalTransactionSaleLine.DiscountAmount = new Money(SafeDecimal(itemLine.DiscountAmount), currency);
                 journalTransactionSaleLine.ItemDescription = itemLine.ItemDescription;
                 journalTransactionSaleLine.ItemId = itemLine.ItemId;
@@ -1422,7 +1422,7 @@ namespace Infrastructure.Data.WS.Transactions
 
 
                 TenderType localTenderType = _tenderTypeLocalRepository.GetTenderById(transactionTenderline.TenderTypeId, transResponse.StoreId, true);
-                Currency localCurrency = _currencyLocalRepo.GetCurrency(transactionTenderline.CurrencyCode);
+                MelriVik.Mobile.POS.Core.Domain.Currencies.Currency localCurrency = _currencyLocalRepo.GetCurrency(transactionTenderline.CurrencyCode);
 
                 // Create TenderLineDTO
                 Payment payment;
@@ -1448,7 +1448,7 @@ namespace Infrastructure.Data.WS.Transactions
 
                 if (payment is CurrencyPayment)
                 {
-                    CurrencyExchRate currencyExchRate = new CurrencyExchRate(transactionTenderline.CurrencyCode);
+                    MelriVik.Mobile.POS.Core.Domain.Currencies.CurrencyExchRate currencyExchRate = new MelriVik.Mobile.POS.Core.Domain.Currencies.CurrencyExchRate(transactionTenderline.CurrencyCode);
 
                     currencyExchRate.CurrencyFactor = SafeDecimal(transactionTenderline.CurrencyFactor);
 
@@ -1467,7 +1467,7 @@ namespace Infrastructure.Data.WS.Transactions
                 }
                 else if (payment is PointPayment)
                 {
-                    CurrencyExchRate currencyExchRate = new CurrencyExchRate(transactionTenderline.CurrencyCode);
+                    MelriVik.Mobile.POS.Core.Domain.Currencies.CurrencyExchRate currencyExchRate = new MelriVik.Mobile.POS.Core.Domain.Currencies.CurrencyExchRate(transactionTenderline.CurrencyCode);
 
                     currencyExchRate.CurrencyFactor = SafeDecimal(transactionTenderline.CurrencyFactor);
 
@@ -2358,7 +2358,7 @@ namespace Infrastructure.Data.WS.Transactions
         {
             List<DordaVia.Contracts.Data.POS.TextModifierLine> dtos = new List<DordaVia.Contracts.Data.POS.TextModifierLine>();
 
-            foreach (HospStandardText text in texts)
+            foreach (MelriVik.Mobile.POS.Core.Domain.Hospitality.HospStandardText text in texts)
             {
                 dtos.Add(GetFreeTextDTO(text));
             }

@@ -12,7 +12,7 @@ using MelriVik.Mobile.POS.Core.Domain.OffersAndCoupons;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using System;
 using System.Linq;
 
@@ -158,7 +158,7 @@ namespace Presentation.Adapters
                     }
 
                     viewHolder.Image.Tag = string.Empty;
-                    viewHolder.Image.ClearImageView();
+                    ImageUtils.ClearImageView(viewHolder.Image);
 
                     viewHolder.Image.Tag = saleLine.Item.Id; // Make sure it only updates with correct photo
                     int imageSize = 100;
@@ -166,7 +166,7 @@ namespace Presentation.Adapters
                         new ImageSize(imageSize, imageSize),
                         async (imageView, crossfade) =>
                         {
-                            Bitmap image = await imageView.Image.DecodeImageAsync();
+                            Bitmap image = await ImageUtils.DecodeImageAsync(imageView.Image);
                             if (viewHolder != null && viewHolder.Image != null && viewHolder.Image.Tag.ToString() == saleLine.Item.Id)
                             {
                                 viewHolder.Image.Tag = string.Empty; // Make sure we don't do two set of the image

@@ -2,7 +2,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using MelriVik.Mobile.POS.Core.Domain.Items;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using System;
 using System.Collections.Generic;
 

@@ -7,7 +7,7 @@ using MelriVik.Mobile.POS.Core.Domain.Base;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Adapters
 {

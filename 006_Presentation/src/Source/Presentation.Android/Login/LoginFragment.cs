@@ -19,7 +19,7 @@ using Presentation.Activities.Settings;
 using Presentation.Dialogs;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using Presentation.Views;
 using System.Threading.Tasks;
 using Infrastructure.Replication;

@@ -6,7 +6,7 @@ using Presentation.Activities.LoyaltyContact;
 using Presentation.Activities.LoyaltyContactCreate;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using System;
 using Presentation.Activities.Base;
 using Presentation.Views;

@@ -999,6 +999,14 @@ namespace Presentation
 			public const int vertical_navdrawer_subtitle = 2131362283;
 
 			public const int vertical_navdrawer_title = 2131362284;
+
+			public const int tender_line_title = 2131362285;
+
+			public const int tender_line_void = 2131362286;
+
+			public const int SettingsScreenTrainingMode = 2131362287;
+
+			public const int RetailHomeScreenLogoff = 2131362288;
 		}
 
 		public class Integer

@@ -9,7 +9,7 @@ using Android.Widget;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Adapters
 {

@@ -7,7 +7,7 @@ using Android.Views;
 using Android.Widget;
 using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Terminals;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Adapters
 {

@@ -6,7 +6,7 @@ using Presentation.Activities.Base;
 using Presentation.Activities.RetailPos;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using Presentation.Views;
 using System;
 using MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts;

@@ -7,7 +7,7 @@ using Android.Views;
 using Presentation.Activities.Base;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using System.Text;
 using MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts;
 using MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts.SpecialCase;

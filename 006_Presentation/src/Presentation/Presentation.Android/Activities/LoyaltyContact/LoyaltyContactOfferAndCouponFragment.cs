@@ -5,7 +5,7 @@ using Android.Views;
 using Presentation.Activities.Base;
 using Presentation.Adapters;
 using Presentation.Models;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using System.Collections.Generic;
 using MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts;
 using Presentation.Utils;

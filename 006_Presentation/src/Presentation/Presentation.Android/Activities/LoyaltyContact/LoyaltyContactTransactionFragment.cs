@@ -9,7 +9,7 @@ using Presentation.Adapters;
 using Presentation.Dialogs;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using System.Threading.Tasks;
 using MelriVik.Mobile.POS.Core.Domain.Base;
 using MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts;

@@ -10,7 +10,7 @@ using Presentation.Activities.Base;
 using Presentation.Adapters;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using System;
 using System.Collections.Generic;
 using MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts;

@@ -28,7 +28,7 @@ using Presentation.Activities.TenderLine;
 using Presentation.Adapters;
 using Presentation.Models;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Activities.RetailPos
 {

@@ -17,7 +17,7 @@ using DordaVia.Common.Util;
 using Presentation.Activities.Base;
 using Presentation.Activities.RetailItemSearch;
 using Presentation.Activities.LoyaltyContactSearch;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 using Fragment = Android.Support.V4.App.Fragment;
 using FragmentManager = Android.Support.V4.App.FragmentManager;

@@ -12,7 +12,7 @@ using DordaVia.Common.Util;
 using Presentation.Activities.Base;
 using Presentation.Adapters;
 using Presentation.Models;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Activities.SelectUnitOfMeasure
 {

@@ -15,7 +15,7 @@ using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using Presentation.Activities.Base;
 using Presentation.Adapters;
 using Presentation.Models;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Activities.SelectVariant
 {
@@ -61,7 +61,7 @@ namespace Presentation.Activities.SelectVariant
 				{
 					if (mode == SelectVariantMode.AddToBasket)
 					{
-						transactionModel.AddItemToRetailTransaction (new RetailItem(itemId), variant, qty, BasketLine.SalelineEntryTypes.Scanned);
+						transactionModel.AddItemToRetailTransaction (new RetailItem(itemId), variant, qty);
 
 						Activity.Finish();
 					}

@@ -5,7 +5,7 @@ using Android.Content;
 using Presentation.Models;
 using Infrastructure.Replication;
 using Presentation.Utils;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 using Timer = System.Timers.Timer;
 
 namespace Presentation.Activities.Base

@@ -9,7 +9,7 @@ using Presentation.Activities.Login;
 using Android;
 using Android.Support.V4.App;
 using Android.Support.V4.Content;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Activities.Base
 {

@@ -7,7 +7,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using MelriVik.Mobile.POS.Core.Domain.Items;
 using Presentation.Models;
-using Presentation.Utils.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Adapters
 {
