@@ -234,7 +234,7 @@ namespace AndroidHost
         /// <summary>Lets time pass (the app's timers run), then waits until the app is idle.</summary>
         public void Wait(TimeSpan time)
         {
-            Command(() => () => { });
+            Command(() => () => { }, false);
             System.Threading.Thread.Sleep(time);
             WaitIdle();
         }
@@ -283,8 +283,11 @@ namespace AndroidHost
             looper.Dispose();
         }
 
-        /// <summary>On the UI thread: finds what the command acts on (errors go to the caller), then has the app act (its exceptions are crashes); then waits until the app is idle.</summary>
-        private void Command(Func<Action> prepare)
+        /// <summary>
+        /// On the UI thread: finds what the command acts on (errors go to the caller), tells the top activity of the
+        /// user's interaction, then has the app act (its exceptions are crashes); then waits until the app is idle.
+        /// </summary>
+        private void Command(Func<Action> prepare, bool userInteraction = true)
         {
             lock (runtime.Notes)
             {
@@ -295,6 +298,10 @@ namespace AndroidHost
                 var act = prepare();
                 try
                 {
+                    if (userInteraction)
+                    {
+                        runtime.Top?.PerformUserInteraction();
+                    }
                     act();
                 }
                 catch (Exception e)

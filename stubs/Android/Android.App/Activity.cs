@@ -93,6 +93,10 @@ namespace Android.App
             }
         }
 
+        public virtual void OnUserInteraction()
+        {
+        }
+
         public virtual void OnBackPressed()
         {
             Finish();
@@ -142,6 +146,11 @@ namespace Android.App
 
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
+        }
+
+        internal void PerformUserInteraction()
+        {
+            OnUserInteraction();
         }
 
         internal void PerformCreate()

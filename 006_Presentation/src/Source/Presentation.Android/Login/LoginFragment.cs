@@ -252,6 +252,7 @@ namespace Presentation.Activities.Login
 
                     AppData.Terminal = new TerminalRepository().GetTerminal(terminalId);
                     PreferenceUtils.SetBool(Activity, "FullReplicationDone", true);
+                    PreferenceUtils.SetLong(Activity, "LastReplication", DateTime.Now.Ticks);
                     hasInitialized = true;
                 }
                 catch (Exception)

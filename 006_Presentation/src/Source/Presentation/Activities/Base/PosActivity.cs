@@ -32,9 +32,9 @@ namespace Presentation.Activities.Base
             }
         }
 
-        protected dynamic PosApplication
+        protected PosApplication PosApplication
         {
-            get { return Application; }
+            get { return Application as PosApplication; }
         }
 
         protected override void OnCreate(Bundle bundle)
@@ -59,7 +59,6 @@ namespace Presentation.Activities.Base
                 filter.AddAction(action);
             }
             RegisterReceiver(broadcastReceiver, filter);
-            PosApplication?.ScreenTouched();
         }
 
         protected override void OnPause()
@@ -67,6 +66,12 @@ namespace Presentation.Activities.Base
             UnregisterReceiver(broadcastReceiver);
             broadcastReceiver = null;
             base.OnPause();
+        }
+
+        public override void OnUserInteraction()
+        {
+            base.OnUserInteraction();
+            PosApplication?.ScreenTouched();
         }
 
         public void AddObserver(IBroadcastObserver observer)

@@ -54,8 +54,15 @@ namespace Presentation.Activities.Base
         public void StartReplicationTimer()
         {
             int intervalMinutes = PreferenceUtils.GetInt(this, "UpdateFrequency", 0);
+            if (intervalMinutes == 0)
+            {
+                replicationTimer.Stop();
+                return;
+            }
             replicationTimer.Interval = intervalMinutes * 1000 * 60; //sec * ms * min
+            replicationTimer.Elapsed -= ReplicationTimerOnElapsed;
             replicationTimer.Elapsed += ReplicationTimerOnElapsed;
+            replicationTimer.Start();
         }
 
         private async void ReplicationTimerOnElapsed(object sender, System.Timers.ElapsedEventArgs elapsedEventArgs)
@@ -70,6 +77,7 @@ namespace Presentation.Activities.Base
                 try
                 {
                     rep.ReplicateAll(storeId, terminalId, false, batchSize, null);
+                    PreferenceUtils.SetLong(this, "LastReplication", DateTime.Now.Ticks);
                 }
                 catch (Exception)
                 {

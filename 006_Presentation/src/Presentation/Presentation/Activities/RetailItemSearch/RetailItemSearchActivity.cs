@@ -1,0 +1,8 @@
+using Presentation.Activities.Base;
+
+namespace Presentation.Activities.RetailItemSearch
+{
+	public class RetailItemSearchActivity : PosActivity
+	{
+	}
+}
