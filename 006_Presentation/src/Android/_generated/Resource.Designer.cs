@@ -1559,6 +1559,39 @@ namespace Presentation {
 
 			// aapt resource value: 0x7f0b0205
 			public const int wrongUsernameOrPassword = 2131427845;
+
+			// aapt resource value: 0x7f0b0206
+			public const int LoyaltyContactTransactionDetailTitle = 2131427846;
+
+			// aapt resource value: 0x7f0b0207
+			public const int LoyaltyOrCustomerTitle = 2131427847;
+
+			// aapt resource value: 0x7f0b0208
+			public const int PaymentCurrencyRate = 2131427848;
+
+			// aapt resource value: 0x7f0b0209
+			public const int PaymentChangeBack = 2131427849;
+
+			// aapt resource value: 0x7f0b020a
+			public const int PaymentReceiptPrinted = 2131427850;
+
+			// aapt resource value: 0x7f0b020b
+			public const int PaymentPayCurrency = 2131427851;
+
+			// aapt resource value: 0x7f0b020c
+			public const int RetailPosBarcodeHint = 2131427852;
+
+			// aapt resource value: 0x7f0b020d
+			public const int RetailItemDetailIncreaseQty = 2131427853;
+
+			// aapt resource value: 0x7f0b020e
+			public const int RetailItemDetailDecreaseQty = 2131427854;
+
+			// aapt resource value: 0x7f0b020f
+			public const int RetailItemDetailShowItem = 2131427855;
+
+			// aapt resource value: 0x7f0b0210
+			public const int RetailItemCrossSellTitle = 2131427856;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -109,7 +109,7 @@ namespace Presentation.Adapters
                 {
                     var loyaltyContactOfferAndCouponViewHolder = holder as LoyaltyContactOfferAndCouponViewHolder;
 
-                    if (item is PublishedOffer)
+                    if (item is PublishedOffer && (item as PublishedOffer).OfferCode != OfferCode.Coupons)
                     {
                         var offer = item as PublishedOffer;
 
@@ -128,7 +128,7 @@ namespace Presentation.Adapters
                             loyaltyContactOfferAndCouponViewHolder.Use.Checked = false;
                         }
                     }
-                    else if (item is Coupon)
+                    else if (item is PublishedOffer)
                     {
                         var coupon = item as PublishedOffer;
 

@@ -390,6 +390,7 @@ namespace Presentation.Models
                 transactionService.SuspendRetailTransactionRemotelyAsync(remoteTransactionRepository, remoteTerminalRepository, AppData.Transaction, identifier, AppData.TaskPool,
                     () =>
                     {
+                        transactionService.DeleteLocalRetailTransaction(AppData.Transaction);
                         AppData.Transaction = null;
                         progressDialog.Dismiss();
                         onSuccess();
@@ -457,7 +458,7 @@ namespace Presentation.Models
 
         public void PostRetailTransactionRemotely(Action onSuccess, Action<Exception> onError, bool showDialog = false)
         {
-            if (AppData.Transaction.GetStatus() != TransactionStatus.Voided)
+            if (AppData.Transaction.GetStatus() != TransactionStatus.Voided && AppData.Transaction.GetStatus() != TransactionStatus.CanBePosted)
             {
                 ShowDialog(Resource.String.transaction_not_voided);
                 onError(new Exception());
@@ -493,7 +494,7 @@ namespace Presentation.Models
 
         public async Task<bool> PostRetailTransactionRemotelyAsync()
         {
-            if (AppData.Transaction.GetStatus() != TransactionStatus.Voided)
+            if (AppData.Transaction.GetStatus() != TransactionStatus.Voided && AppData.Transaction.GetStatus() != TransactionStatus.CanBePosted)
             {
                 await ShowDialogAsync(Resource.String.transaction_not_voided);
                 return false;
@@ -517,7 +518,7 @@ namespace Presentation.Models
 
         public async Task<bool> PostPreCalcRetailTransactionRemotelyAsync()
         {
-            if (AppData.Transaction.GetStatus() != TransactionStatus.Voided)
+            if (AppData.Transaction.GetStatus() != TransactionStatus.Voided && AppData.Transaction.GetStatus() != TransactionStatus.CanBePosted)
             {
                 await ShowDialogAsync(Resource.String.transaction_not_voided);
                 return false;
@@ -526,6 +527,7 @@ namespace Presentation.Models
             {
                 OffLineRetailTransactionActionResult result = await transactionService.PostPreCalcRetailTransactionRemotelyAsync(remoteTransactionRepository,
                     remoteTerminalRepository, AppData.Transaction);
+                transactionService.MarkOffLineTransactionAsPosted(new TransactionRepository(), AppData.Transaction.Id, result.ID, result.TransactionNumber);
                 transactionService.DeleteTransactionHistory();
                 transactionService.DeleteTenderHistory();
                 transactionService.DeleteLocalRetailTransaction(AppData.Transaction);

@@ -340,6 +340,7 @@ namespace Presentation.Activities.Login
             if (AppData.TerminalGetCurrent(Activity).User != null)
             {
                 (Activity as PosActivity)?.LoggedIn();
+                AppData.Transaction = AppData.Transaction ?? transactionModel.LoadUnconcludedTransaction();
 
                 userName.Text = string.Empty;
                 password.Text = string.Empty;

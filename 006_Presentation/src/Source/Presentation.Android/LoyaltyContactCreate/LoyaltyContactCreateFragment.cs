@@ -60,7 +60,7 @@ namespace Presentation.Activities.LoyaltyContactCreate
                 return false;
             }
 
-            if (string.IsNullOrEmpty(email.Text))
+            if (string.IsNullOrEmpty(email.Text) || !email.Text.Contains("@"))
             {
                 var dialog = new AlertDialog.Builder(Activity);
                 dialog.SetMessage(GetString(Resource.String.ValidateEmail));

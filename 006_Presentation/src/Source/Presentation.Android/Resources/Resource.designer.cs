@@ -1007,6 +1007,18 @@ namespace Presentation
 			public const int SettingsScreenTrainingMode = 2131362287;
 
 			public const int RetailHomeScreenLogoff = 2131362288;
+
+			public const int PaymentAmount = 2131362289;
+
+			public const int PaymentCurrency = 2131362290;
+
+			public const int PaymentCurrencyRate = 2131362291;
+
+			public const int PaymentPayCurrency = 2131362292;
+
+			public const int RetailPosBarcode = 2131362293;
+
+			public const int PluMenuItems = 2131362294;
 		}
 
 		public class Integer

@@ -3,6 +3,7 @@ using Android.Content;
 using Android.OS;
 using Android.Support.V7.App;
 using Android.Util;
+using Presentation.Activities.Login;
 using Presentation.Utils;
 using static Presentation.Utils.Utils;
 
@@ -123,7 +124,7 @@ namespace Presentation.Activities.Base
             PreferenceUtils.Remove(this, PreferenceUtils.StaffLoggedIn);
 
             var intent = new Intent();
-            intent.SetClass(this, System.Type.GetType("Presentation.Activities.Login.LoginActivity"));
+            intent.SetClass(this, typeof(LoginActivity));
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
             StartActivity(intent);
         }

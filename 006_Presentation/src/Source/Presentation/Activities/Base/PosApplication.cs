@@ -49,6 +49,7 @@ namespace Presentation.Activities.Base
         {
             autoLogoffTimer.Elapsed -= AutoLogoffTimerOnElapsed;
             autoLogoffTimer.Stop();
+            transactionModel.SaveLocalRetailTransaction();
         }
 
         public void StartReplicationTimer()

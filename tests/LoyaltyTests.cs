@@ -1,0 +1,154 @@
+using AndroidHost;
+using Infrastructure.Data.WS.Contacts;
+using MelriVik.Mobile.POS.Core.Domain.Items;
+using MelriVik.Mobile.POS.Core.Domain.Transactions;
+using MelriVik.Mobile.POS.Core.Domain.Users;
+using Presentation.Activities.Base;
+using Presentation.Utils;
+using Xunit;
+using SQLiteItemRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items.ItemRepository;
+using SQLiteTerminalRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Terminals.TerminalRepository;
+using SQLiteTransactionRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions.TransactionRepository;
+using WSTransactionRepository = Infrastructure.Data.WS.Transactions.TransactionRepository;
+
+namespace Tests
+{
+    /// <summary>
+    /// Loyalty contacts, customers, the error log and hints (J13-J16), through the app on the device stand-in.
+    /// </summary>
+    public class LoyaltyTests : TestHome
+    {
+        /// <summary>
+        /// Starts the app on a fresh device (as a new process: no app state kept from another test), enters the
+        /// first-run settings (terminal P0001) and logs staff 101 in.
+        /// </summary>
+        private static AndroidDevice LogIn()
+        {
+            AppData.InitialReplicationDone = false;
+            AppData.Transaction = null;
+            AppData.Terminal = null;
+            var device = new AndroidDevice(typeof(PosActivity).Assembly);
+            device.Type("SettingsScreenTerminalId", "P0001");
+            device.Back();
+            device.Type("Username", "101");
+            device.Type("Password", "1234");
+            device.Tap("LoginButton");
+            return device;
+        }
+
+        /// <summary>
+        /// The contacts tab of the scan-and-look-up screen.
+        /// </summary>
+        private static AndroidDevice ContactSearch()
+        {
+            var device = LogIn();
+            device.Tap("RetailHomeScreenScanLookup");
+            device.Pick("retail_scan_lookup_fragment_tab_layout", 1);
+            return device;
+        }
+
+        private static void Search(AndroidDevice device, int searchType, string key)
+        {
+            device.Pick("loyaltyContactSearchFragmentSearchType", searchType);
+            device.Type("loyaltyContactSearchFragmentSearchKey", key);
+            device.Done("loyaltyContactSearchFragmentSearchKey");
+        }
+
+        /// <summary>
+        /// A coffee sale to card 1000001 posted to the back office, as the payment screen posts it.
+        /// </summary>
+        private static string PostSaleToSarah()
+        {
+            var service = new TransactionService(new SQLiteTransactionRepository());
+            var terminal = new SQLiteTerminalRepository().GetTerminal("P0001");
+            terminal.User = new User("101");
+            var transaction = service.CreateRetailTransaction(terminal);
+            service.AddItemToRetailTransaction(transaction, new ItemService(new SQLiteItemRepository()).GetRetailItemById("10010", ""), 2);
+            transaction.AddLoyaltyContact(new ContactRepository().GetLoyaltyContactByCardId("1000001"), true);
+            var remote = new WSTransactionRepository();
+            var calculated = service.CalculateRetailTransactionRemotely(remote, transaction).Transaction;
+            return service.PostRetailTransactionRemotely(remote, new Infrastructure.Data.WS.TerminalRepository(), calculated).Transaction.ReceiptNumber;
+        }
+
+        [Fact]
+        public void J13_ContactsAreFoundShownWithOffersAndPastSales()
+        {
+            using var device = ContactSearch();
+            Search(device, 2, "tom.baker@");
+            Assert.Contains("loyaltyContactSearchFragmentList[0]: Tom Baker | tom.baker@example.com", device.Screen());
+            Search(device, 3, "5550200");
+            Assert.Contains("loyaltyContactSearchFragmentList[0]: Sarah Miller", device.Screen());
+            Search(device, 0, "miller");
+            Assert.Contains("loyaltyContactSearchFragmentList[0]: Sarah Miller", device.Screen());
+
+            var receipt = PostSaleToSarah();
+            device.Menu("menu_scan_barcode");
+            device.Scan("<mobiledevice><cardid>1000001</cardid></mobiledevice>");
+            var details = device.Screen();
+            Assert.Contains("loyaltyContactDetailFragmentSchemeDescription: Harbour Club Gold", details);
+            Assert.Contains("loyaltyContactDetailFragmentItemPoints: 1,250 points", details);
+            Assert.Contains("loyaltyContactDetailFragmentAddress1: 12 Elm Street", details);
+            Assert.Contains("loyaltyContactDetailFragmentProfile: Newsletter", details);
+
+            device.Pick("LoyaltyContactTabLayout", 1);
+            Assert.Contains("LoyaltyContactOfferList[3]: Tea offer", device.Screen());
+            device.Pick("LoyaltyContactOfferList", 1);
+            device.Button("Take");
+            Assert.Contains("LoyaltyContactOfferList[1]: 10% off coffee beans | One purchase of coffee beans at 10% off | [x]", device.Screen());
+
+            device.Pick("LoyaltyContactTabLayout", 2);
+            var debug1 = device.Screen();
+            device.Pick("loyaltyContactTransactionFragmentList", 0);
+            var sale = device.Screen();
+            System.IO.File.WriteAllText("/tmp/loyal-debug.txt", debug1 + sale);
+            Assert.Contains("LoyaltyContactTransactionDetailActivity", sale);
+            Assert.Contains("Coffee beans", sale);
+            Assert.Contains("Subtotal", sale);
+            Assert.Contains("Total", sale);
+            Assert.Empty(device.Crashes);
+        }
+
+        [Fact]
+        public void J13_NewContactWithABadEmailIsRefused_AGoodOneIsCreatedAndShown()
+        {
+            using var device = ContactSearch();
+            device.Menu("menu_add");
+            device.Type("Username", "anna");
+            device.Type("Email", "anna.example.com");
+            device.Type("Password", "pw1");
+            device.Type("ConfirmPassword", "pw1");
+            device.Type("FirstName", "Anna");
+            device.Tap("CreateButton");
+            Assert.Contains("dialog: Enter a valid e-mail address.", device.Screen());
+
+            device.Button("OK");
+            device.Type("Email", "anna@example.com");
+            device.Done("FirstName");
+            var created = device.Screen();
+            Assert.Contains("loyaltyContactDetailFragmentName: Anna", created);
+            Assert.Contains("loyaltyContactDetailFragmentEmail: anna@example.com", created);
+        }
+
+        [Fact]
+        public void J15_AnErrorTheAppHandledIsListedOnTheErrorLog()
+        {
+            using var device = ContactSearch();
+            device.Menu("menu_add");
+            device.Type("Username", "sarah2");
+            device.Type("Email", "sarah.miller@example.com");
+            device.Type("Password", "pw1");
+            device.Type("ConfirmPassword", "pw1");
+            device.Type("FirstName", "Sarah");
+            device.Tap("CreateButton");
+            Assert.Contains("dialog: An error occurred.", device.Screen());
+            device.Button("OK");
+
+            device.Back();
+            device.Back();
+            device.Back();
+            device.Menu("login_errorlog");
+            device.Pick("ErrorLogList", 0);
+            Assert.Contains("User name or e-mail is already in use", device.Screen());
+        }
+    }
+}
