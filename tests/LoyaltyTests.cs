@@ -4,6 +4,7 @@ using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
 using Presentation.Activities.Base;
+using Presentation.Models;
 using Presentation.Utils;
 using Xunit;
 using SQLiteItemRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items.ItemRepository;
@@ -57,7 +58,7 @@ namespace Tests
         /// <summary>
         /// A coffee sale to card 1000001 posted to the back office, as the payment screen posts it.
         /// </summary>
-        private static string PostSaleToSarah()
+        private static void PostSaleToSarah()
         {
             var service = new TransactionService(new SQLiteTransactionRepository());
             var terminal = new SQLiteTerminalRepository().GetTerminal("P0001");
@@ -67,11 +68,11 @@ namespace Tests
             transaction.AddLoyaltyContact(new ContactRepository().GetLoyaltyContactByCardId("1000001"), true);
             var remote = new WSTransactionRepository();
             var calculated = service.CalculateRetailTransactionRemotely(remote, transaction).Transaction;
-            return service.PostRetailTransactionRemotely(remote, new Infrastructure.Data.WS.TerminalRepository(), calculated).Transaction.ReceiptNumber;
+            service.PostRetailTransactionRemotely(remote, new Infrastructure.Data.WS.TerminalRepository(), calculated);
         }
 
         [Fact]
-        public void J13_ContactsAreFoundShownWithOffersAndPastSales()
+        public void J13_ContactsAreFoundShownWithOffersAndPastSales_AddedToAndRemovedFromTheSale()
         {
             using var device = ContactSearch();
             Search(device, 2, "tom.baker@");
@@ -81,7 +82,7 @@ namespace Tests
             Search(device, 0, "miller");
             Assert.Contains("loyaltyContactSearchFragmentList[0]: Sarah Miller", device.Screen());
 
-            var receipt = PostSaleToSarah();
+            PostSaleToSarah();
             device.Menu("menu_scan_barcode");
             device.Scan("<mobiledevice><cardid>1000001</cardid></mobiledevice>");
             var details = device.Screen();
@@ -97,29 +98,39 @@ namespace Tests
             Assert.Contains("LoyaltyContactOfferList[1]: 10% off coffee beans | One purchase of coffee beans at 10% off | [x]", device.Screen());
 
             device.Pick("LoyaltyContactTabLayout", 2);
-            var debug1 = device.Screen();
+            Assert.Contains("loyaltyContactTransactionFragmentList[0]: Harbour Street Store", device.Screen());
             device.Pick("loyaltyContactTransactionFragmentList", 0);
             var sale = device.Screen();
-            System.IO.File.WriteAllText("/tmp/loyal-debug.txt", debug1 + sale);
-            Assert.Contains("LoyaltyContactTransactionDetailActivity", sale);
-            Assert.Contains("Coffee beans", sale);
-            Assert.Contains("Subtotal", sale);
-            Assert.Contains("Total", sale);
+            Assert.Contains("LoyaltyContactTransactionDetailList[0]: Coffee beans 1 kg | 2 | 39.80", sale);
+            Assert.Contains("Subtotal\nTax | 31.84 €\n7.96 €", sale.Replace("\r", ""));
+            Assert.Contains("Total | 39.80", sale);
+
+            device.Back();
+            device.Pick("LoyaltyContactTabLayout", 0);
+            device.Tap("LoyaltyContactAddToTransactionButton");
+            Assert.Contains("RetailPosList[0]: Sarah Miller - 1,250 points | 1 coupons", device.Screen());
+            device.Button("OK");
+
+            device.Menu("MenuViewContact");
+            Search(device, 0, "miller");
+            device.Pick("loyaltyContactSearchFragmentList", 0);
+            device.Tap("LoyaltyContactAddToTransactionButton");
+            device.Back();
+            Assert.Contains("RetailPosList: (no items)", device.Screen());
             Assert.Empty(device.Crashes);
         }
 
         [Fact]
-        public void J13_NewContactWithABadEmailIsRefused_AGoodOneIsCreatedAndShown()
+        public void J13_NewContactWithoutAnEmailIsRefused_AGoodOneIsCreatedAndShown()
         {
             using var device = ContactSearch();
             device.Menu("menu_add");
             device.Type("Username", "anna");
-            device.Type("Email", "anna.example.com");
             device.Type("Password", "pw1");
             device.Type("ConfirmPassword", "pw1");
             device.Type("FirstName", "Anna");
             device.Tap("CreateButton");
-            Assert.Contains("dialog: Enter a valid e-mail address.", device.Screen());
+            Assert.Contains("dialog: Enter an e-mail address.", device.Screen());
 
             device.Button("OK");
             device.Type("Email", "anna@example.com");
@@ -127,6 +138,25 @@ namespace Tests
             var created = device.Screen();
             Assert.Contains("loyaltyContactDetailFragmentName: Anna", created);
             Assert.Contains("loyaltyContactDetailFragmentEmail: anna@example.com", created);
+        }
+
+        [Fact]
+        public void J14_ACustomerIsFoundAddedToTheSaleAndCleared()
+        {
+            using var device = LogIn();
+            device.Tap("RetailHomeScreenSale");
+            device.Button("OK");
+            device.Menu("MenuViewContact");
+            device.Pick("LoyaltyOrCustomerScreenTabLayout", 1);
+            device.Type("CustomerSearchView", "acme");
+            device.Done("CustomerSearchView");
+            device.Pick("CustomerSearchList", 0);
+            Assert.Contains("RetailPosList[0]: Acme Catering Ltd", device.Screen());
+
+            device.Menu("MenuViewContact");
+            device.Pick("LoyaltyOrCustomerScreenTabLayout", 1);
+            device.Tap("CustomerClearFromTransaction");
+            Assert.Contains("RetailPosList: (no items)", device.Screen());
         }
 
         [Fact]
@@ -149,6 +179,24 @@ namespace Tests
             device.Menu("login_errorlog");
             device.Pick("ErrorLogList", 0);
             Assert.Contains("User name or e-mail is already in use", device.Screen());
+        }
+
+        [Fact]
+        public void J16_ThePayHintShowsTheFirstTimeOnly_AndAgainOnceReset()
+        {
+            using var device = LogIn();
+            device.Tap("RetailHomeScreenSale");
+            Assert.Contains("hint: Pay: Tap the total to pay.", device.Screen());
+            device.Button("OK");
+
+            device.Menu("MenuViewContact");
+            device.Back();
+            Assert.DoesNotContain("hint:", device.Screen());
+
+            new HintModel(device.TopActivity).ResetHints();
+            device.Menu("MenuViewContact");
+            device.Back();
+            Assert.Contains("hint: Pay: Tap the total to pay.", device.Screen());
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using MelriVik.Mobile.POS.Core.Domain.Base;
 
 namespace MelriVik.Mobile.POS.Core.Domain.Items
@@ -20,5 +21,14 @@ namespace MelriVik.Mobile.POS.Core.Domain.Items
         public string VariantDimension5 { get; set; }
 
         public string VariantDimension6 { get; set; }
+
+        /// <summary>
+        /// The variant's dimension values, as shown on a sale line.
+        /// </summary>
+        public override string ToString()
+        {
+            return string.Join(" ", new[] { VariantDimension1, VariantDimension2, VariantDimension3, VariantDimension4, VariantDimension5, VariantDimension6 }
+                .Where(dimension => !string.IsNullOrEmpty(dimension)));
+        }
     }
 }

@@ -62,12 +62,14 @@ namespace Presentation.Models
         public void AddItemToRetailTransaction(RetailItem item, Variant variant, decimal qty = 1, int originalTransactionLineNo = 0)
         {
             RetailItemModel itemModel = new RetailItemModel(Context);
+            UnitOfMeasure unitOfMeasure = item.UnitOfMeasure;
             item = itemModel.GetRetailItemById(item.Id);
 
             if (!(item is UnknownItem))
             {
                 CreateRetailTransaction();
                 item.SelectedVariant = variant;
+                item.UnitOfMeasure = unitOfMeasure ?? item.UnitOfMeasure;
                 transactionService.AddItemToRetailTransaction(AppData.Transaction, item, qty, originalTransactionLineNo);
                 SendBroadcast("Com.Melrivik.Omni.Pos.RetailItemAddedToTransaction");
             }

@@ -77,10 +77,13 @@ namespace Presentation.Models
             var result = await GetRetailItemByBarcode(code);
             if (result != null && !(result.RetailItem is UnknownItem))
             {
-                if (AppData.TerminalGetCurrent(Context).TerminalType != TerminalType.POS)
+                if (AppData.TerminalGetCurrent(Context).TerminalType == TerminalType.POS)
                 {
                     var model = new TransactionModel(Context);
                     model.AddItemToRetailTransaction(result.RetailItem, result.RetailItem.SelectedVariant, result.Qty, 0);
+                    var line = AppData.Transaction.GetSaleLine(AppData.Transaction.NumberOfSaleLines);
+                    if (result.Price != 0m && line.UnitPriceWithTax.Value == 0m)
+                        model.OverrideSaleLinePrice(line, result.Price);
                 }
                 else
                 {

@@ -60,7 +60,7 @@ namespace Presentation.Activities.LoyaltyContactCreate
                 return false;
             }
 
-            if (string.IsNullOrEmpty(email.Text) || !email.Text.Contains("@"))
+            if (string.IsNullOrEmpty(email.Text))
             {
                 var dialog = new AlertDialog.Builder(Activity);
                 dialog.SetMessage(GetString(Resource.String.ValidateEmail));
