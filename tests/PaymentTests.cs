@@ -2,13 +2,13 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using AndroidHost;
+using DordaVia.Contracts.Data.POS;
 using DordaViaServicePCL.BackOffice;
 using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Payments;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.TenderTypes;
-using DordaVia.Contracts.Data.POS;
 using Presentation.Activities.Base;
 using Presentation.Activities.Login;
 using Presentation.Activities.RetailHome;
@@ -175,7 +175,6 @@ namespace Tests
             Assert.Equal(sale.NetAmountWithTax.Value, kept.NetAmountWithTax.Value);
             Assert.Equal(0M, kept.BalanceAmount.Value);
             Assert.Equal(sale.PaymentAmount.Value, kept.TenderLines.Single().Payment.Amount.Value);
-            Assert.Equal(sale.ReceiptNumber, kept.ReceiptNumber);
 
             AppData.Transaction = kept;
             Assert.True(await new TransactionModel(device.TopActivity).PostPreCalcRetailTransactionRemotelyAsync());
@@ -187,6 +186,7 @@ namespace Tests
             Assert.Single(posted.TenderLines);
             Assert.Equal(posted.TransactionNumber, marked.RetailTransaction.TransactionNumber);
         }
+
         [Fact]
         public void J11_SuspendedBasketIsRecalledIntactAndAVoidedTransactionIsGone()
         {

@@ -6,11 +6,13 @@ using Android.Views;
 using Presentation.Activities.Base;
 using Presentation.Activities.RetailPos;
 using Presentation.Activities.RetailScanLookup;
+using Presentation.Activities.SuspendedTransactions;
 
 namespace Presentation.Activities.RetailHome
 {
     /// <summary>
-    /// The home screen after login: start a sale, look up items and contacts, or log off back to the login screen.
+    /// The home screen after login: start a sale, look up items and contacts, recall a suspended transaction, or log off
+    /// back to the login screen.
     /// </summary>
     [Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class RetailHomeActivity : PosActivity, View.IOnClickListener
@@ -21,6 +23,7 @@ namespace Presentation.Activities.RetailHome
 
             FindViewById(Resource.Id.RetailHomeScreenSale).SetOnClickListener(this);
             FindViewById(Resource.Id.RetailHomeScreenScanLookup).SetOnClickListener(this);
+            FindViewById(Resource.Id.RetailHomeScreenRecall).SetOnClickListener(this);
             FindViewById(Resource.Id.RetailHomeScreenLogoff).SetOnClickListener(this);
         }
 
@@ -43,6 +46,12 @@ namespace Presentation.Activities.RetailHome
                     var lookupIntent = new Intent();
                     lookupIntent.SetClass(this, typeof(RetailScanLookupActivity));
                     StartActivity(lookupIntent);
+                    break;
+
+                case Resource.Id.RetailHomeScreenRecall:
+                    var recallIntent = new Intent();
+                    recallIntent.SetClass(this, typeof(SuspendedTransactionsActivity));
+                    StartActivity(recallIntent);
                     break;
 
                 case Resource.Id.RetailHomeScreenLogoff:
