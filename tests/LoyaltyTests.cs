@@ -20,29 +20,11 @@ namespace Tests
     public class LoyaltyTests : TestHome
     {
         /// <summary>
-        /// Starts the app on a fresh device (as a new process: no app state kept from another test), enters the
-        /// first-run settings (terminal P0001) and logs staff 101 in.
-        /// </summary>
-        private static AndroidDevice LogIn()
-        {
-            AppData.InitialReplicationDone = false;
-            AppData.Transaction = null;
-            AppData.Terminal = null;
-            var device = new AndroidDevice(typeof(PosActivity).Assembly);
-            device.Type("SettingsScreenTerminalId", "P0001");
-            device.Back();
-            device.Type("Username", "101");
-            device.Type("Password", "1234");
-            device.Tap("LoginButton");
-            return device;
-        }
-
-        /// <summary>
         /// The contacts tab of the scan-and-look-up screen.
         /// </summary>
         private static AndroidDevice ContactSearch()
         {
-            var device = LogIn();
+            var device = AppStart.LaunchAndLogIn();
             device.Tap("RetailHomeScreenScanLookup");
             device.Pick("retail_scan_lookup_fragment_tab_layout", 1);
             return device;
@@ -143,7 +125,7 @@ namespace Tests
         [Fact]
         public void J14_ACustomerIsFoundAddedToTheSaleAndCleared()
         {
-            using var device = LogIn();
+            using var device = AppStart.LaunchAndLogIn();
             device.Tap("RetailHomeScreenSale");
             device.Button("OK");
             device.Menu("MenuViewContact");
@@ -184,7 +166,7 @@ namespace Tests
         [Fact]
         public void J16_ThePayHintShowsTheFirstTimeOnly_AndAgainOnceReset()
         {
-            using var device = LogIn();
+            using var device = AppStart.LaunchAndLogIn();
             device.Tap("RetailHomeScreenSale");
             Assert.Contains("hint: Pay: Tap the total to pay.", device.Screen());
             device.Button("OK");

@@ -28,29 +28,6 @@ namespace Tests
     /// </summary>
     public class PaymentTests : TestHome
     {
-        public PaymentTests()
-        {
-            // A new app process: nothing is shared with the previous run.
-            AppData.InitialReplicationDone = false;
-            AppData.Terminal = null;
-            AppData.Transaction = null;
-        }
-
-        /// <summary>
-        /// Starts the app on a fresh device, enters the first-run settings (terminal P0001) and logs staff 101 in.
-        /// </summary>
-        private static AndroidDevice LogIn()
-        {
-            var device = new AndroidDevice(typeof(PosActivity).Assembly);
-            device.Type("SettingsScreenTerminalId", "P0001");
-            device.Type("SettingsScreenUpdateFrequency", "0");
-            device.Back();
-            device.Type("Username", "101");
-            device.Type("Password", "1234");
-            device.Tap("LoginButton");
-            return device;
-        }
-
         /// <summary>
         /// Opens the sales screen (closing the first-time hint) and adds the items by barcode or item id.
         /// </summary>
@@ -73,7 +50,7 @@ namespace Tests
         /// </summary>
         private static AndroidDevice ToPayment(params string[] codes)
         {
-            var device = LogIn();
+            var device = AppStart.LaunchAndLogIn();
             Sell(device, codes);
             device.Tap("pos_total_pay");
             return device;
@@ -149,7 +126,7 @@ namespace Tests
         [Fact]
         public async Task J10_SaleKeptOfflineIsReadBackWholeThenSentAndMarkedPosted()
         {
-            using var device = LogIn();
+            using var device = AppStart.LaunchAndLogIn();
             var repository = new SQLiteTransactionRepository();
             var service = new TransactionService(repository);
             var terminal = new SQLiteTerminalRepository().GetTerminal("P0001");
@@ -190,7 +167,7 @@ namespace Tests
         [Fact]
         public void J11_SuspendedBasketIsRecalledIntactAndAVoidedTransactionIsGone()
         {
-            using var device = LogIn();
+            using var device = AppStart.LaunchAndLogIn();
             Sell(device, "5701234000017", "10020");
             device.Menu("home");
             device.Pick("RecyclerView", 4);
@@ -220,7 +197,7 @@ namespace Tests
         public void J12_BasketOpenAtAutoLogOffIsThereAfterLoggingInAgain()
         {
             BackOfficeStore.Change(data => data.Terminals.Single(t => t.Id == "P0001").ALogOff = 1);
-            using (var device = LogIn())
+            using (var device = AppStart.LaunchAndLogIn())
             {
                 Sell(device, "5701234000017", "10020");
                 device.Wait(TimeSpan.FromSeconds(62));
@@ -232,9 +209,7 @@ namespace Tests
             AppData.Terminal = null;
             using (var device = new AndroidDevice(typeof(PosActivity).Assembly))
             {
-                device.Type("Username", "101");
-                device.Type("Password", "1234");
-                device.Tap("LoginButton");
+                AppStart.LogIn(device);
                 device.Tap("RetailHomeScreenSale");
                 var screen = device.Screen();
                 Assert.Contains("Coffee beans 1 kg | Qty 1", screen);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Linq;
 using DordaVia.Contracts.Data;
 using DordaViaServicePCL.BackOffice;
@@ -52,12 +51,9 @@ namespace Tests
 
         private static long Scalar(string sql)
         {
-            // Mono.Data.Sqlite, which the app's repositories use, by name: the tests hold no reference of their own to it.
-            using (var connection = (DbConnection)Activator.CreateInstance(Type.GetType("Mono.Data.Sqlite.SqliteConnection, Mono.Data.Sqlite"), SqliteHelper.DatabaseConnectionString()))
-            using (var command = connection.CreateCommand())
+            using (var connection = new Connection())
+            using (var command = connection.CreateCommand(sql))
             {
-                connection.Open();
-                command.CommandText = sql;
                 return Convert.ToInt64(command.ExecuteScalar());
             }
         }

@@ -16,16 +16,7 @@ namespace Tests
 
         public SalesTests()
         {
-            AppData.InitialReplicationDone = false;
-            AppData.Terminal = null;
-            AppData.Transaction = null;
-            device = new AndroidDevice(typeof(PosApplication).Assembly);
-            device.Type("SettingsScreenTerminalId", "P0001");
-            device.Type("SettingsScreenUpdateFrequency", "0");
-            device.Back();
-            device.Type("Username", "101");
-            device.Type("Password", "1234");
-            device.Tap("LoginButton");
+            device = AppStart.LaunchAndLogIn();
         }
 
         public new void Dispose()

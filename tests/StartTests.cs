@@ -27,11 +27,7 @@ namespace Tests
 
         public StartTests()
         {
-            // A new app process: nothing is shared with the previous run.
-            AppData.InitialReplicationDone = false;
-            AppData.Terminal = null;
-            AppData.Transaction = null;
-            device = new AndroidDevice(typeof(PosApplication).Assembly);
+            device = AppStart.Launch();
         }
 
         public new void Dispose()
@@ -40,21 +36,14 @@ namespace Tests
             base.Dispose();
         }
 
-        /// <summary>Leaves the first-start settings with the seeded terminal, back to the login screen and its replication.</summary>
         private string FirstStart(string terminalId = "P0001")
         {
-            device.Type("SettingsScreenTerminalId", terminalId);
-            device.Type("SettingsScreenUpdateFrequency", "0");
-            device.Back();
-            return device.Screen();
+            return AppStart.FirstStart(device, terminalId);
         }
 
         private string LogIn(string staffId, string password)
         {
-            device.Type("Username", staffId);
-            device.Type("Password", password);
-            device.Tap("LoginButton");
-            return device.Screen();
+            return AppStart.LogIn(device, staffId, password);
         }
 
         [Fact]

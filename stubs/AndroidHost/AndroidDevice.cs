@@ -23,20 +23,17 @@ namespace AndroidHost
     {
         private readonly UiLooper looper;
         private readonly DeviceRuntime runtime;
-        private readonly TimeSpan idleTimeout;
+        private readonly TimeSpan idleTimeout = TimeSpan.FromMinutes(2);
         private readonly System.Collections.Generic.List<Exception> crashes = new System.Collections.Generic.List<Exception>();
 
-        /// <param name="app">The app's assembly (Presentation).</param>
-        /// <param name="resources">The app's Resources folder; by default Resources next to the app's assembly.</param>
-        /// <param name="idleTimeout">How long a command may keep the app busy; by default two minutes.</param>
-        public AndroidDevice(Assembly app, string resources = null, TimeSpan? idleTimeout = null)
+        /// <param name="app">The app's assembly (Presentation); its Resources folder is read from beside it.</param>
+        public AndroidDevice(Assembly app)
         {
-            this.idleTimeout = idleTimeout ?? TimeSpan.FromMinutes(2);
             looper = new UiLooper(Crashed);
             runtime = new DeviceRuntime(looper);
             Device.Host = runtime;
             Device.PackageName = app.GetName().Name.ToLowerInvariant();
-            Device.Table = new ResourceTable(app, resources ?? Path.Combine(Path.GetDirectoryName(app.Location), "Resources"));
+            Device.Table = new ResourceTable(app, Path.Combine(Path.GetDirectoryName(app.Location), "Resources"));
             Device.Resources = new Resources(Device.Table);
 
             var applicationType = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null) ?? typeof(Application);

@@ -1,5 +1,5 @@
 // Stand-in for the Android device, its command line: starts the app and reads one command a line from standard input,
-// printing the screen after each. Arguments: [app assembly path] [Resources folder]; by default the Presentation app.
+// printing the screen after each.
 using System;
 using System.IO;
 using System.Reflection;
@@ -8,13 +8,12 @@ namespace AndroidHost
 {
     public static class Program
     {
-        public static int Main(string[] args)
+        public static int Main()
         {
             AndroidDevice device;
             try
             {
-                var app = args.Length > 0 ? Assembly.LoadFrom(Path.GetFullPath(args[0])) : Assembly.Load("Presentation");
-                device = new AndroidDevice(app, args.Length > 1 ? args[1] : null);
+                device = new AndroidDevice(Assembly.Load("Presentation"));
             }
             catch (Exception e) when (e is ArgumentException || e is IOException || e is TimeoutException)
             {

@@ -86,7 +86,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
             : this(originalTransaction.terminal, originalTransaction.priceCalculator, originalTransaction.taxCalculator)
         {
             Id = id;
-            TransactionNumber = transactionNumber;
+            TransactionNumber = transactionNumber ?? string.Empty;
             ReceiptNumber = receiptNumber;
             BeginDateTime = originalTransaction.BeginDateTime;
             EndDateTime = transactionDate;

@@ -323,7 +323,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                         cmd.Parameters.Add(isConcluded);
 
                         id.Value = transaction.Id;
-                        transactionno.Value = transaction.TransactionNumber ?? string.Empty;
+                        transactionno.Value = transaction.TransactionNumber;
                         storeId.Value = transaction.Terminal.Store.Id;
                         terminalId.Value = transaction.Terminal.Id;
                         staffId.Value = transaction.Terminal.User.Id;
