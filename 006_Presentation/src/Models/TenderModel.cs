@@ -34,6 +34,10 @@ namespace Presentation.Models
                 var newPayment = new CashPayment();
                 newPayment.Amount = amount;
                 newPayment.TenderType = tenderType;
+                newPayment.DateTime = DateTime.UtcNow;
+                newPayment.StoreId = AppData.TerminalGetCurrent(Context).Store.Id;
+                newPayment.TerminalId = AppData.TerminalGetCurrent(Context).Id;
+                newPayment.StaffId = AppData.TerminalGetCurrent(Context).User.Id;
 
                 transaction.AddTenderLine(newPayment);
             }
@@ -112,6 +116,10 @@ namespace Presentation.Models
                 var newPayment = new CardPayment();
                 newPayment.Amount = amount;
                 newPayment.TenderType = tenderType;
+                newPayment.DateTime = DateTime.UtcNow;
+                newPayment.StoreId = AppData.TerminalGetCurrent(Context).Store.Id;
+                newPayment.TerminalId = AppData.TerminalGetCurrent(Context).Id;
+                newPayment.StaffId = AppData.TerminalGetCurrent(Context).User.Id;
                 transaction.AddTenderLine(newPayment);
 
             }
