@@ -4,7 +4,6 @@ using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
 using Presentation.Activities.Base;
-using Presentation.Models;
 using Presentation.Utils;
 using Xunit;
 using SQLiteItemRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items.ItemRepository;
@@ -164,21 +163,31 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_ThePayHintShowsTheFirstTimeOnly_AndAgainOnceReset()
+        public void J16_ThePayHintShowsTheFirstTimeOnly_AgainOnceResetAndNotOnceCleared()
         {
             using var device = AppStart.LaunchAndLogIn();
             device.Tap("RetailHomeScreenSale");
             Assert.Contains("hint: Pay: Tap the total to pay.", device.Screen());
             device.Button("OK");
 
-            device.Menu("MenuViewContact");
             device.Back();
+            device.Button("OK");
+            device.Tap("RetailHomeScreenSale");
             Assert.DoesNotContain("hint:", device.Screen());
-
-            new HintModel(device.TopActivity).ResetHints();
-            device.Menu("MenuViewContact");
             device.Back();
+            device.Button("OK");
+
+            device.Menu("MenuViewResetHints");
+            device.Tap("RetailHomeScreenSale");
             Assert.Contains("hint: Pay: Tap the total to pay.", device.Screen());
+            device.Button("OK");
+            device.Back();
+            device.Button("OK");
+
+            device.Menu("MenuViewResetHints");
+            device.Menu("MenuViewClearHints");
+            device.Tap("RetailHomeScreenSale");
+            Assert.DoesNotContain("hint:", device.Screen());
         }
     }
 }

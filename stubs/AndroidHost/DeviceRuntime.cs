@@ -233,7 +233,7 @@ namespace AndroidHost
             activity.PerformDestroy();
             lock (Overlays)
             {
-                Overlays.RemoveAll(o => o is Dialog dialog && dialog.Context == activity);
+                Overlays.RemoveAll(o => o is Dialog dialog && dialog.Context == activity || o is ShowcaseView hint && hint.Activity == activity);
             }
             if (resultTargets.Remove(activity, out var target))
             {

@@ -1,5 +1,5 @@
 // Stand-in for the ShowcaseView binding's Com.Github.Amlcurran.Showcaseview.ShowcaseView: a hint over a view; the
-// built hint is recorded for the device host to print until it is dismissed.
+// built hint is recorded for the device host to print until it is dismissed or its activity is gone.
 using Android.App;
 using Android.Runtime;
 using Android.Widget;
@@ -9,11 +9,14 @@ namespace Com.Github.Amlcurran.Showcaseview
 {
     public class ShowcaseView : Java.Lang.Object
     {
-        private ShowcaseView(string title, string text)
+        private ShowcaseView(Activity activity, string title, string text)
         {
+            Activity = activity;
             Title = title;
             Text = text;
         }
+
+        internal Activity Activity { get; }
 
         internal string Title { get; }
 
@@ -63,7 +66,7 @@ namespace Com.Github.Amlcurran.Showcaseview
 
             public ShowcaseView Build()
             {
-                var view = new ShowcaseView(title, text);
+                var view = new ShowcaseView(activity, title, text);
                 Device.Host.Show(view);
                 return view;
             }

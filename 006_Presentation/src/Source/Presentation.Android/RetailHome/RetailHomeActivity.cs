@@ -7,12 +7,13 @@ using Presentation.Activities.Base;
 using Presentation.Activities.RetailPos;
 using Presentation.Activities.RetailScanLookup;
 using Presentation.Activities.SuspendedTransactions;
+using Presentation.Models;
 
 namespace Presentation.Activities.RetailHome
 {
     /// <summary>
     /// The home screen after login: start a sale, look up items and contacts, recall a suspended transaction, or log off
-    /// back to the login screen.
+    /// back to the login screen; its menu clears the hints or shows them again.
     /// </summary>
     [Activity(ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class RetailHomeActivity : PosActivity, View.IOnClickListener
@@ -58,6 +59,27 @@ namespace Presentation.Activities.RetailHome
                     LogoffToLogin();
                     break;
             }
+        }
+
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            MenuInflater.Inflate(Resource.Menu.RetailHomeMenu, menu);
+            return base.OnCreateOptionsMenu(menu);
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            switch (item.ItemId)
+            {
+                case Resource.Id.MenuViewClearHints:
+                    new HintModel(this).ClearHints();
+                    return true;
+
+                case Resource.Id.MenuViewResetHints:
+                    new HintModel(this).ResetHints();
+                    return true;
+            }
+            return base.OnOptionsItemSelected(item);
         }
 
         public override void OnBackPressed()
