@@ -71,7 +71,8 @@ namespace Tests
 
             Pay(device, "PaymentPayCard", "20");
             Assert.Contains("PaymentBalance: 8.25 €", device.Screen());
-            var card = new TransactionService(new SQLiteTransactionRepository()).GetTenderHistory().Single().TenderLine.Payment;
+            var transactionService = new TransactionService(new SQLiteTransactionRepository());
+            var card = transactionService.GetTenderHistory().Single().TenderLine.Payment;
             Assert.Equal(("3", "P0001", "S0001", "101"), (card.TenderType.Id, card.TerminalId, card.StoreId, card.StaffId));
             Pay(device, "PaymentPayCash", "20");
             Assert.Contains("dialog: Receipt - Change back 11.75 €", device.Screen());
@@ -88,7 +89,7 @@ namespace Tests
             var receiptNumber = BackOfficeStore.Read(data => data.Sales.Single().ReceiptNumber);
             var found = new WSTransactionRepository().GetTransactionByReceiptNumber(receiptNumber);
             Assert.Equal(3, found.SaleLines.Count);
-            Assert.Empty(new TransactionService(new SQLiteTransactionRepository()).GetTenderHistory());
+            Assert.Empty(transactionService.GetTenderHistory());
             Assert.Empty(new ExceptionRepository().GetNLatestExceptions(10));
             Assert.Empty(device.Crashes);
         }
