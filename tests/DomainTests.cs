@@ -45,6 +45,15 @@ namespace Tests
             Assert.Empty(result.BarcodeSegmentsValues);
         }
 
+        [Fact]
+        public void BarcodeWithAMaskPrefixButTooShortForItsSegmentsMatchesNoMask()
+        {
+            var result = BarcodeParser.Parse(new[] { PriceMask() }, "22400");
+
+            Assert.Null(result.Mask);
+            Assert.Equal("22400", result.Barcode);
+        }
+
         [Theory]
         [InlineData(CurrencyRoundingMethod.RoundNearest, "1.25")]
         [InlineData(CurrencyRoundingMethod.RoundDown, "1.20")]

@@ -38,6 +38,12 @@ namespace MelriVik.Mobile.POS.Core.Domain.Barcodes
 
             foreach (var segment in mask.Segments)
             {
+                //A barcode too short for the mask's segments does not match it
+                if (remainBarcode.Length < segment.Length)
+                {
+                    return null;
+                }
+
                 result.BarcodeSegmentsValues.Add(new BarcodeParseResult.BarcodeSegmentValue
                 {
                     Segment = segment,
