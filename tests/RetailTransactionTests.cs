@@ -8,6 +8,7 @@ using MelriVik.Mobile.POS.Core.Domain.Payments.Exceptions;
 using MelriVik.Mobile.POS.Core.Domain.TenderTypes;
 using MelriVik.Mobile.POS.Core.Domain.Terminals;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
+using MelriVik.Mobile.POS.Core.Domain.Transactions.Discounts;
 using MelriVik.Mobile.POS.Core.Domain.Transactions.Exceptions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
 using Xunit;
@@ -150,6 +151,17 @@ namespace Tests
             Assert.Equal(2.50M, transaction.DiscountAmountWithTax.Value);
             Assert.Equal(22.50M, transaction.NetAmountWithTax.Value);
             Assert.Equal(4.50M, transaction.TaxAmount.Value);
+        }
+
+        [Fact]
+        public void LineDiscountPercentage_AppliesToWhatTheAutomaticDiscountsLeave()
+        {
+            Add("A", 2);
+            transaction.GetSaleLine(1).AutomaticDiscounts.Add(new AutomaticDiscount(euro, 4.00M, 5.00M, 0M, "Mix and match"));
+            transaction.SetLineDiscountPercentage(1, 10M);
+
+            Assert.Equal(7.00M, transaction.DiscountAmountWithTax.Value);
+            Assert.Equal(18.00M, transaction.NetAmountWithTax.Value);
         }
 
         [Fact]

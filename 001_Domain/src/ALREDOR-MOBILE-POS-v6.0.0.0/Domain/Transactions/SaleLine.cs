@@ -481,7 +481,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
             {
                 decimal discountPercentage = lineDiscount.Percentage / 100;
 
-                decimal amountWithTax = (grossAmountWithTax.Value - automaticDiscountAmountWithTax.Value - totalDiscount.AmountWithTax.Value) * discountPercentage;
+                decimal amountWithTax = (grossAmountWithTax.Value - automaticDiscounts.Sum(discount => discount.AmountWithTax.Value) - totalDiscount.AmountWithTax.Value) * discountPercentage;
                 decimal amount = amountWithTax / (1 + taxPercentageCoefficient);
 
                 discountAmountWithTax.Value += amountWithTax;
