@@ -189,7 +189,9 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
                 bool doesTransactionContainSentItems = false;
                 foreach (SaleLine saleLine in this.SaleLines)
                 {
-                    if (!SaleLineContainsUnsentItem(saleLine))
+                    //A voided line counts as sent only when it reached the kitchen before it was voided
+                    if (!SaleLineContainsUnsentItem(saleLine)
+                        && !(saleLine.Voided && (KitchenStatus.ShouldPromptSendToKitchen(saleLine.LineKitchenStatusRO) || saleLine.LineKitchenStatusRO == "")))
                     {
                         doesTransactionContainSentItems = true;
                     }
