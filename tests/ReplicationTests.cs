@@ -5,6 +5,7 @@ using DordaVia.Contracts.Data;
 using DordaViaServicePCL.BackOffice;
 using Infrastructure.Replication;
 using MelriVik.Mobile.POS.Core.Domain.Items.SpecialCase;
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Currencies;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items;
@@ -107,6 +108,19 @@ namespace Tests
             Assert.Equal(1, Scalar("SELECT RECORDCOUNT FROM REPLICATIONSTATUS WHERE TABLENAME = 'Item'"));
             Assert.Equal(1, Scalar("SELECT RECORDCOUNT FROM REPLICATIONSTATUS WHERE TABLENAME = 'Barcode'"));
             Assert.Equal(0, Scalar("SELECT RECORDCOUNT FROM REPLICATIONSTATUS WHERE TABLENAME = 'Price'"));
+        }
+
+        [Fact]
+        public void DeltaReplicationDeletesOnlyTheExchangeRateOfTheDeletedDate()
+        {
+            var main = new Main("");
+            main.ReplicateAll(StoreId, TerminalId, true, 0);
+            BackOfficeStore.Change(d => d.CurrencyExchRates.Add(new DordaVia.Contracts.Data.POS.CurrencyExchRate { CC = "GBP", SD = new DateTime(2026, 1, 1), CF = 0.87 }));
+            BackOfficeStore.Change(d => d.CurrencyExchRates.Single(r => r.CC == "GBP" && r.SD.Year == 2020).Del = true);
+
+            main.ReplicateAll(StoreId, TerminalId, false, 0);
+
+            Assert.Equal(0.87M, new CurrencyRepository().GetCurrencyExchRate("GBP").CurrencyFactor);
         }
 
         [Fact]

@@ -60,7 +60,7 @@ VALUES(
                         {
                             if (currency.Del)
                             {
-                                Delete(currency.CC, conn);
+                                Delete(currency.CC, currency.SD, conn);
                             }
                             else
                             {
@@ -78,12 +78,13 @@ VALUES(
             }
         }
 
-        private void Delete(string Id, SqliteConnection conn)
+        private void Delete(string Id, DateTime startingDate, SqliteConnection conn)
         {
             using (SqliteCommand command = conn.CreateCommand())
             {
-                command.CommandText = "delete from CURRENCYEXCHRATE where CurrencyCode = @CURRENCYCODE";
+                command.CommandText = "delete from CURRENCYEXCHRATE where CurrencyCode = @CURRENCYCODE and StartingDate = @STARTINGDATE";
                 command.Parameters.Add(new SqliteParameter("@CURRENCYCODE", DbType.String) { Value = Id });
+                command.Parameters.Add(new SqliteParameter("@STARTINGDATE", DbType.DateTime) { Value = startingDate });
                 command.ExecuteNonQuery();
             }
         }
