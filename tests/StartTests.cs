@@ -3,6 +3,7 @@ using System.Linq;
 using AndroidHost;
 using DordaViaServicePCL;
 using DordaViaServicePCL.BackOffice;
+using MelriVik.Mobile.POS.Core.Domain.Terminals.SpecialCase;
 using MelriVik.Mobile.POS.Core.Domain.Users.SpecialCase;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items;
@@ -69,6 +70,15 @@ namespace Tests
             device.Menu("login_settings");
             Assert.Contains("SettingsScreenTerminalId: P0002", device.Screen());
             Assert.Contains("SettingsScreenTimeout: 45", device.Screen());
+        }
+
+        [Fact]
+        public void TerminalOfAStoreMissingFromTheDatabaseHasTheUnknownStore()
+        {
+            BackOfficeStore.Change(d => d.Stores.Single(s => s.Id == "S0001").Del = true);
+            FirstStart();
+
+            Assert.IsType<UnknownStore>(AppData.Terminal.Store);
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Terminals
                     else
                     {
                         var store = new StoreProvider();
-                        terminals[0].Store = store.Get(connection, terminals[0].Store.Id);
+                        terminals[0].Store = store.Get(connection, terminals[0].Store.Id) ?? new UnknownStore();
                     }
                     return terminals[0];
                 }
