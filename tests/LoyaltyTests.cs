@@ -1,11 +1,16 @@
+using System.Linq;
 using AndroidHost;
+using DordaViaServicePCL.BackOffice;
 using Infrastructure.Data.WS.Contacts;
 using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport;
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
 using Presentation.Activities.Base;
 using Presentation.Utils;
 using Xunit;
+using SQLiteCustomerRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Customers.CustomerRepository;
 using SQLiteItemRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items.ItemRepository;
 using SQLiteTerminalRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Terminals.TerminalRepository;
 using SQLiteTransactionRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions.TransactionRepository;
@@ -138,6 +143,17 @@ namespace Tests
             device.Pick("LoyaltyOrCustomerScreenTabLayout", 1);
             device.Tap("CustomerClearFromTransaction");
             Assert.Contains("RetailPosList: (no items)", device.Screen());
+        }
+
+        [Fact]
+        public void J14_CustomersOnTheDeviceAreFoundByNamesWithExtraSpaces()
+        {
+            DB.CreateTables("S0001");
+            new CustomerImportRepository().Save(BackOfficeStore.Read(d => d.Customers));
+            var customers = new SQLiteCustomerRepository();
+
+            Assert.Equal(new[] { "Jane Doe" }, customers.CustomerSearch("Jane ").Select(c => c.Name));
+            Assert.Equal(new[] { "Jane Doe" }, customers.CustomerSearch("Jane  Doe").Select(c => c.Name));
         }
 
         [Fact]

@@ -125,7 +125,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Customers
 
             string command = string.Empty;
 
-            var input = criteria.Split(' ');
+            var input = criteria.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (!input.Any())
                 return customers;
 
@@ -166,7 +166,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Customers
 
             string command = string.Empty;
 
-            var input = criteria.Split(' ');
+            var input = criteria.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (!input.Any())
                 return customers;
 
