@@ -64,6 +64,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
                             }
                             catch (Exception)
                             {
+                                throw;
                             }
                         }
                         tr.Commit();
