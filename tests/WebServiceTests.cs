@@ -1,14 +1,22 @@
+using System;
+using System.Globalization;
 using System.Linq;
 using Infrastructure.Data.WS;
 using Infrastructure.Data.WS.Contacts;
 using Infrastructure.Replication;
+using MelriVik.Mobile.POS.Core.Domain.Currencies;
 using MelriVik.Mobile.POS.Core.Domain.DTO;
+using MelriVik.Mobile.POS.Core.Domain.Hospitality;
+using MelriVik.Mobile.POS.Core.Domain.Hospitality.Menus;
 using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts;
+using MelriVik.Mobile.POS.Core.Domain.Payments;
 using MelriVik.Mobile.POS.Core.Domain.Terminals;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Domain.Transactions.Exceptions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Currencies;
+using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.TenderTypes;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Utils;
 using Plugin.Settings;
 using Xunit;
@@ -68,6 +76,73 @@ namespace Tests
             var found = transactionService.GetTransactionByReceiptNumber(remoteTransactionRepository, posted.ReceiptNumber);
             Assert.Equal(35.82M, found.Amount);
             Assert.Contains(new ContactRepository().GetLoyaltyContactByCardId("1000001").Transactions, t => t.ReceiptNumber == posted.ReceiptNumber);
+        }
+
+        /// <summary>
+        /// Runs the call as on a device whose culture writes decimals with a comma.
+        /// </summary>
+        private static T OnCommaDecimalDevice<T>(Func<T> call)
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                return call();
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void OnACommaDecimalDevice_TheCurrencyTenderKeepsItsRateAndTheHospTotalDiscountItsAmount()
+        {
+            var transaction = CoffeeSale();
+            var currencies = new CurrencyService(new CurrencyRepository());
+            transaction.AddCurrencyTenderLine(new CurrencyPayment
+            {
+                Amount = new Money(10M, currencies.GetCurrency("GBP")),
+                TenderType = new TenderTypeRepository().GetTenderById("6", "S0001"),
+                StoreId = "S0001",
+                TerminalId = "P0001",
+                StaffId = "101",
+                Currency = currencies.GetCurrency("GBP"),
+                CurrencyExchRate = currencies.GetCurrencyExchRate("GBP")
+            });
+
+            var calculated = OnCommaDecimalDevice(() => transactionService.CalculateRetailTransactionRemotely(remoteTransactionRepository, transaction).Transaction);
+            Assert.Equal(0.85M, ((CurrencyPayment)calculated.TenderLines.Single().Payment).CurrencyExchRate.CurrencyFactor);
+
+            var table = transactionService.CreateHospTransaction(terminal, new DiningTable("7") { NumberOfCovers = 1, SeatingCapacity = 2 }, new HospType("DINEIN"));
+            transactionService.AddItemToHospTransaction(table, new Product("10010") { UnitPrice = 19.90M }, 1, 1);
+            table.SetTotalDiscountAmount(2.50M, true, false);
+            var order = OnCommaDecimalDevice(() => remoteTransactionRepository.HospTransactionCalc(table).Transaction);
+            Assert.Equal(2.50M, order.TotalDiscount.AmountWithTax.Value);
+        }
+
+        [Fact]
+        public void JournalOfAPostedSale_WhoseFirstItemIsFree_TakesTheTaxOfTheOthers()
+        {
+            var transaction = CoffeeSale();
+            transaction.SetLineDiscountPercentage(1, 100M);
+            var coffee = new ItemService(new SQLiteItemRepository()).GetRetailItemById("10010", "");
+            transactionService.AddItemToRetailTransaction(transaction, coffee, 1);
+            var calculated = transactionService.CalculateRetailTransactionRemotely(remoteTransactionRepository, transaction).Transaction;
+            calculated.AddTenderLine(new CashPayment
+            {
+                Amount = new Money(calculated.BalanceAmount.Value, calculated.BalanceAmount.Currency),
+                TenderType = new TenderTypeRepository().GetTenderById("1", "S0001"),
+                StoreId = "S0001",
+                TerminalId = "P0001",
+                StaffId = "101"
+            });
+            var posted = transactionService.PostRetailTransactionRemotely(remoteTransactionRepository, remoteTerminalRepository, calculated).Transaction;
+
+            var journal = transactionService.GetJournalTransaction(remoteTransactionRepository, "S0001", "P0001", posted.ReceiptNumber);
+
+            Assert.Equal(new[] { 0M, 15.92M }, journal.SaleLines.Select(l => l.NetAmount.Value));
+            Assert.Equal(0.2M, journal.TenderLines.Single().TAXPercentage);
         }
 
         [Fact]

@@ -730,14 +730,14 @@ namespace Infrastructure.Data.WS.Transactions
                     CurrencyPayment currencyPayment = tenderLine.Payment as CurrencyPayment;
 
                     tLine.CurrencyCode = currencyPayment.Currency.Id;
-                    tLine.CurrencyFactor = currencyPayment.CurrencyExchRate.CurrencyFactor.ToString();
+                    tLine.CurrencyFactor = currencyPayment.CurrencyExchRate.CurrencyFactor.ToString(CultureInfo.InvariantCulture);
                 }
                 else if (tenderLine.Payment is PointPayment)
                 {
                     PointPayment pointPayment = tenderLine.Payment as PointPayment;
 
                     tLine.CurrencyCode = pointPayment.Currency.Id;
-                    tLine.CurrencyFactor = pointPayment.CurrencyExchRate.CurrencyFactor.ToString();
+                    tLine.CurrencyFactor = pointPayment.CurrencyExchRate.CurrencyFactor.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -1112,7 +1112,7 @@ namespace Infrastructure.Data.WS.Transactions
             CurrencyRepository immRepository = new CurrencyRepository();
 
             //find SaleLine
-            var saleLine = response.Lines.Where(x => x.LineType == LineType.Item).FirstOrDefault();
+            var saleLine = response.Lines.Where(x => x.LineType == LineType.Item && SafeDecimal(x.NetAmount) + SafeDecimal(x.TAXAmount) != 0).FirstOrDefault();
             decimal taxPercentage = 0M;
             if (saleLine != null)
             {
@@ -1210,8 +1210,8 @@ namespace Infrastructure.Data.WS.Transactions
 
             trans.BeginDate = transResponse.TransactionDate;
 
-            trans.ManualTotalDiscountAmount = SafeDecimal(transResponse.ManualTotalDiscAmount.ToString());
-            trans.ManualTotalPercentage = SafeDecimal(transResponse.ManualTotalDiscPercent.ToString());
+            trans.ManualTotalDiscountAmount = SafeDecimal(transResponse.ManualTotalDiscAmount.ToString(CultureInfo.InvariantCulture));
+            trans.ManualTotalPercentage = SafeDecimal(transResponse.ManualTotalDiscPercent.ToString(CultureInfo.InvariantCulture));
             trans.MemberCardNo = transResponse.CardNumber;
             trans.MemberPriceGroupCode = transResponse.MemberPriceGroupCode;
             trans.CustomerId = transResponse.CustomerId;
