@@ -270,6 +270,27 @@ namespace Tests
             Assert.Equal("FRIES", Assert.Single(unknown.UnknownModifiers).ItemId);
         }
 
+        [Fact]
+        public void A_menu_is_built_even_when_a_line_names_a_product_recipe_or_deal_the_back_office_did_not_send()
+        {
+            var mobilePOSMenu = new DordaVia.Contracts.Data.POS.Menu.MobilePOSMenu();
+            mobilePOSMenu.Prods.Add(new DordaVia.Contracts.Data.POS.Menu.Product { Id = "SOUP", Des = "Soup", Det = "" });
+            var node = new DordaVia.Contracts.Data.POS.Menu.MenuNode { Id = "STARTERS", ITN = true };
+            node.Lines.Add(new DordaVia.Contracts.Data.POS.Menu.MenuNodeLine { Id = "SOUP", NodeLineType = DordaVia.Contracts.Data.POS.Menu.NodeLineType.Product });
+            node.Lines.Add(new DordaVia.Contracts.Data.POS.Menu.MenuNodeLine { Id = "GONE", NodeLineType = DordaVia.Contracts.Data.POS.Menu.NodeLineType.Product });
+            node.Lines.Add(new DordaVia.Contracts.Data.POS.Menu.MenuNodeLine { Id = "GONE", NodeLineType = DordaVia.Contracts.Data.POS.Menu.NodeLineType.Recipe });
+            node.Lines.Add(new DordaVia.Contracts.Data.POS.Menu.MenuNodeLine { Id = "GONE", NodeLineType = DordaVia.Contracts.Data.POS.Menu.NodeLineType.Deal });
+            var menu = new DordaVia.Contracts.Data.POS.Menu.Menu { Id = "DINNER", MenuNodes = { node } };
+
+            var factoryType = typeof(Infrastructure.Data.WS.Transactions.TransactionRepository).Assembly.GetType("MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus.MenuFactory");
+            var factory = Activator.CreateInstance(factoryType, mobilePOSMenu);
+            var built = (Menu)factoryType.GetMethod("BuildEntity").Invoke(factory, new object[] { menu });
+
+            var items = built.MenuNodes.Cast<MenuItemNode>().ToList();
+            Assert.Equal(("SOUP", "DINNER"), (items[0].HospItem.Id, items[0].HospItem.MenuId));
+            Assert.All(items.Skip(1), x => Assert.Null(x.HospItem));
+        }
+
         /// <summary>
         /// The back office's answer to a saved order: the transaction with one line per item.
         /// </summary>

@@ -79,19 +79,24 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
                 {
                     var product = GetProduct(node.Id);
                     mItemNode.HospItem = product;
-                    mItemNode.HospItem.MenuId = domainMenu.Id;
-                    if (product.UnitOfMeasures.Count() > 0)
-                        mItemNode.HospItem.UnitOfMeasure = product.UnitOfMeasures[0];
+                    if (product != null)
+                    {
+                        mItemNode.HospItem.MenuId = domainMenu.Id;
+                        if (product.UnitOfMeasures.Count() > 0)
+                            mItemNode.HospItem.UnitOfMeasure = product.UnitOfMeasures[0];
+                    }
                 }
                 else if (node.NodeLineType == DordaVia.Contracts.Data.POS.Menu.NodeLineType.Recipe)
                 {
                    mItemNode.HospItem = GetRecipe(node.Id);
-                   mItemNode.HospItem.MenuId = domainMenu.Id;
+                   if (mItemNode.HospItem != null)
+                       mItemNode.HospItem.MenuId = domainMenu.Id;
                 }
                 else if (node.NodeLineType == DordaVia.Contracts.Data.POS.Menu.NodeLineType.Deal)
                 {
                     mItemNode.HospItem = GetDeal(node.Id);
-                    mItemNode.HospItem.MenuId = domainMenu.Id;
+                    if (mItemNode.HospItem != null)
+                        mItemNode.HospItem.MenuId = domainMenu.Id;
                 }
 
                 if(mItemNode.HospItem != null)
