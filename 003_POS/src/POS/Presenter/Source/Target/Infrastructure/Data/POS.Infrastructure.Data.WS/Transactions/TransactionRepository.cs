@@ -817,14 +817,14 @@ namespace Infrastructure.Data.WS.Transactions
                         exception = new NetworkCommunicationException(UIErrorMsgCode.GetTransaction, ex);
                         break;
                     default:
-                        exception = new UIException(UIErrorMsgCode.GetCustomerOrder, ex);
+                        exception = new UIException(UIErrorMsgCode.GetTransaction, ex);
                         break;
                 }
                 throw exception;
             }
             catch (Exception ex)
             {
-                throw new UIException(UIErrorMsgCode.GetCustomerOrder, ex);
+                throw new UIException(UIErrorMsgCode.GetTransaction, ex);
             }
         }
 
@@ -848,14 +848,14 @@ namespace Infrastructure.Data.WS.Transactions
                         exception = new NetworkCommunicationException(UIErrorMsgCode.GetTransaction, ex);
                         break;
                     default:
-                        exception = new UIException(UIErrorMsgCode.GetCustomerOrder, ex);
+                        exception = new UIException(UIErrorMsgCode.GetTransaction, ex);
                         break;
                 }
                 throw exception;
             }
             catch (Exception ex)
             {
-                throw new UIException(UIErrorMsgCode.GetCustomerOrder, ex);
+                throw new UIException(UIErrorMsgCode.GetTransaction, ex);
             }
         }
 
