@@ -64,6 +64,7 @@ namespace Infrastructure.Replication
                     if (i == retryCounter)
                         throw ex;
 
+                    BaseReplication.LongWait();
                     continue;
                 }
                 break;

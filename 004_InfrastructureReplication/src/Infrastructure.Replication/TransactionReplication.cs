@@ -54,6 +54,8 @@ namespace Infrastructure.Replication
                 if (exc.StatusCode == DordaVia.Contracts.Data.StatusCode.ReceiptIdExists)
                 {
                     exNew = new DordaViaServicePCL.DordaViaException(DordaVia.Contracts.Data.StatusCode.ReceiptIdExists, exc.Message, null);
+                    transactionLineRepository.Delete(currId);
+                    transactionDiscountLineRepository.Delete(currId);
                     importRepository.Delete(currId);
                 }
                 else

@@ -189,6 +189,12 @@ namespace Infrastructure.Replication
             BarcodeImportRepository barcodeImportRepository = new BarcodeImportRepository();
             barcodeImportRepository.DeleteAll();
 
+            BarcodeMaskImportRepository barcodeMaskImportRepository = new BarcodeMaskImportRepository();
+            barcodeMaskImportRepository.DeleteAll();
+
+            BarcodeMaskSegmentImportRepository barcodeMaskSegmentImportRepository = new BarcodeMaskSegmentImportRepository();
+            barcodeMaskSegmentImportRepository.DeleteAll();
+
             CurrencyImportRepository currencyImportRepository = new CurrencyImportRepository();
             currencyImportRepository.DeleteAll();
 
@@ -269,6 +275,9 @@ namespace Infrastructure.Replication
 
             HospTypeImportRepository hospTypeImportRepository = new HospTypeImportRepository();
             hospTypeImportRepository.DeleteAll();
+
+            HospStandardTextImportRepository hospStandardTextImportRepository = new HospStandardTextImportRepository();
+            hospStandardTextImportRepository.DeleteAll();
 
             RestaurantMenuTypeImportRepository restaurantMenuTypeImportRepository = new RestaurantMenuTypeImportRepository();
             restaurantMenuTypeImportRepository.DeleteAll();
