@@ -20,14 +20,19 @@ namespace EFTPayment
             decimal amount = args.Length > 0 ? decimal.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture) : 25.50m;
             var terminal = new CardTerminal();
             terminal.OpenConnection();
+            try
+            {
+                var cardTenderType = new TenderType("3") { Name = "Card", Function = TenderTypeFunction.Card };
+                var controller = new TerminalPaymentController(terminal, new TransactionService(new TransactionRepository()),
+                    cardTenderType, new Money(amount, new Currency("EUR")), "P0001", "101");
+                await new BasicPaymentModel(controller).MakePaymentAsync();
 
-            var cardTenderType = new TenderType("3") { Name = "Card", Function = TenderTypeFunction.Card };
-            var controller = new TerminalPaymentController(terminal, new TransactionService(new TransactionRepository()),
-                cardTenderType, new Money(amount, new Currency("EUR")), "P0001", "101");
-            await new BasicPaymentModel(controller).MakePaymentAsync();
-
-            Console.WriteLine("EFT sequence number: {0}", controller.SequenceNumber);
-            terminal.CloseConnection();
+                Console.WriteLine("EFT sequence number: {0}", controller.SequenceNumber);
+            }
+            finally
+            {
+                terminal.CloseConnection();
+            }
         }
     }
 }
