@@ -204,12 +204,16 @@ namespace Infrastructure.Data.SQLite
                 statement.AddCondition("ID", transactionID);
 
                 Save(connection, statement);
+
+                if (tx != null)
+                {
+                    tx.Commit();
+                }
             }
             finally
             {
                 if (tx != null)
                 {
-                    tx.Commit();
                     tx.Dispose();
                 }
             }
@@ -237,12 +241,16 @@ namespace Infrastructure.Data.SQLite
                 statement.AddCondition("ID", transactionID);
 
                 Save(connection, statement);
+
+                if (tx != null)
+                {
+                    tx.Commit();
+                }
             }
             finally
             {
                 if (tx != null)
                 {
-                    tx.Commit();
                     tx.Dispose();
                 }
             }
@@ -288,12 +296,16 @@ namespace Infrastructure.Data.SQLite
                 statement.AddCondition("ID", transactionID);
 
                 Save(connection, statement);
+
+                if (tx != null)
+                {
+                    tx.Commit();
+                }
             }
             finally
             {
                 if (tx != null)
                 {
-                    tx.Commit();
                     tx.Dispose();
                 }
             }
@@ -398,12 +410,16 @@ namespace Infrastructure.Data.SQLite
                         offlineIncomeExpenseLineProvider.Save(connection, transaction, incomeExpenseLine);
                     }
                 }
+
+                if (tx != null)
+                {
+                    tx.Commit();
+                }
             }
             finally
             {
                 if (tx != null)
                 {
-                    tx.Commit();
                     tx.Dispose();
                 }
             }
