@@ -354,11 +354,11 @@ namespace Infrastructure.Data.SQLite
                 statement.AddField("RECEIPTNO", transaction.ReceiptNumber);
                 statement.AddField("BEGINDATE",
                                    transaction.BeginDateTime == null
-                                        ? DateTime.MinValue.ToString(CultureInfo.InvariantCulture)
+                                        ? string.Empty
                                         : transaction.BeginDateTime.Value.ToString(CultureInfo.InvariantCulture));
                 statement.AddField("ENDDATE",
                                      transaction.EndDateTime == null
-                                        ? DateTime.MinValue.ToString(CultureInfo.InvariantCulture)
+                                        ? string.Empty
                                         : transaction.EndDateTime.Value.ToString(CultureInfo.InvariantCulture));
                 statement.AddField("CURRENCYCODE", terminal.Store.Currency.Id);
                 statement.AddField("BUSINESSTAXCODE", terminal.Store.TaxGroupId);
