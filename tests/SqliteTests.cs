@@ -335,6 +335,46 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ChangeBackPaidAtLocalTimeIsReadBackAtThatTime()
+        {
+            ImportStore();
+            ImportItems();
+            var repository = new TransactionRepository();
+            RetailTransaction sale = Sale(new TransactionService(repository));
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Europe/Copenhagen");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                sale.AddTenderLine(new CashPayment
+                {
+                    Amount = new Money(100M, sale.Terminal.Store.Currency),
+                    TenderType = new TenderTypeRepository().GetTenderById("1", StoreId),
+                    StoreId = StoreId,
+                    TerminalId = "T01",
+                    StaffId = "101",
+                    DateTime = DateTime.UtcNow
+                });
+                sale.AddTenderLine(sale.GetChangeBackPayment());
+                var changeBack = sale.TenderLines.Last();
+
+                repository.PostOffLineTransaction(new OffLineTransaction(sale));
+                repository.SaveTenderLineToTenderHistory(sale.Id, changeBack);
+
+                DateTime paidAt = changeBack.Payment.DateTime;
+                DateTime kept = repository.GetFirstOffLineTransaction(true).RetailTransaction.TenderLines.Last().Payment.DateTime;
+                DateTime inHistory = repository.GetTenderHistory().Single().TenderLine.Payment.DateTime;
+                Assert.InRange(kept, paidAt.AddSeconds(-1), paidAt);
+                Assert.InRange(inHistory, paidAt.AddSeconds(-1), paidAt);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
         #endregion
 
         #region Settings

@@ -162,7 +162,7 @@ namespace Infrastructure.Data.SQLite
             {
                 statement.AddField("RECEIPTINFODICT", string.Empty);
             }
-            statement.AddField("UTCDATETIME", tenderLine.Payment.DateTime.ToString(CultureInfo.InvariantCulture));
+            statement.AddField("UTCDATETIME", tenderLine.Payment.DateTime.ToUniversalTime().ToString(CultureInfo.InvariantCulture));
 
             Save(connection, statement);
 		}

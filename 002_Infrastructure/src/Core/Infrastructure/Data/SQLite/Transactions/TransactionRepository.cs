@@ -990,7 +990,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                         amount.Value = tenderLine.Payment.Amount.Value;
                         currencyCode.Value = tenderLine.Payment.Amount.Currency.Id;
                         voided.Value = Convert.ToInt32(tenderLine.Voided);
-                        utcdatetime.Value = tenderLine.Payment.DateTime.ToString(CultureInfo.InvariantCulture);
+                        utcdatetime.Value = tenderLine.Payment.DateTime.ToUniversalTime().ToString(CultureInfo.InvariantCulture);
 
                         if (tenderLine.Payment is CardPayment)
                         {
