@@ -529,6 +529,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                                     taxbusinesscode.Value = "";
                                     cardorcustno.Value = "";
                                     manualDiscountPercent.Value = 0;
+                                    manualDiscountAmount.Value = 0;
                                     discInfoLine.Value = "";
                                     totalDiscInfoLine.Value = "";
                                     manualprice.Value = 0;
@@ -540,6 +541,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                                     barcode.Value = "";
                                     variantcode.Value = "";
                                     taxproductcode.Value = "";
+                                    eftTransactionId.Value = "";
 
                                     cmd.ExecuteNonQuery();
                                     lineno2++;
