@@ -22,7 +22,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Utils
 
             foreach (var key in dictionary.Keys)
             {
-                list.Add(new DataItem(key, dictionary[key].ToString()));
+                list.Add(new DataItem(key, dictionary[key]));
             }
 
             var xmlSerializer = new XmlSerializer(typeof(List<DataItem>));
