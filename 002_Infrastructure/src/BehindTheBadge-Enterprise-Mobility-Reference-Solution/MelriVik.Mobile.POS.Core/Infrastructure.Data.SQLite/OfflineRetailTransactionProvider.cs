@@ -204,12 +204,16 @@ namespace Infrastructure.Data.SQLite
                 statement.AddCondition("ID", transactionID);
 
                 Save(connection, statement);
+
+                if (tx != null)
+                {
+                    tx.Commit();
+                }
             }
             finally
             {
                 if (tx != null)
                 {
-                    tx.Commit();
                     tx.Dispose();
                 }
             }
@@ -237,12 +241,16 @@ namespace Infrastructure.Data.SQLite
                 statement.AddCondition("ID", transactionID);
 
                 Save(connection, statement);
+
+                if (tx != null)
+                {
+                    tx.Commit();
+                }
             }
             finally
             {
                 if (tx != null)
                 {
-                    tx.Commit();
                     tx.Dispose();
                 }
             }
@@ -288,12 +296,16 @@ namespace Infrastructure.Data.SQLite
                 statement.AddCondition("ID", transactionID);
 
                 Save(connection, statement);
+
+                if (tx != null)
+                {
+                    tx.Commit();
+                }
             }
             finally
             {
                 if (tx != null)
                 {
-                    tx.Commit();
                     tx.Dispose();
                 }
             }
@@ -342,11 +354,11 @@ namespace Infrastructure.Data.SQLite
                 statement.AddField("RECEIPTNO", transaction.ReceiptNumber);
                 statement.AddField("BEGINDATE",
                                    transaction.BeginDateTime == null
-                                        ? DateTime.MinValue.ToString(CultureInfo.InvariantCulture)
+                                        ? string.Empty
                                         : transaction.BeginDateTime.Value.ToString(CultureInfo.InvariantCulture));
                 statement.AddField("ENDDATE",
                                      transaction.EndDateTime == null
-                                        ? DateTime.MinValue.ToString(CultureInfo.InvariantCulture)
+                                        ? string.Empty
                                         : transaction.EndDateTime.Value.ToString(CultureInfo.InvariantCulture));
                 statement.AddField("CURRENCYCODE", terminal.Store.Currency.Id);
                 statement.AddField("BUSINESSTAXCODE", terminal.Store.TaxGroupId);
@@ -398,12 +410,16 @@ namespace Infrastructure.Data.SQLite
                         offlineIncomeExpenseLineProvider.Save(connection, transaction, incomeExpenseLine);
                     }
                 }
+
+                if (tx != null)
+                {
+                    tx.Commit();
+                }
             }
             finally
             {
                 if (tx != null)
                 {
-                    tx.Commit();
                     tx.Dispose();
                 }
             }
