@@ -227,12 +227,18 @@ namespace Presentation.Adapters
 
             public void OnCheckedChanged (CompoundButton buttonView, bool isChecked)
             {
-                itemChecked(AdapterPosition, isChecked);
+                if (AdapterPosition != -1)
+                {
+                    itemChecked(AdapterPosition, isChecked);
+                }
             }
 
             public void OnClick(View v)
             {
-                itemClicked(AdapterPosition);
+                if (AdapterPosition != -1)
+                {
+                    itemClicked(AdapterPosition);
+                }
             }
         }
     }

@@ -126,7 +126,10 @@ namespace Presentation.Adapters
 
             public void OnClick(View v)
             {
-                itemClicked.Invoke(AdapterPosition);
+                if (AdapterPosition != -1)
+                {
+                    itemClicked.Invoke(AdapterPosition);
+                }
             }
         }
 

@@ -27,7 +27,10 @@ namespace Presentation.Adapters
 
         public void OnClick(View v)
         {
-            itemClicked(AdapterPosition);
+            if (AdapterPosition != -1)
+            {
+                itemClicked(AdapterPosition);
+            }
         }
     }
 }

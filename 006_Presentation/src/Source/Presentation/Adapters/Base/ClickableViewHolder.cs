@@ -19,7 +19,10 @@ namespace Presentation.Adapters.Base
 
         public void OnClick(View v)
         {
-            clicked(AdapterPosition);
+            if (AdapterPosition != -1)
+            {
+                clicked(AdapterPosition);
+            }
         }
     }
 }
