@@ -1,9 +1,16 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.Support.V7.Widget;
 using AndroidHost;
+using DordaViaServicePCL.BackOffice;
 using Infrastructure.Data.WS.Contacts;
 using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
 using Presentation.Activities.Base;
+using Presentation.Adapters;
+using Presentation.Models;
 using Presentation.Utils;
 using Xunit;
 using SQLiteItemRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items.ItemRepository;
@@ -99,6 +106,23 @@ namespace Tests
             device.Back();
             Assert.Contains("RetailPosList: (no items)", device.Screen());
             Assert.Empty(device.Crashes);
+        }
+
+        [Fact]
+        public void J13_AFailedOffersRequestReachesTheCallersErrorCallback_ARowWithoutPositionIgnoresTaps()
+        {
+            using var device = AppStart.LaunchAndLogIn();
+            File.WriteAllText(BackOfficeStore.DataFile, "");    // the back office cannot answer
+            var failed = false;
+            device.TopActivity.RunOnUiThread(() => new OfferAndCouponModel(device.TopActivity).GetOfferAndCoupon("1000001", offers => { }, () => failed = true));
+            device.Wait(TimeSpan.Zero);
+            Assert.True(failed);
+
+            // A row the list has not (or no longer) placed, as while it is refreshed.
+            var row = (LoyaltyContactOfferAndCouponAdapter.LoyaltyContactOfferAndCouponViewHolder)new LoyaltyContactOfferAndCouponAdapter(offer => { })
+                .OnCreateViewHolder(new RecyclerView(device.TopActivity), 1);
+            row.OnClick(row.ItemView);
+            row.Use.Checked = true;
         }
 
         [Fact]

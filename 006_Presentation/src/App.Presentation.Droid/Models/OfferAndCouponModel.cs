@@ -27,6 +27,7 @@ namespace Presentation.Models
                 exception =>
                 {
                     HandleUIException(exception);
+                    onError();
                 });
         }
     }
