@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Android.Support.V4.App;
 using Android.Support.V7.Widget;
 using AndroidHost;
 using DordaViaServicePCL.BackOffice;
@@ -8,7 +9,9 @@ using Infrastructure.Data.WS.Contacts;
 using MelriVik.Mobile.POS.Core.Domain.Items;
 using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
+using Presentation;
 using Presentation.Activities.Base;
+using Presentation.Activities.LoyaltyContact;
 using Presentation.Adapters;
 using Presentation.Models;
 using Presentation.Utils;
@@ -105,6 +108,24 @@ namespace Tests
             device.Tap("LoyaltyContactAddToTransactionButton");
             device.Back();
             Assert.Contains("RetailPosList: (no items)", device.Screen());
+            Assert.Empty(device.Crashes);
+        }
+
+        [Fact]
+        public void J13_OffersAndPastSalesPagesRecreatedByTheSystemShowTheContactsOnesAgain()
+        {
+            using var device = ContactSearch();
+            PostSaleToSarah();
+            Search(device, 0, "miller");
+            device.Pick("loyaltyContactSearchFragmentList", 0);
+            var pages = ((FragmentActivity)device.TopActivity).SupportFragmentManager.Fragments.OfType<LoyaltyContactFragment>().Single().ChildFragmentManager;
+
+            device.Pick("LoyaltyContactTabLayout", 1);
+            Recreation.Recreate(device, pages.Fragments.Single(), Resource.Id.LoyaltyContactViewPager);
+            Assert.Contains("LoyaltyContactOfferList[3]: Tea offer", device.Screen());
+            device.Pick("LoyaltyContactTabLayout", 2);
+            Recreation.Recreate(device, pages.Fragments.Single(), Resource.Id.LoyaltyContactViewPager);
+            Assert.Contains("loyaltyContactTransactionFragmentList[0]: Harbour Street Store", device.Screen());
             Assert.Empty(device.Crashes);
         }
 

@@ -1,7 +1,12 @@
 using System;
+using System.Linq;
+using Android.Support.V4.App;
 using AndroidHost;
+using Presentation;
 using Presentation.Activities.Base;
 using Presentation.Activities.RetailItemDetail;
+using Presentation.Activities.RetailItemSearch;
+using Presentation.Activities.RetailScanLookup;
 using Presentation.Utils;
 using Xunit;
 
@@ -156,6 +161,22 @@ namespace Tests
             device.Done("loyaltyContactSearchFragmentSearchKey");
 
             Assert.Contains("loyaltyContactSearchFragmentList[0]: Sarah Miller | sarah.miller@example.com", device.Screen());
+            Assert.Empty(device.Crashes);
+        }
+
+        [Fact]
+        public void ScanLookupRecreatedByTheSystemStillLooksItemsUp()
+        {
+            device.Tap("RetailHomeScreenScanLookup");
+            var pages = ((FragmentActivity)device.TopActivity).SupportFragmentManager.Fragments.OfType<RetailScanLookupFragment>().Single().ChildFragmentManager;
+            Recreation.Recreate(device, pages.Fragments.OfType<RetailItemSearchFragment>().Single(), Resource.Id.retail_scan_lookup_fragment_pager);
+
+            Assert.Contains("menu: menu_scan_barcode", device.Screen());
+            device.Type("RetailItemSearchView", "coffee");
+            device.Done("RetailItemSearchView");
+            device.Pick("RetailItemSearchItems", 0);
+            Assert.IsType<RetailItemActivity>(device.TopActivity);
+            Assert.Null(AppData.Transaction);
             Assert.Empty(device.Crashes);
         }
     }

@@ -17,10 +17,13 @@ namespace Presentation.Activities.LoyaltyContact
     {
         public static LoyaltyContactOfferAndCouponFragment NewInstance(MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts.LoyaltyContact contact)
         {
-            return new LoyaltyContactOfferAndCouponFragment()
+            var fragment = new LoyaltyContactOfferAndCouponFragment()
             {
-                loyaltyContact = contact
+                loyaltyContact = contact,
+                Arguments = new Bundle()
             };
+            fragment.Arguments.PutString("LoyaltyContactCardId", contact.CardId);
+            return fragment;
         }
 
         private MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts.LoyaltyContact loyaltyContact;
@@ -31,6 +34,13 @@ namespace Presentation.Activities.LoyaltyContact
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            if (loyaltyContact == null)
+            {
+                // Recreated by the system: the transaction's contact if it has the card, else the card's offers are fetched.
+                string cardId = Arguments.GetString("LoyaltyContactCardId");
+                loyaltyContact = AppData.Transaction?.LoyaltyContact?.CardId == cardId ? AppData.Transaction.LoyaltyContact : new MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts.LoyaltyContact() { CardId = cardId };
+            }
+
             offerAndCouponModel = new OfferAndCouponModel(Activity);
 
             View view = ViewUtils.Inflate(inflater, Resource.Layout.LoyaltyContact_OfferAndCoupon_Fragment, null, true);

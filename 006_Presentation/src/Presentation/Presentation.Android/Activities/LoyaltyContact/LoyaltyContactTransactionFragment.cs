@@ -23,10 +23,13 @@ namespace Presentation.Activities.LoyaltyContact
 
         public static LoyaltyContactTransactionFragment NewInstance(MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts.LoyaltyContact contact)
         {
-            return new LoyaltyContactTransactionFragment()
+            var fragment = new LoyaltyContactTransactionFragment()
             {
-                loyaltyContact = contact
+                loyaltyContact = contact,
+                Arguments = new Bundle()
             };
+            fragment.Arguments.PutString("LoyaltyContactCardId", contact.CardId);
+            return fragment;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -52,7 +55,15 @@ namespace Presentation.Activities.LoyaltyContact
                 i.PutExtra("LoyaltyContactTransaction", transactionJson);
                 StartActivity(i);
             });
-            adapter.SetItems(loyaltyContact.Transactions);
+            if (loyaltyContact != null)
+            {
+                adapter.SetItems(loyaltyContact.Transactions);
+            }
+            else
+            {
+                // Recreated by the system: the contact is read again by its card.
+                new LoyaltyContactModel(Activity).GetLoyaltyContactByCardId(Arguments.GetString("LoyaltyContactCardId"), contact => adapter.SetItems(contact.Transactions), () => { });
+            }
 
             RecyclerView list = view.FindViewById<RecyclerView>(Resource.Id.loyaltyContactTransactionFragmentList);
             list.HasFixedSize = true;

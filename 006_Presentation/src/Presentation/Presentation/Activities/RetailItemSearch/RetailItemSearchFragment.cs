@@ -33,11 +33,17 @@ namespace Presentation.Activities.RetailItemSearch
 
 		public static RetailItemSearchFragment NewInstance(RetailItemSearchMode mode)
 		{
-			return new RetailItemSearchFragment() { mode = mode };
+			var fragment = new RetailItemSearchFragment() { mode = mode, Arguments = new Bundle() };
+			fragment.Arguments.PutInt("SearchMode", (int)mode);
+			return fragment;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
+			// The mode is kept in the arguments (extra SearchMode) for when the system recreates the fragment.
+			if (Arguments != null)
+				mode = (RetailItemSearchMode)Arguments.GetInt("SearchMode", (int)mode);
+
 			HasOptionsMenu = mode == RetailItemSearchMode.ItemLookup;
 
 			itemModel = new RetailItemModel(Activity);
