@@ -22,7 +22,7 @@ namespace Presentation.Models
                 return currencyService.GetCurrency (currencyCode);
             } catch (Exception exception) {
                 HandleUIException (exception, false);
-                throw exception;
+                throw;
             }
         }
 
@@ -43,7 +43,7 @@ namespace Presentation.Models
                 return currencyService.GetStoreTenderTypeCurrencies ();
             } catch (Exception exception) {
                 HandleUIException (exception, false);
-                throw exception;
+                throw;
             }
         }
     }

@@ -253,8 +253,10 @@ namespace Presentation.Models
             {
                 return transactionService.LoadUnconcludedRetailTransaction(new TransactionRepository(), CreateLocalRetailTransaction());
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                ExceptionService exceptionService = new ExceptionService(new ExceptionRepository());
+                exceptionService.Log(exception);
             }
             return null;
         }

@@ -38,7 +38,7 @@ namespace Presentation.Models
             {
                 onSuccess(list);
                 ShowIndicator(false);
-            }, exception => { ShowIndicator(false); });
+            }, exception => { ShowIndicator(false); HandleUIException(exception); });
         }
 
         public async System.Threading.Tasks.Task<BarcodeLookupResult> GetRetailItemByBarcode(string code)

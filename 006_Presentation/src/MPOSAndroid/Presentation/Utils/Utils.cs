@@ -201,7 +201,8 @@ namespace Presentation.Utils
 
                 public override int Opacity
                 {
-                    get { return -1; }
+                    // PixelFormat.Translucent: the corners around the circle are transparent.
+                    get { return -3; }
                 }
 
                 public override void SetColorFilter(ColorFilter cf)

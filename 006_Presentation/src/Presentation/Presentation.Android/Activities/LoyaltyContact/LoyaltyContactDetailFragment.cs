@@ -51,7 +51,7 @@ namespace Presentation.Activities.LoyaltyContact
                     message += profile.Description + Environment.NewLine;
                 }
                 if (string.IsNullOrEmpty(message))
-                    view.FindViewById(Resource.Id.loyaltyContactDetailFragmentProfile);
+                    view.FindViewById(Resource.Id.loyaltyContactDetailFragmentProfile).Visibility = ViewStates.Gone;
                 else
                 {
                     view.FindViewById<TextView>(Resource.Id.loyaltyContactDetailFragmentProfile).Text = message.TrimEnd(Environment.NewLine.ToCharArray());
