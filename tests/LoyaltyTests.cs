@@ -1,4 +1,8 @@
+using System;
+using System.IO;
 using System.Linq;
+using Android.Support.V4.App;
+using Android.Support.V7.Widget;
 using AndroidHost;
 using DordaViaServicePCL.BackOffice;
 using Infrastructure.Data.WS.Contacts;
@@ -7,7 +11,11 @@ using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using MelriVik.Mobile.POS.Core.Domain.Users;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport;
 using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB;
+using Presentation;
 using Presentation.Activities.Base;
+using Presentation.Activities.LoyaltyContact;
+using Presentation.Adapters;
+using Presentation.Models;
 using Presentation.Utils;
 using Xunit;
 using SQLiteCustomerRepository = MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Customers.CustomerRepository;
@@ -104,6 +112,41 @@ namespace Tests
             device.Back();
             Assert.Contains("RetailPosList: (no items)", device.Screen());
             Assert.Empty(device.Crashes);
+        }
+
+        [Fact]
+        public void J13_OffersAndPastSalesPagesRecreatedByTheSystemShowTheContactsOnesAgain()
+        {
+            using var device = ContactSearch();
+            PostSaleToSarah();
+            Search(device, 0, "miller");
+            device.Pick("loyaltyContactSearchFragmentList", 0);
+            var pages = ((FragmentActivity)device.TopActivity).SupportFragmentManager.Fragments.OfType<LoyaltyContactFragment>().Single().ChildFragmentManager;
+
+            device.Pick("LoyaltyContactTabLayout", 1);
+            Recreation.Recreate(device, pages.Fragments.Single(), Resource.Id.LoyaltyContactViewPager);
+            Assert.Contains("LoyaltyContactOfferList[3]: Tea offer", device.Screen());
+            device.Pick("LoyaltyContactTabLayout", 2);
+            Recreation.Recreate(device, pages.Fragments.Single(), Resource.Id.LoyaltyContactViewPager);
+            Assert.Contains("loyaltyContactTransactionFragmentList[0]: Harbour Street Store", device.Screen());
+            Assert.Empty(device.Crashes);
+        }
+
+        [Fact]
+        public void J13_AFailedOffersRequestReachesTheCallersErrorCallback_ARowWithoutPositionIgnoresTaps()
+        {
+            using var device = AppStart.LaunchAndLogIn();
+            File.WriteAllText(BackOfficeStore.DataFile, "");    // the back office cannot answer
+            var failed = false;
+            device.TopActivity.RunOnUiThread(() => new OfferAndCouponModel(device.TopActivity).GetOfferAndCoupon("1000001", offers => { }, () => failed = true));
+            device.Wait(TimeSpan.Zero);
+            Assert.True(failed);
+
+            // A row the list has not (or no longer) placed, as while it is refreshed.
+            var row = (LoyaltyContactOfferAndCouponAdapter.LoyaltyContactOfferAndCouponViewHolder)new LoyaltyContactOfferAndCouponAdapter(offer => { })
+                .OnCreateViewHolder(new RecyclerView(device.TopActivity), 1);
+            row.OnClick(row.ItemView);
+            row.Use.Checked = true;
         }
 
         [Fact]
