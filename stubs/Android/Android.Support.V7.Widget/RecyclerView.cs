@@ -12,6 +12,8 @@ namespace Android.Support.V7.Widget
 {
     public class RecyclerView : ViewGroup
     {
+        public const int NoPosition = -1;
+
         private Adapter adapter;
 
         public RecyclerView(Context context) : base(context)
@@ -92,7 +94,7 @@ namespace Android.Support.V7.Widget
 
             public View ItemView { get; }
 
-            public int AdapterPosition { get; internal set; } = -1;
+            public int AdapterPosition { get; internal set; } = NoPosition;
         }
 
         public abstract class LayoutManager : Java.Lang.Object

@@ -227,7 +227,7 @@ namespace Presentation.Adapters
 
             public void OnCheckedChanged (CompoundButton buttonView, bool isChecked)
             {
-                if (AdapterPosition != -1)
+                if (AdapterPosition != RecyclerView.NoPosition)
                 {
                     itemChecked(AdapterPosition, isChecked);
                 }
@@ -235,7 +235,7 @@ namespace Presentation.Adapters
 
             public void OnClick(View v)
             {
-                if (AdapterPosition != -1)
+                if (AdapterPosition != RecyclerView.NoPosition)
                 {
                     itemClicked(AdapterPosition);
                 }

@@ -66,7 +66,7 @@ namespace Presentation.Adapters
 
             public void OnClick(View v)
             {
-                if (AdapterPosition != -1)
+                if (AdapterPosition != RecyclerView.NoPosition)
                 {
                     itemClicked.Invoke(AdapterPosition);
                 }

@@ -19,7 +19,7 @@ namespace Presentation.Adapters.Base
 
         public void OnClick(View v)
         {
-            if (AdapterPosition != -1)
+            if (AdapterPosition != RecyclerView.NoPosition)
             {
                 clicked(AdapterPosition);
             }
