@@ -23,7 +23,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Customers
                                     if (task.Exception != null)
                                         throw task.Exception;
 
-                                    onSuccess((Customer)task.Result);
+                                    onSuccess(task.Result);
                                 }
                                 catch (Exception error)
                                 {
@@ -48,7 +48,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Customers
                                    if (task.Exception != null)
                                        throw task.Exception;
 
-                                   onSuccess((List<Customer>)task.Result);
+                                   onSuccess(task.Result);
                                }
                                catch (Exception error)
                                {
@@ -73,7 +73,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Customers
                                    if (task.Exception != null)
                                        throw task.Exception;
 
-                                   onSuccess((List<Customer>)task.Result);
+                                   onSuccess(task.Result);
                                }
                                catch (Exception error)
                                {
@@ -99,7 +99,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Customers
                                    if (task.Exception != null)
                                        throw task.Exception;
 
-                                   onSuccess((List<Customer>)task.Result);
+                                   onSuccess(task.Result);
                                }
                                catch (Exception error)
                                {
@@ -125,7 +125,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Customers
                         if (task.Exception != null)
                             throw task.Exception;
 
-                        onSuccess((List<Customer>)task.Result);
+                        onSuccess(task.Result);
                     }
                     catch (Exception error)
                     {

@@ -603,7 +603,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
                 {
                     if (x.Exception != null)
                         throw x.Exception;
-                    onSuccess.Invoke((RetailTransactionActionResult) x.Result);
+                    onSuccess.Invoke(x.Result);
                 }
                 catch (Exception ex)
                 {
@@ -628,7 +628,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
                 {
                     if (x.Exception != null)
                         throw x.Exception;
-                    onSuccess.Invoke((RetailTransactionActionResult)x.Result);
+                    onSuccess.Invoke(x.Result);
                 }
                 catch (Exception ex)
                 {
@@ -653,7 +653,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
                 {
                     if (x.Exception != null)
                         throw x.Exception;
-                    onSuccess.Invoke((string)x.Result);
+                    onSuccess.Invoke(x.Result);
                 }
                 catch (Exception ex)
                 {
@@ -703,7 +703,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
                 {
                     if (x.Exception != null)
                         throw x.Exception;
-                    onSuccess.Invoke((string)x.Result);
+                    onSuccess.Invoke(x.Result);
                 }
                 catch (Exception ex)
                 {
