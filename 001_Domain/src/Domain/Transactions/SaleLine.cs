@@ -219,7 +219,7 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
 
             externalIdRO = String.Empty;
             kitchenRoutingRO = String.Empty;
-            lineKitchenStatusRO = "1";
+            lineKitchenStatusRO = KitchenStatus.NOT_SENT;
             lineKitchenStatusCodeRO = String.Empty;
             menuTypeIdRO = String.Empty;
             menuTypeCodeRO = String.Empty;
