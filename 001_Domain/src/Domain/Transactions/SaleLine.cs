@@ -663,13 +663,13 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
             saleLine.containsExternalPrices = true;
             saleLine.containsExternalValues = true;
 
-            decimal lineUnitPriceWithTax = netPrice + modifiersNetPrice;
-            decimal mainUnitPriceWithTax = price + modifiersPrice;
+            decimal lineUnitPrice = netPrice + modifiersNetPrice;
+            decimal lineUnitPriceWithTax = price + modifiersPrice;
             decimal lineNetAmount = netAmount + modifiersNetAmount;
             decimal lineTaxAmount = taxAmount + modifiersTaxAmount;
 
-            saleLine.unitPrice.Value = lineUnitPriceWithTax;
-            saleLine.unitPriceWithTax.Value = mainUnitPriceWithTax;
+            saleLine.unitPrice.Value = lineUnitPrice;
+            saleLine.unitPriceWithTax.Value = lineUnitPriceWithTax;
 
             saleLine.netAmount.Value = lineNetAmount;
             saleLine.netAmountWithTax.Value = lineNetAmount + lineTaxAmount;
