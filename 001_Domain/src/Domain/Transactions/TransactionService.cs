@@ -365,12 +365,12 @@ namespace MelriVik.Mobile.POS.Core.Domain.Transactions
 
         public string PrintLatestTenderReceipt(IRemoteTransactionRepository remoteRepository)
         {
-            var tedr = iRepository.GetTenderHistory().LastOrDefault();
-            if (tedr == null)
+            var latestTender = iRepository.GetTenderHistory().LastOrDefault();
+            if (latestTender == null)
             {
                 throw new Exception("No latest tender line information");
             }
-            return remoteRepository.PrintTenderReceipt(tedr.TenderLine, true, true, true);
+            return remoteRepository.PrintTenderReceipt(latestTender.TenderLine, true, true, true);
         }
 
         public void PrintSettlement(IRemoteTransactionRepository remoteRepository, string storeId, string terminalId, string staffId, Dictionary<string, string> receiptInfo)
