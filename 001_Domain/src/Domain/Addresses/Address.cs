@@ -86,38 +86,38 @@ namespace MelriVik.Mobile.POS.Core.Domain.Addresses
         /// <returns>A formatted address.</returns>
         public override string ToString()
         {
-            var sb = string.Empty;
+            var formatted = string.Empty;
             if (!string.IsNullOrEmpty(address1))
             {
-                sb += "" + address1 + ", ";
+                formatted += "" + address1 + ", ";
             }
 
             if (!string.IsNullOrEmpty(address2))
             {
-                sb += "" + address2 + ", ";
+                formatted += "" + address2 + ", ";
             }
 
             if (!string.IsNullOrEmpty(city))
             {
-                sb += "" + city + ", ";
+                formatted += "" + city + ", ";
             }
 
             if (!string.IsNullOrEmpty(postalCode))
             {
-                sb += "" + postalCode + ", ";
+                formatted += "" + postalCode + ", ";
             }
 
             if (!string.IsNullOrEmpty(stateProvinceRegion))
             {
-                sb += "" + stateProvinceRegion + ", ";
+                formatted += "" + stateProvinceRegion + ", ";
             }
 
             if (!string.IsNullOrEmpty(country))
             {
-                sb += "" + country;
+                formatted += "" + country;
             }
 
-            return sb.TrimEnd(' ', ',');
+            return formatted.TrimEnd(' ', ',');
         }
     }
 }
