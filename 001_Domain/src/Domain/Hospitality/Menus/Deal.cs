@@ -197,14 +197,14 @@ namespace MelriVik.Mobile.POS.Core.Domain.Hospitality.Menus
         /// </summary>
         public override void SatisfyModifierGroupsMinSelectionRestrictions()
         {
-            foreach (var deal in DealLines)
+            foreach (var dealLine in DealLines)
             {
-                foreach (var dealitem in deal.DealLineItems)
+                foreach (var dealLineItem in dealLine.DealLineItems)
                 {
-                    dealitem.DealLineHospItem.SatisfyModifierGroupsMinSelectionRestrictions();
+                    dealLineItem.DealLineHospItem.SatisfyModifierGroupsMinSelectionRestrictions();
                 }
 
-                foreach (var modifierGroup in deal.DealModifierGroups)
+                foreach (var modifierGroup in dealLine.DealModifierGroups)
                 {
                     modifierGroup.SatisfyMinSelectionRestriction();
                 }
