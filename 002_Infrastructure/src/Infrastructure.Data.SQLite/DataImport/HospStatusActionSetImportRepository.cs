@@ -74,7 +74,7 @@ VALUES( @ACTIONSETID,
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from HospStatusActionSet where ACTIONSETID = @ACTIONSETID";
-                cmd.Parameters.Add(new SqliteParameter("@ACTIONSETID", (object)Id));
+                cmd.Parameters.Add(new SqliteParameter("@ACTIONSETID", Id));
                 cmd.ExecuteNonQuery();
             }
         }

@@ -84,8 +84,8 @@ VALUES( @ACTIONSETID,
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from HospStatusActionSetline where ACTIONSETID = @ACTIONSETID and LINENO = @LINENO";
-                cmd.Parameters.Add(new SqliteParameter("@ACTIONSETID", (object)Id));
-                cmd.Parameters.Add(new SqliteParameter("@LINENO", (object)lineNo));
+                cmd.Parameters.Add(new SqliteParameter("@ACTIONSETID", Id));
+                cmd.Parameters.Add(new SqliteParameter("@LINENO", lineNo));
                 cmd.ExecuteNonQuery();
             }
         }

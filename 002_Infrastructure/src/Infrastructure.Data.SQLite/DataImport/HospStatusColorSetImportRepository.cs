@@ -74,7 +74,7 @@ VALUES( @COLORSETID,
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from HospStatusColorSet where COLORSETID = @COLORSETID";
-                cmd.Parameters.Add(new SqliteParameter("@COLORSETID", (object)Id));
+                cmd.Parameters.Add(new SqliteParameter("@COLORSETID", Id));
                 cmd.ExecuteNonQuery();
             }
         }

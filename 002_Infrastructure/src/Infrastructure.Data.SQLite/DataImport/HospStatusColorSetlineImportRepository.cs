@@ -89,8 +89,8 @@ VALUES( @COLORSETID,
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from HospStatusColorSetline where COLORSETID = @COLORSETID and GUISTATUSNO = @GUISTATUSNO";
-                cmd.Parameters.Add(new SqliteParameter("@COLORSETID", (object)Id));
-                cmd.Parameters.Add(new SqliteParameter("@GUISTATUSNO", (object)guiStatusId));
+                cmd.Parameters.Add(new SqliteParameter("@COLORSETID", Id));
+                cmd.Parameters.Add(new SqliteParameter("@GUISTATUSNO", guiStatusId));
                 cmd.ExecuteNonQuery();
             }
         }

@@ -124,8 +124,8 @@ VALUES( @STORENO,
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from HospType where STORENO = @STORENO and HOSPITALITYTYPE = @HOSPITALITYTYPE";
-                cmd.Parameters.Add(new SqliteParameter("@STORENO", (object)storeId));
-                cmd.Parameters.Add(new SqliteParameter("@HOSPITALITYTYPE", (object)hospType));
+                cmd.Parameters.Add(new SqliteParameter("@STORENO", storeId));
+                cmd.Parameters.Add(new SqliteParameter("@HOSPITALITYTYPE", hospType));
                 cmd.ExecuteNonQuery();
             }
         }

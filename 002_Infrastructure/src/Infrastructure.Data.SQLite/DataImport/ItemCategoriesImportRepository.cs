@@ -70,7 +70,7 @@ VALUES(@ID,@DESCRIPTION)
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from ItemCategory where ID = @ID";
-                cmd.Parameters.Add(new SqliteParameter("@ID", (object)Id));
+                cmd.Parameters.Add(new SqliteParameter("@ID", Id));
                 cmd.ExecuteNonQuery();
             }
         }

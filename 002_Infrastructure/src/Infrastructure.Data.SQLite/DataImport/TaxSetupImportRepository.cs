@@ -55,7 +55,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
 
                             pBTG.Value = rec.BTG;
                             pPTG.Value = rec.PTG;
-                            pTP.Value = Convert.ToDecimal(rec.TP);
+                            pTP.Value = rec.TP;
 
                             cmd.ExecuteNonQuery();
                         }

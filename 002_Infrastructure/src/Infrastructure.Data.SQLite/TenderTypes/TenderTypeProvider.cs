@@ -95,7 +95,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.TenderTypes
             {
                 command.Parameters.Add(new Mono.Data.Sqlite.SqliteParameter("@StoreId", DbType.String) { Value = storeId });
                 command.Parameters.Add(new Mono.Data.Sqlite.SqliteParameter("@Function", DbType.Int32) { Value = (int)function });
-                command.Parameters.Add(new Mono.Data.Sqlite.SqliteParameter("@ForeignCurrency", DbType.Boolean) { Value = (bool)foreignCurrency });
+                command.Parameters.Add(new Mono.Data.Sqlite.SqliteParameter("@ForeignCurrency", DbType.Boolean) { Value = foreignCurrency });
 
                 List<TenderType> tenderTypes = GetList<TenderType, bool>(connection, command, usedTenderType,
                                                             new DataConstructionPopulatorWithParam<TenderType, bool>(TenderTypePopulator));

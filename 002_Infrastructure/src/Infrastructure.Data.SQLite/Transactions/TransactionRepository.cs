@@ -193,7 +193,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                             payment.EFTMessage = tenderLine.EFTMessage;
                             payment.EFTTransactionId = tenderLine.EFTTransactionId;
                             payment.EFTVerificationMethod = tenderLine.EFTVerificationMethod;
-                            payment.TransactionType = (PaymentTransactionType)tenderLine.TransactionType;
+                            payment.TransactionType = tenderLine.TransactionType;
                             payment.AuthorizationStatus = (CardAuthorizationStatus)tenderLine.AuthorizationStatus;
                             payment.TenderType = tenderType;
                             payment.ReceiptInfo = DictionarySerialization.DeserializeStringDict(tenderLine.serializedReceiptInfoDict);
