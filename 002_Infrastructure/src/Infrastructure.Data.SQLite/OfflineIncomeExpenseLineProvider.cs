@@ -37,10 +37,9 @@ namespace Infrastructure.Data.SQLite
 
         private static IncomeExpenseLine IncomeExpenseLinePopulator(IDataReader dr)
         {
-            IncomeExpenseLine ret = null;
             Currency curr = new Currency((string)dr["CURRENCYCODE"]);
 
-            ret = new IncomeExpenseLine(dr.GetInt32(dr.GetOrdinal("LINENO")),
+            IncomeExpenseLine ret = new IncomeExpenseLine(dr.GetInt32(dr.GetOrdinal("LINENO")),
                                   (string)dr["ACCOUNTNUMBER"],
                                   Convert.ToDecimal(dr["AMOUNT"]),
                                   (string)dr["TENDERLINEREFERENCE"],

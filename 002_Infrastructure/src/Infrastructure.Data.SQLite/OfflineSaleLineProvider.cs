@@ -120,8 +120,7 @@ namespace Infrastructure.Data.SQLite
 				OfflineAutomaticDiscountProvider offlineAutomaticDiscountProvider = new OfflineAutomaticDiscountProvider();
 				foreach (SaleLine saleLine in saleLines)
 				{
-					var automaticDiscounts = offlineAutomaticDiscountProvider.GetDiscounts(connection, saleLine.Id, saleLine.NetAmount.Currency.Id);
-					saleLine.AutomaticDiscounts.AddRange(automaticDiscounts);
+					saleLine.AutomaticDiscounts.AddRange(offlineAutomaticDiscountProvider.GetDiscounts(connection, saleLine.Id, saleLine.NetAmount.Currency.Id));
 				}
 
 				return saleLines;

@@ -52,8 +52,7 @@ namespace Infrastructure.Data.SQLite
 				payment.StoreId = (string)dr["STOREID"];
 				payment.TerminalId = (string)dr["TERMINALID"];
 				payment.StaffId = (string)dr["STAFFID"];
-				string receipInfo = (string)dr["RECEIPTINFODICT"];
-				payment.ReceiptInfo = DictionarySerialization.DeserializeStringDict(receipInfo);
+				payment.ReceiptInfo = DictionarySerialization.DeserializeStringDict((string)dr["RECEIPTINFODICT"]);
 
 				if (!string.IsNullOrEmpty(converteddatetime))
 				{
@@ -61,10 +60,7 @@ namespace Infrastructure.Data.SQLite
 					//Stored in UTC
 					tmpUtc = DateTime.SpecifyKind(DateTime.Parse(converteddatetime, CultureInfo.InvariantCulture), DateTimeKind.Utc);
 
-					DateTime tmpLocal;
-					tmpLocal = tmpUtc.ToLocalTime();
-
-					payment.DateTime = tmpLocal;
+					payment.DateTime = tmpUtc.ToLocalTime();
 				}
 				else
 					payment.DateTime = DateTime.MinValue;
@@ -86,10 +82,7 @@ namespace Infrastructure.Data.SQLite
 					//Stored in UTC
 					tmpUtc = DateTime.SpecifyKind(DateTime.Parse(converteddatetime, CultureInfo.InvariantCulture), DateTimeKind.Utc);
 
-					DateTime tmpLocal;
-					tmpLocal = tmpUtc.ToLocalTime();
-
-					payment.DateTime = tmpLocal;
+					payment.DateTime = tmpUtc.ToLocalTime();
 				}
 				else
 					payment.DateTime = DateTime.MinValue;

@@ -95,8 +95,7 @@ namespace Infrastructure.Data.SQLite
                 if (!String.IsNullOrEmpty(utcDateTime))
                 {
                     DateTime dtm = DateTime.SpecifyKind(DateTime.Parse(utcDateTime, CultureInfo.InvariantCulture), DateTimeKind.Utc);
-                    DateTime dt = dtm.ToLocalTime();
-                    cardPayment.DateTime = dt;
+                    cardPayment.DateTime = dtm.ToLocalTime();
                 }
                 else
                 {
@@ -117,8 +116,7 @@ namespace Infrastructure.Data.SQLite
                 if (!String.IsNullOrEmpty(utcDateTime))
                 {
                     DateTime dtm = DateTime.SpecifyKind(DateTime.Parse(utcDateTime, CultureInfo.InvariantCulture), DateTimeKind.Utc);
-                    DateTime dt = dtm.ToLocalTime();
-                    cashPayment.DateTime = dt;
+                    cashPayment.DateTime = dtm.ToLocalTime();
                 }
                 else
                 {

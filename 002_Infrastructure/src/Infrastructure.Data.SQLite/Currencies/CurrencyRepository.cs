@@ -142,8 +142,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Currencies
                 var list = new List<StoreTenderTypeCurrency>();
                 while (rdr.Read())
                 {
-                    StoreTenderTypeCurrency curr = factory.BuildEntityStoreTenderTypeCurrency(rdr); 
-                    list.Add(curr);
+                    list.Add(factory.BuildEntityStoreTenderTypeCurrency(rdr));
                 }
                 rdr.Close();
                 cmd.Dispose();

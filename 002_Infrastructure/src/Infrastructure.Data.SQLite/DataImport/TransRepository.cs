@@ -29,8 +29,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
                     {
                         while (reader.Read())
                         {
-							var tran = ReaderToTransaction(reader);
-							receipts.Add(tran);
+							receipts.Add(ReaderToTransaction(reader));
                         }
                     }
                 }

@@ -29,8 +29,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
                     {
                         while (reader.Read())
                         {
-                            var transLine = ReaderToTransactionLine(reader);
-                            retTranLines.Add(transLine);
+                            retTranLines.Add(ReaderToTransactionLine(reader));
                         }
                     }
                 }
@@ -44,7 +43,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
 
         private ReplicateTransactionDiscountLine ReaderToTransactionLine(DbDataReader reader)
         {
-            var tranLine = new ReplicateTransactionDiscountLine
+            return new ReplicateTransactionDiscountLine
             {
                 Id = (string)reader["ID"],
                 LNo = (int)reader["LINENO"],
@@ -56,7 +55,6 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
                 DP = Convert.ToDecimal(reader["DISCOUNTPERCENT"]),
                 DA = Convert.ToDecimal(reader["DISCOUNTAMOUNT"]),
              };
-            return tranLine;
         }
 
         public void Delete(string Id)

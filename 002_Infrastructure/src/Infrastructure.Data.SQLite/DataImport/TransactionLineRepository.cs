@@ -29,8 +29,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
                     {
                         while (reader.Read())
                         {
-                            var transLine = ReaderToTransactionLine(reader);
-                            retTranLines.Add(transLine);
+                            retTranLines.Add(ReaderToTransactionLine(reader));
                         }
                     }
                 }
@@ -44,7 +43,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
 
         private ReplicateTransactionLine ReaderToTransactionLine(DbDataReader reader)
         {
-            var tranLine = new ReplicateTransactionLine
+            return new ReplicateTransactionLine
             {
                 Id = (string)reader["ID"],
                 LNo = (int)reader["LINENO"],
@@ -74,8 +73,6 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
                 IRL = Convert.ToBoolean(reader["ISRETURNLINE"]),
                 EFTNo = (string)reader["EFTTRANSACTIONID"],
             };
-
-            return tranLine;
         }
 
         public void Delete(string Id)

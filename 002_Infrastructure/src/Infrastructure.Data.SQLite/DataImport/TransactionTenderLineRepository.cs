@@ -32,8 +32,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
                     {
                         while (reader.Read())
                         {
-                            var transLine = ReaderToTransactionTenderLineDTO(reader);
-                            retTranLines.Add(transLine);
+                            retTranLines.Add(ReaderToTransactionTenderLineDTO(reader));
                         }
                     }
                 }
@@ -47,7 +46,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
 
         private TenderLineDTO ReaderToTransactionTenderLineDTO(DbDataReader reader)
         {
-            var tranLine = new TenderLineDTO
+            return new TenderLineDTO
             {
                 amount = Convert.ToDecimal(reader["AMOUNT"]),
                 currencyCode = (String)reader["CURRENCYCODE"],
@@ -67,7 +66,6 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
                 voided = Convert.ToBoolean(reader["VOIDED"]),
                 serializedReceiptInfoDict = (String)reader["RECEIPTINFODICT"],
             };
-            return tranLine;
         }
 
         public void Delete(string Id)

@@ -14,14 +14,12 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hints
 
         public Hint BuildEntity(IDataReader reader)
         {
-            Hint hint = new Hint()
+            return new Hint()
             {
                 StaffId = reader["STAFFID"].ToString(),
                 HintType = (Hint.HintTypes)reader.GetInt32(reader.GetOrdinal("HINTTYPE")),
                 ShowCountLeft = reader.GetInt32(reader.GetOrdinal("SHOWCOUNTLEFT"))
             };
-
-            return hint;
         }
     }
 }

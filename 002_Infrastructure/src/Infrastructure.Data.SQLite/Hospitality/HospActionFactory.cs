@@ -14,12 +14,10 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
 
         public HospAction BuildEntity(IDataReader reader)
         {
-            HospAction tAction = new HospAction(reader[FieldNames.ActionCode].ToString())
+            return new HospAction(reader[FieldNames.ActionCode].ToString())
             {
                 Description = reader[FieldNames.Description].ToString()
             };
-
-            return tAction;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
 
 		public HospMainStatus BuildEntity(IDataReader reader)
 		{
-			HospMainStatus hospMainStatus = new HospMainStatus(reader[Fieldnames.MainStatusNo].ToString())
+			return new HospMainStatus(reader[Fieldnames.MainStatusNo].ToString())
 			{
 				Description = reader[Fieldnames.Description].ToString(),
 				BillPrinted = SqliteHelper.ToBool(reader[Fieldnames.BillPrinted]),
@@ -25,7 +25,6 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
 				ReadyForServing = SqliteHelper.ToBool(reader[Fieldnames.ReadyForServing]),
 				Actions = null
 			};
-			return hospMainStatus;
 		}
 	}
 }

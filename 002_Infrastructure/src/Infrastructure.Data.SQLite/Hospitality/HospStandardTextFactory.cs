@@ -13,12 +13,11 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
 
 		public HospStandardText BuildEntity(IDataReader reader)
 		{
-			HospStandardText hospStandardText = new HospStandardText(reader[Fieldnames.Id].ToString())
+			return new HospStandardText(reader[Fieldnames.Id].ToString())
 			{
 				Description = reader[Fieldnames.Description].ToString(),
 				Selected = false
 			};
-			return hospStandardText;
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
 
 		public HospType BuildEntity(IDataReader reader)
 		{
-			HospType hospType = new HospType(reader[Fieldnames.HospitalityType].ToString())
+			return new HospType(reader[Fieldnames.HospitalityType].ToString())
 			{
 				Description = reader[Fieldnames.Description].ToString(),
 				Sequence = reader.GetInt32(reader.GetOrdinal(Fieldnames.Sequence)),
@@ -42,8 +42,6 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
 				ActionSetId = reader[Fieldnames.ActionSetId].ToString(),
 				ColorSetId = reader[Fieldnames.ColorSetId].ToString()
 			};
-
-			return hospType;
 		}
 	}
 }

@@ -262,8 +262,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
 				SqliteDataReader reader = sqlCommand.ExecuteReader();
 				while (reader.Read())
 				{
-					RestaurantMenuType restaurantMenuType = factory.BuildEntity(reader);
-					restaurantMenuTypes.Add(restaurantMenuType);
+					restaurantMenuTypes.Add(factory.BuildEntity(reader));
 				}
 				reader.Close();
 				sqlCommand.Dispose();
@@ -315,8 +314,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Hospitality
 				SqliteDataReader reader = sqlCommand.ExecuteReader();
 				while (reader.Read())
 				{
-					HospStandardText hospStandardText = factory.BuildEntity(reader);
-					hospStandardTexts.Add(hospStandardText);
+					hospStandardTexts.Add(factory.BuildEntity(reader));
 				}
 				reader.Close();
 				sqlCommand.Dispose();

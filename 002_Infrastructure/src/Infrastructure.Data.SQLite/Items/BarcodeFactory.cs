@@ -8,7 +8,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items
     {
         public Barcode BuildEntity(IDataReader reader)
         {
-            var barCodeEnt = new Barcode(reader[FieldNames.Barcode].ToString())
+            return new Barcode(reader[FieldNames.Barcode].ToString())
             {
                 ItemId = reader[FieldNames.ItemId].ToString(),
                 VariantId = reader[FieldNames.VariantId].ToString(),
@@ -16,7 +16,6 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items
                 Blocked = SqliteHelper.ToBool(reader[FieldNames.Blocked]),
                 Description = reader[FieldNames.Description].ToString()
             };
-            return barCodeEnt;
         }
 
 

@@ -29,26 +29,22 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items
 
         public BarcodeMask BuildMaskEntity(IDataReader reader)
         {
-            var barcodeMask = new BarcodeMask(
+            return new BarcodeMask(
                 reader[MaskFieldNames.Prefix] as string,
                 reader[MaskFieldNames.Mask] as string)
             {
                 Id = reader[MaskFieldNames.Id] as int? ?? 0
             };
-
-            return barcodeMask;
         }
 
         public BarcodeMask.Segment BuildMaskSegmentEntity(IDataReader reader)
         {
-            var segment = new BarcodeMask.Segment(
+            return new BarcodeMask.Segment(
                 reader[MaskSegmentFieldNames.Char] as string,
                 reader[MaskSegmentFieldNames.Length] as int? ?? 0)
             {
                 Decimals = (int) reader[MaskSegmentFieldNames.Decimal],
             };
-
-            return segment;
         }
     }
 }

@@ -39,8 +39,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items
 
                             while (readerSegments.Read())
                             {
-                                var barcodeMaskSegment = factoryBarcodeMask.BuildMaskSegmentEntity(readerSegments);
-                                barcodeMask.Segments.Add(barcodeMaskSegment);
+                                barcodeMask.Segments.Add(factoryBarcodeMask.BuildMaskSegmentEntity(readerSegments));
                             }
 
                             readerSegments.Close();

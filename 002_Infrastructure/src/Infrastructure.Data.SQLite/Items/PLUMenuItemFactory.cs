@@ -23,7 +23,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items
             int pageIndex = 0;
             int.TryParse(reader[FieldNames.PAGEINDEX].ToString(), out pageIndex);
 
-            var pluMenuRetailItem = new PLUMenuRetailItem
+            return new PLUMenuRetailItem
             {
                 Item = new RetailItem(reader[FieldNames.ITEMID].ToString())
                 {
@@ -41,8 +41,6 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items
                 PageId = pageid,
                 PageIndex = pageIndex
             };
-
-            return pluMenuRetailItem;
         }
 
     }

@@ -1081,8 +1081,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                 provider.UpdateEmail(connection, transaction.Id, email);
             else
             {
-                var transaction1 = new OffLineTransaction(transaction, true, false) { Email = email };
-                provider.Save(connection, transaction1, true);
+                provider.Save(connection, new OffLineTransaction(transaction, true, false) { Email = email }, true);
             }
             if (context == null)
                 connection.Dispose();

@@ -4,7 +4,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB.Scripts.ClearDB
     {
         public static string SqlStatements()
         {
-            string statements = @"
+            return @"
         		DELETE FROM REPLICATIONSTATUS;
 				DELETE FROM BARCODE;
 				DELETE FROM BARCODEMASKTABLE;
@@ -46,8 +46,6 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB.Scripts.ClearDB
                 DELETE FROM HINTS;
                 DELETE FROM EALOG;
 				";
-
-            return statements;
         }
     }
 }

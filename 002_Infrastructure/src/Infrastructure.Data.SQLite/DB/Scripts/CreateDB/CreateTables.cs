@@ -6,7 +6,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB.Scripts.CreateD
     {
         public static string SqlStatements()
         {
-            String sSQLStatements = @"
+            return @"
 CREATE TABLE  IF NOT EXISTS REPLICATIONSTATUS (
         TABLENAME    nvarchar(20) NOT NULL COLLATE NOCASE,
         ACTION       nvarchar(20) NOT NULL COLLATE NOCASE,
@@ -678,7 +678,6 @@ CREATE TABLE IF NOT EXISTS EALOG(
         LOG TEXT NOT NULL,
         LOGDATETIME nvarchar(50) NOT NULL);
 ";
-            return sSQLStatements;
 
         }
 
