@@ -139,7 +139,7 @@ namespace Infrastructure.Data.SQLite
 			if (saleLine.Item is RetailItem)
 			{
                 var ri = saleLine.Item as RetailItem;
-                statement.AddField("ITEMTYPE", 0, DbType.Int64);
+                statement.AddField("ITEMTYPE", (int)ItemType.RetailItem, DbType.Int64);
                 statement.AddField("BARCODE", ri.Barcode != null ? ri.Barcode.Id : "");
                 statement.AddField("VARIANTCODE", ri.SelectedVariant != null ? ri.SelectedVariant.Id : "");
                 statement.AddField("TAXPRODUCTCODE", ri.TaxGroupId != null ? ri.TaxGroupId : "");
@@ -148,15 +148,15 @@ namespace Infrastructure.Data.SQLite
 			{
                 if(saleLine.Item is Recipe)
 				{
-                    statement.AddField("ITEMTYPE", 2, DbType.Int64);
+                    statement.AddField("ITEMTYPE", (int)ItemType.Recipie, DbType.Int64);
                 }
 				else if(saleLine.Item is Deal)
 				{
-                    statement.AddField("ITEMTYPE", 3, DbType.Int64);
+                    statement.AddField("ITEMTYPE", (int)ItemType.Deal, DbType.Int64);
                 }
 				else
 				{
-                    statement.AddField("ITEMTYPE", 1, DbType.Int64);
+                    statement.AddField("ITEMTYPE", (int)ItemType.Product, DbType.Int64);
                 }
                 statement.AddField("BARCODE", "");
                 statement.AddField("VARIANTCODE", "");

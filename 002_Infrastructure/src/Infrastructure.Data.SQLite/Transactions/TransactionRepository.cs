@@ -471,7 +471,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
 
                                 id.Value = transaction.Id;
                                 lineno.Value = ie.LineNumber;
-                                linetype.Value = 4;
+                                linetype.Value = ReplicateTransactionLine.TypeLine.IncomeExpenseAccount;
                                 number.Value = ie.AccountNumber;
                                 currencyCode.Value = transaction.Terminal.Store.Currency.Id;
                                 uomid.Value = string.Empty;
@@ -514,7 +514,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                                 {
                                     id.Value = transaction.Id;
                                     lineno.Value = lineno2;
-                                    linetype.Value = 6;
+                                    linetype.Value = ReplicateTransactionLine.TypeLine.PublishedOffer;
                                     number.Value = offer.Id;
 
                                     currencyCode.Value = "";
