@@ -71,36 +71,36 @@ VALUES( @ID,
                         command.CommandText = sqlInsert;
 
                         var terminalId = new SqliteParameter("@ID", DbType.String);
-                        var description = new SqliteParameter("@NAME", DbType.String);
-                        var description2 = new SqliteParameter("@STOREID", DbType.String);
-                        var description3 = new SqliteParameter("@EXITAFTEREACHTRANSACTION", DbType.Boolean);
-                        var description4 = new SqliteParameter("@AUTOLOGOFFTIMEOUT", DbType.Int32);
-                        var description5 = new SqliteParameter("@EFTSTOREID", DbType.String);
-                        var description7 = new SqliteParameter("@SFTTERMINALID", DbType.String);
-                        var description8 = new SqliteParameter("@HARDWAREPROFILE", DbType.String);
-                        var description9 = new SqliteParameter("@VISUALPROFILE", DbType.String);
-                        var description10 = new SqliteParameter("@FUNCTIONALITYPROFILE", DbType.String);
+                        var paramName = new SqliteParameter("@NAME", DbType.String);
+                        var paramStoreId = new SqliteParameter("@STOREID", DbType.String);
+                        var paramExitAfterEachTransaction = new SqliteParameter("@EXITAFTEREACHTRANSACTION", DbType.Boolean);
+                        var paramAutoLogOffTimeout = new SqliteParameter("@AUTOLOGOFFTIMEOUT", DbType.Int32);
+                        var paramEftStoreId = new SqliteParameter("@EFTSTOREID", DbType.String);
+                        var paramSftTerminalId = new SqliteParameter("@SFTTERMINALID", DbType.String);
+                        var paramHardwareProfile = new SqliteParameter("@HARDWAREPROFILE", DbType.String);
+                        var paramVisualProfile = new SqliteParameter("@VISUALPROFILE", DbType.String);
+                        var paramFunctionalityProfile = new SqliteParameter("@FUNCTIONALITYPROFILE", DbType.String);
                         var description11 = new SqliteParameter("@LICENSE", DbType.String);
-                        var description12 = new SqliteParameter("@TERMINALTYPE", DbType.Int32);
-                        var description13 = new SqliteParameter("@HOSPTYPEFILTER", DbType.String); 
-                        var description14 = new SqliteParameter("@DEFAULTHOSPTYPE", DbType.String);
-                        var description15 = new SqliteParameter("@AUTOLOGOFFAFTERMIN", DbType.Int32);
+                        var paramTerminalType = new SqliteParameter("@TERMINALTYPE", DbType.Int32);
+                        var paramHospTypeFilter = new SqliteParameter("@HOSPTYPEFILTER", DbType.String); 
+                        var paramDefaultHospType = new SqliteParameter("@DEFAULTHOSPTYPE", DbType.String);
+                        var paramAutoLogOffAfterMin = new SqliteParameter("@AUTOLOGOFFAFTERMIN", DbType.Int32);
 
                         command.Parameters.Add(terminalId);
-                        command.Parameters.Add(description);
-                        command.Parameters.Add(description2);
-                        command.Parameters.Add(description3);
-                        command.Parameters.Add(description4);
-                        command.Parameters.Add(description5);
-                        command.Parameters.Add(description7);
-                        command.Parameters.Add(description8);
-                        command.Parameters.Add(description9);
-                        command.Parameters.Add(description10);
+                        command.Parameters.Add(paramName);
+                        command.Parameters.Add(paramStoreId);
+                        command.Parameters.Add(paramExitAfterEachTransaction);
+                        command.Parameters.Add(paramAutoLogOffTimeout);
+                        command.Parameters.Add(paramEftStoreId);
+                        command.Parameters.Add(paramSftTerminalId);
+                        command.Parameters.Add(paramHardwareProfile);
+                        command.Parameters.Add(paramVisualProfile);
+                        command.Parameters.Add(paramFunctionalityProfile);
                         command.Parameters.Add(description11);
-                        command.Parameters.Add(description12);
-                        command.Parameters.Add(description13);
-                        command.Parameters.Add(description14);
-                        command.Parameters.Add(description15);
+                        command.Parameters.Add(paramTerminalType);
+                        command.Parameters.Add(paramHospTypeFilter);
+                        command.Parameters.Add(paramDefaultHospType);
+                        command.Parameters.Add(paramAutoLogOffAfterMin);
                         command.Prepare();
 
                         foreach (var item in terminals)
@@ -112,21 +112,21 @@ VALUES( @ID,
                             }
 
                             terminalId.Value = item.Id;
-                            description.Value = item.Na;
-                            description2.Value = item.Si;
-                            description3.Value = item.eaet;
-                            description4.Value = item.aloto;
-                            description5.Value = item.EFSI;
-                            description7.Value = item.sftTI;
-                            description8.Value = item.HP;
-                            description9.Value = item.VP;
-                            description10.Value = item.FP;
-                            description9.Value = item.VP;
+                            paramName.Value = item.Na;
+                            paramStoreId.Value = item.Si;
+                            paramExitAfterEachTransaction.Value = item.eaet;
+                            paramAutoLogOffTimeout.Value = item.aloto;
+                            paramEftStoreId.Value = item.EFSI;
+                            paramSftTerminalId.Value = item.sftTI;
+                            paramHardwareProfile.Value = item.HP;
+                            paramVisualProfile.Value = item.VP;
+                            paramFunctionalityProfile.Value = item.FP;
+                            paramVisualProfile.Value = item.VP;
                             description11.Value = "";
-                            description12.Value = item.TT;
-                            description13.Value = item.HTF;
-                            description14.Value = item.DHT;
-                            description15.Value = item.ALogOff;
+                            paramTerminalType.Value = item.TT;
+                            paramHospTypeFilter.Value = item.HTF;
+                            paramDefaultHospType.Value = item.DHT;
+                            paramAutoLogOffAfterMin.Value = item.ALogOff;
                             command.ExecuteNonQuery();
                         }
                         transaction.Commit();
