@@ -46,13 +46,13 @@ VALUES( @ID,
                     {
                         command.CommandText = sqlInsert;
 
-                        var funcId = new SqliteParameter("@ID", DbType.String);
-                        var funcDescription = new SqliteParameter("@NAME", DbType.String);
-                        var funcDeviceDependent = new SqliteParameter("@DEFAULTFUNCTION", DbType.Int32);
+                        var paramId = new SqliteParameter("@ID", DbType.String);
+                        var paramName = new SqliteParameter("@NAME", DbType.String);
+                        var paramDefaultFunction = new SqliteParameter("@DEFAULTFUNCTION", DbType.Int32);
 
-                        command.Parameters.Add(funcId);
-                        command.Parameters.Add(funcDescription);
-                        command.Parameters.Add(funcDeviceDependent);
+                        command.Parameters.Add(paramId);
+                        command.Parameters.Add(paramName);
+                        command.Parameters.Add(paramDefaultFunction);
                         command.Prepare();
 
                         foreach (var item in tenderTypes)
@@ -63,9 +63,9 @@ VALUES( @ID,
                                 continue;
                             }
 
-                            funcId.Value = item.Id;
-                            funcDescription.Value = item.Nam;
-                            funcDeviceDependent.Value = item.DF;
+                            paramId.Value = item.Id;
+                            paramName.Value = item.Nam;
+                            paramDefaultFunction.Value = item.DF;
                             command.ExecuteNonQuery();
                         }
                         transaction.Commit();
