@@ -83,12 +83,12 @@ VALUES(@ITEMID,@DIMENSION,@CODE,@VALUE,@LOGICALORDER,@ISDELETED)
         }
 
 
-        private void Delete(string Id,string Dimension, string Code,string Value,SqliteConnection conn)
+        private void Delete(string itemId,string Dimension, string Code,string Value,SqliteConnection conn)
         {
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from EXTENDEDVARIANTVALUES where ItemId = @ITEMID AND DIMENSION=@DIMENSION AND CODE  = @CODE AND VALUE  = @VALUE ";
-                cmd.Parameters.Add(new SqliteParameter("@ITEMID", DbType.String) { Value = Id });
+                cmd.Parameters.Add(new SqliteParameter("@ITEMID", DbType.String) { Value = itemId });
                 cmd.Parameters.Add(new SqliteParameter("@DIMENSION", DbType.String) { Value = Dimension });
                 cmd.Parameters.Add(new SqliteParameter("@CODE", DbType.String) { Value = Code });
                 cmd.Parameters.Add(new SqliteParameter("@VALUE", DbType.String) { Value = Value });

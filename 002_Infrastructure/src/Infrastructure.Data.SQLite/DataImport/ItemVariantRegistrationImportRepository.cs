@@ -97,14 +97,14 @@ VALUES(@ITEMID,
             }
         }
 
-        private void Delete(string Id, string VariantId, SqliteConnection conn)
+        private void Delete(string itemId, string VariantId, SqliteConnection conn)
         {
             
                 
                 using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from ItemVariantRegistration where ItemId = @ITEMID AND VariantId = @VARIANTID";
-                cmd.Parameters.Add(new SqliteParameter("@ITEMID", DbType.String) { Value = Id });
+                cmd.Parameters.Add(new SqliteParameter("@ITEMID", DbType.String) { Value = itemId });
                 cmd.Parameters.Add(new SqliteParameter("@VARIANTID", DbType.String) { Value = VariantId });
                 cmd.ExecuteNonQuery();
             }

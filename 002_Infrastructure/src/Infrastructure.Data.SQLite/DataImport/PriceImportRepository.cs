@@ -96,12 +96,12 @@ VALUES(@STOREID,
             }
         }
 
-        private void Delete(string Id, string ItemID, string VariantId, string UomId, string CDG, string LSC, SqliteConnection conn)
+        private void Delete(string storeId, string ItemID, string VariantId, string UomId, string CDG, string LSC, SqliteConnection conn)
         {
             using (var cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from Price where STOREID = @STOREID AND ITEMID = @ITEMID and VARIANTID = @VARIANTID and UOMID = @UOMID and CUSTOMERDISCOUNTGROUP = @CUSTOMERDISCOUNTGROUP and LOYALTYSCHEMECODE = @LOYALTYSCHEMECODE";
-                cmd.Parameters.Add(new SqliteParameter("@STOREID", DbType.String) { Value = Id });
+                cmd.Parameters.Add(new SqliteParameter("@STOREID", DbType.String) { Value = storeId });
                 cmd.Parameters.Add(new SqliteParameter("@ITEMID", DbType.String) { Value = ItemID });
                 cmd.Parameters.Add(new SqliteParameter("@VARIANTID", DbType.String) { Value = VariantId });
                 cmd.Parameters.Add(new SqliteParameter("@UOMID", DbType.String) { Value = UomId });

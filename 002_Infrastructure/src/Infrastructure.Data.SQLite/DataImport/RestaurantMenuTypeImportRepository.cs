@@ -90,12 +90,12 @@ VALUES( @STOREID,
             }
         }
 
-        void Delete(string Id, int order, SqliteConnection conn)
+        void Delete(string storeId, int order, SqliteConnection conn)
         {
             using (var command = conn.CreateCommand())
             {
                 command.CommandText = "delete from RESTAURANTMENUTYPE where STOREID= @STOREID and ORDERID = @ORDERID ";
-                command.Parameters.Add("@STOREID", System.Data.DbType.String).Value = Id;
+                command.Parameters.Add("@STOREID", System.Data.DbType.String).Value = storeId;
                 command.Parameters.Add("@ORDERID", System.Data.DbType.Int32).Value = order;
                 command.ExecuteNonQuery();
             }

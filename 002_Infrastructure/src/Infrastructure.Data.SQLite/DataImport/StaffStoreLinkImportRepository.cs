@@ -80,12 +80,12 @@ VALUES( @STOREID,
             }
         }
 
-        void Delete(string Id, string staffId, SqliteConnection conn)
+        void Delete(string storeId, string staffId, SqliteConnection conn)
         {
             using (var command = conn.CreateCommand())
             {
                 command.CommandText = "delete from StaffStoreLink where STOREID= @STOREID and STAFFID= @STAFFID";
-                command.Parameters.Add("@STOREID", System.Data.DbType.String).Value = Id;
+                command.Parameters.Add("@STOREID", System.Data.DbType.String).Value = storeId;
                 command.Parameters.Add("@STAFFID", System.Data.DbType.String).Value = staffId;
                 command.ExecuteNonQuery();
             }

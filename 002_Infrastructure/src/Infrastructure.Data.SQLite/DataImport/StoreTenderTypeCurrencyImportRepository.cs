@@ -69,13 +69,13 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
             }
         }
 
-        private void Delete(string Id,string tendertypeId ,string currencycode,SqliteConnection conn)
+        private void Delete(string storeId,string tendertypeId ,string currencycode,SqliteConnection conn)
         {
             using (SqliteCommand cmd = conn.CreateCommand())
             {
                 cmd.CommandText = @"delete from STORETENDERTYPECURRENCY where STOREID = @STOREID AND 
                     TENDERTYPEID = @TENDERTYPEID AND CURRENCYCODE = @CURRENCYCODE";
-                cmd.Parameters.Add(new SqliteParameter("@STOREID", DbType.String) { Value = Id });
+                cmd.Parameters.Add(new SqliteParameter("@STOREID", DbType.String) { Value = storeId });
                 cmd.Parameters.Add(new SqliteParameter("@TENDERTYPEID", DbType.String) { Value = tendertypeId });
                 cmd.Parameters.Add(new SqliteParameter("@CURRENCYCODE", DbType.String) { Value = currencycode });
                 cmd.ExecuteNonQuery();

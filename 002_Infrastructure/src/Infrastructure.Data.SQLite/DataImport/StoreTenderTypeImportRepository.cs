@@ -111,12 +111,12 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DataImport
             }
         }
 
-        private void Delete(string Id, string tendertypeId, SqliteConnection conn)
+        private void Delete(string storeId, string tendertypeId, SqliteConnection conn)
         {
             using (SqliteCommand cmd = conn.CreateCommand())
             {
                 cmd.CommandText = "delete from STORETENDERTYPE where STOREID = @STOREID AND TENDERTYPEID = @TENDERTYPEID ";
-                cmd.Parameters.Add(new SqliteParameter("@STOREID", DbType.String) { Value = Id });
+                cmd.Parameters.Add(new SqliteParameter("@STOREID", DbType.String) { Value = storeId });
                 cmd.Parameters.Add(new SqliteParameter("@TENDERTYPEID", DbType.String) { Value = tendertypeId });
                 cmd.ExecuteNonQuery();
             }
