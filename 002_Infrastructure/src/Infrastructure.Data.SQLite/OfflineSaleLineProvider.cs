@@ -32,7 +32,7 @@ namespace Infrastructure.Data.SQLite
                                 : (discountAmount != 0 || discAmountWithTax != 0 
                                    ? new LineDiscount(currency, discountAmount, discAmountWithTax, 0, (string)dr["DISCOUNTDESCRIPTION"], DiscountEntryType.Amount)
                                    : new LineDiscount(currency, 0, 0, 0, "", DiscountEntryType.Amount)); 
-            var item = new SaleLine(
+            var saleLine = new SaleLine(
                 dr.GetInt32(dr.GetOrdinal("LINENO")),
                 new Money(netPrice, currencyCode),
                 new Money(unitPrice, currencyCode),
@@ -54,41 +54,41 @@ namespace Infrastructure.Data.SQLite
 
             var itemType = (ItemType)dr.GetInt32(dr.GetOrdinal("ITEMTYPE"));
 
-            item.Id = (string) dr["ID"];
+            saleLine.Id = (string) dr["ID"];
 			if (itemType == ItemType.RetailItem)
 			{
-                var itm = new RetailItem((string)dr["NUMBER"]);
-                itm.Barcode = new Barcode();
-                itm.Barcode.Id = (string)dr["BARCODE"];
+                var retailItem = new RetailItem((string)dr["NUMBER"]);
+                retailItem.Barcode = new Barcode();
+                retailItem.Barcode.Id = (string)dr["BARCODE"];
                 if ((string)dr["VARIANTCODE"] != "")
                 {
-                    itm.SelectedVariant = new Variant((string)dr["VARIANTCODE"]);
+                    retailItem.SelectedVariant = new Variant((string)dr["VARIANTCODE"]);
                 }
-                itm.TaxGroupId = (string)dr["TAXPRODUCTCODE"];
+                retailItem.TaxGroupId = (string)dr["TAXPRODUCTCODE"];
 
-                item.Item = itm;
+                saleLine.Item = retailItem;
             }
             else if (itemType == ItemType.Deal)
             {
-                item.Item = new Deal((string)dr["NUMBER"]);
+                saleLine.Item = new Deal((string)dr["NUMBER"]);
             }
             else if (itemType == ItemType.Recipie)
             {
-                item.Item = new Recipe((string)dr["NUMBER"]);
+                saleLine.Item = new Recipe((string)dr["NUMBER"]);
             }
 			else if (itemType == ItemType.Product)
 			{
-                item.Item = new Product((string)dr["NUMBER"]);
+                saleLine.Item = new Product((string)dr["NUMBER"]);
             }
 
 			if ((string)dr["UOMID"] != "")
 			{
-                item.Item.UnitOfMeasure = new UnitOfMeasure((string)dr["UOMID"]); 
+                saleLine.Item.UnitOfMeasure = new UnitOfMeasure((string)dr["UOMID"]); 
             }
 
-			item.IsReturnLine = (byte)dr["ISRETURNLINE"] == 1;
+			saleLine.IsReturnLine = (byte)dr["ISRETURNLINE"] == 1;
 			
-            return item;
+            return saleLine;
         }
 
 
@@ -138,11 +138,11 @@ namespace Infrastructure.Data.SQLite
 
 			if (saleLine.Item is RetailItem)
 			{
-                var ri = saleLine.Item as RetailItem;
+                var retailItem = saleLine.Item as RetailItem;
                 statement.AddField("ITEMTYPE", (int)ItemType.RetailItem, DbType.Int64);
-                statement.AddField("BARCODE", ri.Barcode != null ? ri.Barcode.Id : "");
-                statement.AddField("VARIANTCODE", ri.SelectedVariant != null ? ri.SelectedVariant.Id : "");
-                statement.AddField("TAXPRODUCTCODE", ri.TaxGroupId != null ? ri.TaxGroupId : "");
+                statement.AddField("BARCODE", retailItem.Barcode != null ? retailItem.Barcode.Id : "");
+                statement.AddField("VARIANTCODE", retailItem.SelectedVariant != null ? retailItem.SelectedVariant.Id : "");
+                statement.AddField("TAXPRODUCTCODE", retailItem.TaxGroupId != null ? retailItem.TaxGroupId : "");
             }
 			else
 			{
@@ -193,10 +193,10 @@ namespace Infrastructure.Data.SQLite
 			//Save any automatic discounts
 			OfflineAutomaticDiscountProvider offlineSaleLineAutomaticDiscountProvider = new OfflineAutomaticDiscountProvider();
 			int discountNumber = 0;
-			foreach (AutomaticDiscount ad in saleLine.AutomaticDiscounts)
+			foreach (AutomaticDiscount automaticDiscount in saleLine.AutomaticDiscounts)
 			{
 				++discountNumber;
-				offlineSaleLineAutomaticDiscountProvider.Save(connection, saleLine, ad, discountNumber);
+				offlineSaleLineAutomaticDiscountProvider.Save(connection, saleLine, automaticDiscount, discountNumber);
 			}			
         }
     }
