@@ -30,17 +30,17 @@ namespace Infrastructure.Data.SQLite
 			var LineNo = dr.GetInt32(dr.GetOrdinal("LINENO"));
 			var voided = Convert.ToBoolean(dr["VOIDED"]);
 
-			TenderType c = new TenderTypeService(new TenderTypeRepository()).GetTenderById((string)dr["TENDERTYPEID"], (string)dr["STOREID"]);
+			TenderType tenderType = new TenderTypeService(new TenderTypeRepository()).GetTenderById((string)dr["TENDERTYPEID"], (string)dr["STOREID"]);
 			Currency currency = new CurrencyService(new CurrencyRepository()).GetCurrency(CurrencyCode);
 
 			string converteddatetime = (string)dr["UTCDATETIME"];
 
-			if (c.Function == TenderTypeFunction.Card)
+			if (tenderType.Function == TenderTypeFunction.Card)
 			{
 				var payment = new CardPayment();
 				payment.Amount = new Money(Amount, currency);
 
-				payment.TenderType = c;
+				payment.TenderType = tenderType;
 				payment.AuthenticationCode = (string)dr["EFTAUTHCODE"];
 				payment.CardNumber = (string)dr["EFTCARDNUMBER"];
 				payment.CardType = (string)dr["EFTCARDTYPE"];
@@ -67,11 +67,11 @@ namespace Infrastructure.Data.SQLite
 
 				line = new TenderLine(LineNo, payment, voided);
 			}
-			else if (c.Function == TenderTypeFunction.Cash)
+			else if (tenderType.Function == TenderTypeFunction.Cash)
 			{
 				var payment = new CashPayment();
 				payment.Amount = new Money(Amount, currency);
-				payment.TenderType = c;
+				payment.TenderType = tenderType;
 				payment.StoreId = (string)dr["STOREID"];
 				payment.TerminalId = (string)dr["TERMINALID"];
 				payment.StaffId = (string)dr["STAFFID"];
