@@ -28,7 +28,7 @@ namespace Infrastructure.Data.SQLite.Items
         public decimal GetItemPrice(Connection connection, string storeId, string itemId, string variantId, string uomId,
             string customerDiscountGroup, string loyaltySchemeCode)
         {
-            object obj;
+            object price;
             //Try to get price with filters
             using (Mono.Data.Sqlite.SqliteCommand cmd = CreatePriceCommand(connection))
             {
@@ -39,10 +39,10 @@ namespace Infrastructure.Data.SQLite.Items
                 cmd.Parameters.Add("@CustomerDiscountGroup", DbType.String).Value = customerDiscountGroup;
                 cmd.Parameters.Add("@LoyaltySchemeCode", DbType.String).Value = loyaltySchemeCode;
 
-                obj = cmd.ExecuteScalar();
+                price = cmd.ExecuteScalar();
 
-                if ((obj != DBNull.Value) && (obj != null))
-                    return (decimal)obj;
+                if ((price != DBNull.Value) && (price != null))
+                    return (decimal)price;
             }
 
             //Try to get variant price without UOM
@@ -55,10 +55,10 @@ namespace Infrastructure.Data.SQLite.Items
                 cmd.Parameters.Add("@CustomerDiscountGroup", DbType.String).Value = customerDiscountGroup;
                 cmd.Parameters.Add("@LoyaltySchemeCode", DbType.String).Value = loyaltySchemeCode;
 
-                obj = cmd.ExecuteScalar();
+                price = cmd.ExecuteScalar();
 
-                if ((obj != DBNull.Value) && (obj != null))
-                    return (decimal)obj;
+                if ((price != DBNull.Value) && (price != null))
+                    return (decimal)price;
             }
 
             //Try to get UOM price without variant
@@ -72,10 +72,10 @@ namespace Infrastructure.Data.SQLite.Items
                 cmd.Parameters.Add("@CustomerDiscountGroup", DbType.String).Value = customerDiscountGroup;
                 cmd.Parameters.Add("@LoyaltySchemeCode", DbType.String).Value = loyaltySchemeCode;
 
-                obj = cmd.ExecuteScalar();
+                price = cmd.ExecuteScalar();
 
-                if ((obj != DBNull.Value) && (obj != null))
-                    return (decimal)obj;
+                if ((price != DBNull.Value) && (price != null))
+                    return (decimal)price;
             }
 
             //Try to get item price
@@ -89,10 +89,10 @@ namespace Infrastructure.Data.SQLite.Items
                 cmd.Parameters.Add("@CustomerDiscountGroup", DbType.String).Value = customerDiscountGroup;
                 cmd.Parameters.Add("@LoyaltySchemeCode", DbType.String).Value = loyaltySchemeCode;
 
-                obj = cmd.ExecuteScalar();
+                price = cmd.ExecuteScalar();
 
-                if ((obj != DBNull.Value) && (obj != null))
-                    return (decimal)obj;
+                if ((price != DBNull.Value) && (price != null))
+                    return (decimal)price;
             }
 
             return decimal.Zero;
