@@ -51,19 +51,19 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
             {
                 SqliteConnection dbconnection = DB.SqliteHelper.DatabaseConnection();
                 SqliteCommand getSqliteCommand = new SqliteCommand(getTaxSetupCommandText, dbconnection);
-                SqliteDataReader getTaxReaded = getSqliteCommand.ExecuteReader();
+                SqliteDataReader taxReader = getSqliteCommand.ExecuteReader();
 
                 string businessTaxGroup = "";
                 string productTaxGroup = "";
                 string taxPercent = "";
-                while (getTaxReaded.Read())
+                while (taxReader.Read())
                 {
-                    businessTaxGroup = getTaxReaded["BusinessTaxGroup"].ToString();
-                    productTaxGroup = getTaxReaded["ProductTaxGroup"].ToString();
-                    taxPercent = getTaxReaded["TaxPercent"].ToString();
+                    businessTaxGroup = taxReader["BusinessTaxGroup"].ToString();
+                    productTaxGroup = taxReader["ProductTaxGroup"].ToString();
+                    taxPercent = taxReader["TaxPercent"].ToString();
                     taxSetupDictionary.Add(businessTaxGroup + ";" + productTaxGroup, taxPercent);
                 }
-                getTaxReaded.Close();
+                taxReader.Close();
                 getSqliteCommand.Dispose();
                 DB.SqliteHelper.CloseDBConnection(dbconnection);
 
@@ -507,13 +507,13 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                             transaction.LoyaltyContact.PublishedOffers.Count > 0)
                         {
                             var offers = transaction.LoyaltyContact.PublishedOffers.Where(x => x.Selected).ToList();
-                            int lineno2 = transaction.NumberOfTransactionLines + 1;
+                            int offerLineNo = transaction.NumberOfTransactionLines + 1;
                             if (offers.Count > 0)
                             {
                                 foreach (var offer in offers)
                                 {
                                     id.Value = transaction.Id;
-                                    lineno.Value = lineno2;
+                                    lineno.Value = offerLineNo;
                                     linetype.Value = ReplicateTransactionLine.TypeLine.PublishedOffer;
                                     number.Value = offer.Id;
 
@@ -544,7 +544,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
                                     eftTransactionId.Value = "";
 
                                     cmd.ExecuteNonQuery();
-                                    lineno2++;
+                                    offerLineNo++;
                                 }
                             }
                         }
@@ -886,13 +886,13 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions
         {
             List<TransactionHistoryDTO> transactionList = new List<TransactionHistoryDTO>();
 
-            var sqlCategory = "SELECT * FROM TRANSHISTORY ORDER BY ROWID DESC";
+            var sqlTransHistory = "SELECT * FROM TRANSHISTORY ORDER BY ROWID DESC";
 
             using (var conn = new SqliteConnection(DB.SqliteHelper.DatabaseConnectionString()))
             {
                 using (var cmd = conn.CreateCommand())
                 {
-                    cmd.CommandText = sqlCategory;
+                    cmd.CommandText = sqlTransHistory;
                     conn.Open();
 
                     using (var reader = cmd.ExecuteReader())
