@@ -198,8 +198,8 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Items
             {
                 using (Connection conn = new Connection())
                 {
-                    ItemUnitOfMeasureProvider cItem = new ItemUnitOfMeasureProvider();
-                    return cItem.GetAllForItem(conn,itemId);
+                    ItemUnitOfMeasureProvider itemUnitOfMeasureProvider = new ItemUnitOfMeasureProvider();
+                    return itemUnitOfMeasureProvider.GetAllForItem(conn,itemId);
                 }
             }
             catch (Exception ex)

@@ -46,8 +46,8 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Terminals
                         terminals[0].Store = new UnknownStore();
                     else
                     {
-                        var store = new StoreProvider();
-                        terminals[0].Store = store.Get(connection, terminals[0].Store.Id) ?? new UnknownStore();
+                        var storeProvider = new StoreProvider();
+                        terminals[0].Store = storeProvider.Get(connection, terminals[0].Store.Id) ?? new UnknownStore();
                     }
                     return terminals[0];
                 }
