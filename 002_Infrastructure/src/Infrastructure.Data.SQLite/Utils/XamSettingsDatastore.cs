@@ -101,9 +101,8 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Utils
             xmlns.Add(string.Empty, string.Empty);
 
             xmlSerializer.Serialize(stringWriter, intListToSave, xmlns);
-            string dictAsString = stringWriter.ToString();
 
-            return Datastore.AddOrUpdateValue(key.ToString(), dictAsString);
+            return Datastore.AddOrUpdateValue(key.ToString(), stringWriter.ToString());
         }
 
         public static List<int> GetIntegerList(Key key)
