@@ -2538,38 +2538,38 @@ namespace Infrastructure.Data.WS.Transactions
                 request.PrintPaymentReceiptCode = PrintPaymentReceiptCode.AllCopies;
             }
 
-            DordaVia.Contracts.Data.POS.TenderLine fuckYouCloudPos = new DordaVia.Contracts.Data.POS.TenderLine();
+            DordaVia.Contracts.Data.POS.TenderLine requestTenderLine = new DordaVia.Contracts.Data.POS.TenderLine();
 
-            fuckYouCloudPos.Id = tenderLine.LineNumber.ToString();
-            fuckYouCloudPos.CurrencyCode = tenderLine.Payment.Amount.Currency.Id;
-            fuckYouCloudPos.Amount = tenderLine.Payment.Amount.Value;
+            requestTenderLine.Id = tenderLine.LineNumber.ToString();
+            requestTenderLine.CurrencyCode = tenderLine.Payment.Amount.Currency.Id;
+            requestTenderLine.Amount = tenderLine.Payment.Amount.Value;
 
             if (tenderLine.Voided)
             {
-                fuckYouCloudPos.EntryStatus = EntryStatus.Voided;
+                requestTenderLine.EntryStatus = EntryStatus.Voided;
             }
             else
             {
-                fuckYouCloudPos.EntryStatus = EntryStatus.Valid;
+                requestTenderLine.EntryStatus = EntryStatus.Valid;
             }
 
             if (tenderLine.Payment.TenderType.Function == TenderTypeFunction.Cash)
             {
-                fuckYouCloudPos.TenderTypeId = tenderLine.Payment.TenderType.Id;
+                requestTenderLine.TenderTypeId = tenderLine.Payment.TenderType.Id;
                 request.PrintTenderStatus = PrintTenderStatus.Approved;
                 request.TransactionType = TenderTransactionType.Sale;
             }
             else if (tenderLine.Payment.TenderType.Function == TenderTypeFunction.Card)
             {
-                fuckYouCloudPos.TenderTypeId = tenderLine.Payment.TenderType.Id;
+                requestTenderLine.TenderTypeId = tenderLine.Payment.TenderType.Id;
 
                 CardPayment cardPayment = tenderLine.Payment as CardPayment;
 
-                fuckYouCloudPos.EFTAuthCode = cardPayment.AuthenticationCode;
-                fuckYouCloudPos.EFTCardNumber = cardPayment.CardNumber;
-                fuckYouCloudPos.EFTCardName = cardPayment.CardType;
-                fuckYouCloudPos.EFTMessage = cardPayment.EFTMessage;
-                fuckYouCloudPos.EFTTransactionId = cardPayment.EFTTransactionId;
+                requestTenderLine.EFTAuthCode = cardPayment.AuthenticationCode;
+                requestTenderLine.EFTCardNumber = cardPayment.CardNumber;
+                requestTenderLine.EFTCardName = cardPayment.CardType;
+                requestTenderLine.EFTMessage = cardPayment.EFTMessage;
+                requestTenderLine.EFTTransactionId = cardPayment.EFTTransactionId;
 
                 switch (cardPayment.AuthorizationStatus)
                 {
@@ -2606,39 +2606,39 @@ namespace Infrastructure.Data.WS.Transactions
                 switch (cardPayment.EFTVerificationMethod)
                 {
                     case CardPayment.VerificationMethod.Unset:
-                        fuckYouCloudPos.EFTVerificationMethod = EFTVerificationMethod.Unset;
+                        requestTenderLine.EFTVerificationMethod = EFTVerificationMethod.Unset;
                         break;
                     case CardPayment.VerificationMethod.Chip:
-                        fuckYouCloudPos.EFTVerificationMethod = EFTVerificationMethod.Chip;
+                        requestTenderLine.EFTVerificationMethod = EFTVerificationMethod.Chip;
                         break;
                     case CardPayment.VerificationMethod.Contactless:
-                        fuckYouCloudPos.EFTVerificationMethod = EFTVerificationMethod.Contactless;
+                        requestTenderLine.EFTVerificationMethod = EFTVerificationMethod.Contactless;
                         break;
                     case CardPayment.VerificationMethod.Manual:
-                        fuckYouCloudPos.EFTVerificationMethod = EFTVerificationMethod.Manual;
+                        requestTenderLine.EFTVerificationMethod = EFTVerificationMethod.Manual;
                         break;
                     case CardPayment.VerificationMethod.MagStripe:
-                        fuckYouCloudPos.EFTVerificationMethod = EFTVerificationMethod.MagStripe;
+                        requestTenderLine.EFTVerificationMethod = EFTVerificationMethod.MagStripe;
                         break;
                     case CardPayment.VerificationMethod.Online:
-                        fuckYouCloudPos.EFTVerificationMethod = EFTVerificationMethod.Online;
+                        requestTenderLine.EFTVerificationMethod = EFTVerificationMethod.Online;
                         break;
                     case CardPayment.VerificationMethod.Unkown:
-                        fuckYouCloudPos.EFTVerificationMethod = EFTVerificationMethod.Unkown;
+                        requestTenderLine.EFTVerificationMethod = EFTVerificationMethod.Unkown;
                         break;
                     default:
-                        fuckYouCloudPos.EFTVerificationMethod = EFTVerificationMethod.Unkown;
+                        requestTenderLine.EFTVerificationMethod = EFTVerificationMethod.Unkown;
                         break;
                 }
 
                 foreach (var key in cardPayment.ReceiptInfo.Keys)
                 {
-                    fuckYouCloudPos.ReceiptInfo.Add(new DordaVia.Contracts.Data.POS.ReceiptInfo(key,
+                    requestTenderLine.ReceiptInfo.Add(new DordaVia.Contracts.Data.POS.ReceiptInfo(key,
                         cardPayment.ReceiptInfo[key]));
                 }
             }
 
-            request.TenderLine = fuckYouCloudPos;
+            request.TenderLine = requestTenderLine;
 
             return request;
         }
