@@ -193,18 +193,18 @@ namespace Infrastructure.Data.WS.Transactions
                 tenderLines.Add(BuildEntity(tenderLineDTO, tenderTypeService, currencyService));
             }
 
-            TotalDiscount discountAmount = null;
+            TotalDiscount totalDiscount = null;
             if (transResponse.ManualTotalDiscAmount > 0)
             {
-                discountAmount = new TotalDiscount(originalTransaction.Terminal.Store.Currency, 0.0M, transResponse.ManualTotalDiscAmount, 0, String.Empty, DiscountEntryType.Amount);
+                totalDiscount = new TotalDiscount(originalTransaction.Terminal.Store.Currency, 0.0M, transResponse.ManualTotalDiscAmount, 0, String.Empty, DiscountEntryType.Amount);
             }
             else if (transResponse.ManualTotalDiscPercent > 0)
             {
-                discountAmount = new TotalDiscount(originalTransaction.Terminal.Store.Currency, 0.0M, 0.0M, transResponse.ManualTotalDiscPercent, String.Empty, DiscountEntryType.Percent);
+                totalDiscount = new TotalDiscount(originalTransaction.Terminal.Store.Currency, 0.0M, 0.0M, transResponse.ManualTotalDiscPercent, String.Empty, DiscountEntryType.Percent);
             }
             else
             {
-                discountAmount = new TotalDiscount(originalTransaction.Terminal.Store.Currency, 0.0M, 0.0M, 0, "", DiscountEntryType.Amount);
+                totalDiscount = new TotalDiscount(originalTransaction.Terminal.Store.Currency, 0.0M, 0.0M, 0, "", DiscountEntryType.Amount);
             }
 
             string receiptNumber = string.Empty;
@@ -222,7 +222,7 @@ namespace Infrastructure.Data.WS.Transactions
                                                    transResponse.TransactionNumber, //number should not be confused with the actual id (guid)
                                                    receiptNumber, // receipt number
                                                    transResponse.TransactionDate, // end date
-                                                   discountAmount, // total discount amount in store currency (exkl. VAT?)
+                                                   totalDiscount, // total discount amount in store currency (exkl. VAT?)
                                                    transResponse.CardNumber, // member card number 
                                                    transResponse.CustomerId, // customer id 
                                                    saleLines, // list of sale lines 
@@ -719,9 +719,9 @@ namespace Infrastructure.Data.WS.Transactions
                             largeValuesIncluded = true;
                         }
 
-                        var r = new DordaVia.Contracts.Data.POS.ReceiptInfo(key, cardPayment.ReceiptInfo[key]);
-                        r.IsLargeValue = largeValuesIncluded;
-                        tLine.ReceiptInfo.Add(r);
+                        var receiptInfo = new DordaVia.Contracts.Data.POS.ReceiptInfo(key, cardPayment.ReceiptInfo[key]);
+                        receiptInfo.IsLargeValue = largeValuesIncluded;
+                        tLine.ReceiptInfo.Add(receiptInfo);
                     }
                 }
 
@@ -1041,13 +1041,13 @@ namespace Infrastructure.Data.WS.Transactions
             //TenderLines
             foreach (DordaVia.Contracts.Data.POS.TenderLine tenderLine in transaction.TenderLines)
             {
-                TransactionForStaticDisplayTenderLine sl = new TransactionForStaticDisplayTenderLine();
+                TransactionForStaticDisplayTenderLine tl = new TransactionForStaticDisplayTenderLine();
 
-                sl.Amount = tenderLine.Amount;
-                sl.currency = currRepository.GetCurrency(tenderLine.CurrencyCode);
-                sl.TenderTypeId = tenderLine.TenderTypeId;
+                tl.Amount = tenderLine.Amount;
+                tl.currency = currRepository.GetCurrency(tenderLine.CurrencyCode);
+                tl.TenderTypeId = tenderLine.TenderTypeId;
 
-                returnTrans.TenderLines.Add(sl);
+                returnTrans.TenderLines.Add(tl);
             }
 
 
@@ -1071,9 +1071,9 @@ namespace Infrastructure.Data.WS.Transactions
         public List<TransactionJournalEntry> BuildTransactionJournalEntryList(DordaVia.Contracts.Data.POS.TransactionsGetLatestResponse response)
         {
             List<TransactionJournalEntry> entries = new List<TransactionJournalEntry>();
-            foreach(var x in response.LatestTransactions)
+            foreach(var latestTransaction in response.LatestTransactions)
             {
-                entries.Add(BuildTransactionJournalEntry(x));
+                entries.Add(BuildTransactionJournalEntry(latestTransaction));
             }
 
             return entries;
@@ -1109,7 +1109,7 @@ namespace Infrastructure.Data.WS.Transactions
             journalTransaction.TransactionDateTime = response.TransDate;
             journalTransaction.TransactionId = response.Id;
             journalTransaction.TransactionNumber = response.TransactionNo;
-            CurrencyRepository immRepository = new CurrencyRepository();
+            CurrencyRepository currencyRepository = new CurrencyRepository();
 
             //find SaleLine
             var saleLine = response.Lines.Where(x => x.LineType == LineType.Item && SafeDecimal(x.NetAmount) + SafeDecimal(x.TAXAmount) != 0).FirstOrDefault();
@@ -1158,7 +1158,7 @@ namespace Infrastructure.Data.WS.Transactions
                         journalTransactionTenderLine.EFTVerificationMethod = CardPayment.VerificationMethod.Unkown;
                         break;
                 }
-                MelriVik.Mobile.POS.Core.Domain.Currencies.Currency currency = immRepository.GetCurrency(tenderLine.CurrencyCode);
+                MelriVik.Mobile.POS.Core.Domain.Currencies.Currency currency = currencyRepository.GetCurrency(tenderLine.CurrencyCode);
                 journalTransactionTenderLine.NetAmount = new Money(SafeDecimal(tenderLine.NetAmount), currency);
                 journalTransactionTenderLine.TAXAmount = new Money(SafeDecimal(tenderLine.TAXAmount), currency);
                 journalTransactionTenderLine.TAXPercentage = taxPercentage;
@@ -1172,7 +1172,7 @@ namespace Infrastructure.Data.WS.Transactions
             {
                 JournalTransactionSaleLine journalTransactionSaleLine = new JournalTransactionSaleLine();
 
-                MelriVik.Mobile.POS.Core.Domain.Currencies.Currency currency = immRepository.GetCurrency(itemLine.CurrencyCode);
+                MelriVik.Mobile.POS.Core.Domain.Currencies.Currency currency = currencyRepository.GetCurrency(itemLine.CurrencyCode);
                 journalTransactionSaleLine.DiscountAmount = new Money(SafeDecimal(itemLine.DiscountAmount), currency);
                 journalTransactionSaleLine.ItemDescription = itemLine.ItemDescription;
                 journalTransactionSaleLine.ItemId = itemLine.ItemId;
