@@ -944,10 +944,10 @@ namespace Infrastructure.Data.WS.Transactions
                 Money money = new Money(tenderLine.Amount, localCurrency);
                 payment.Amount = money;
                 payment.TenderType = localTenderType;
-                ((PointPayment)payment).StoreId = tenderLine.StoreId;
-                ((PointPayment)payment).TerminalId = tenderLine.TerminalId;
-                ((PointPayment)payment).StaffId = tenderLine.StaffId;
-                ((PointPayment)payment).DateTime = tenderLine.EFTDateTime;
+                payment.StoreId = tenderLine.StoreId;
+                payment.TerminalId = tenderLine.TerminalId;
+                payment.StaffId = tenderLine.StaffId;
+                payment.DateTime = tenderLine.EFTDateTime;
                 ((PointPayment)payment).Currency = localCurrency;
                 ((PointPayment)payment).CurrencyExchRate = currencyExchRate;
             }
