@@ -70,9 +70,9 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
                 domainMNodes.Add(mGroupNode);
         }
 
-        private void CreateItemNode(List<DordaVia.Contracts.Data.POS.Menu.MenuNodeLine> MenuNodesLine, List<MenuNode> domainMNodes, Menu domainMenu)
+        private void CreateItemNode(List<DordaVia.Contracts.Data.POS.Menu.MenuNodeLine> menuNodeLines, List<MenuNode> domainMNodes, Menu domainMenu)
         {
-            foreach (var node in MenuNodesLine)
+            foreach (var node in menuNodeLines)
             {
                 MenuItemNode mItemNode = new MenuItemNode(node.Id);
                 if (node.NodeLineType == DordaVia.Contracts.Data.POS.Menu.NodeLineType.Product)
@@ -166,9 +166,9 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
         {
             List<Domain.Hospitality.Menus.DealModifierGroup> dmg = new List<Domain.Hospitality.Menus.DealModifierGroup>();
             
-            foreach (var dp in dmgWs)
+            foreach (var groupWs in dmgWs)
             {
-                var menu = GetDealModifer(dp.Id);
+                var menu = GetDealModifer(groupWs.Id);
                 dmg.Add(menu);
             }
 
@@ -177,17 +177,17 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
 
         private Domain.Hospitality.Menus.DealModifierGroup GetDealModifer(string idIn)
         {
-            Domain.Hospitality.Menus.DealModifierGroup deal = new Domain.Hospitality.Menus.DealModifierGroup(idIn);
-            deal.DealModifiers = new List<DealModifier>();
+            Domain.Hospitality.Menus.DealModifierGroup dealModifierGroup = new Domain.Hospitality.Menus.DealModifierGroup(idIn);
+            dealModifierGroup.DealModifiers = new List<DealModifier>();
 
-            var dealWs = mobilePOSMenu.DealModifierGroups.FirstOrDefault(i => i.Id == idIn);
-            if (dealWs != null)
+            var groupWs = mobilePOSMenu.DealModifierGroups.FirstOrDefault(i => i.Id == idIn);
+            if (groupWs != null)
             {
-                deal.MaxSelection = Convert.ToInt32(dealWs.MaxS);
-                deal.MinSelection = Convert.ToInt32(dealWs.MinS);
-                deal.RequiredSelection = dealWs.RqS;
-                deal.Description = dealWs.Des;
-                foreach (DordaVia.Contracts.Data.POS.Menu.DealModifier dmw in dealWs.DM)
+                dealModifierGroup.MaxSelection = Convert.ToInt32(groupWs.MaxS);
+                dealModifierGroup.MinSelection = Convert.ToInt32(groupWs.MinS);
+                dealModifierGroup.RequiredSelection = groupWs.RqS;
+                dealModifierGroup.Description = groupWs.Des;
+                foreach (DordaVia.Contracts.Data.POS.Menu.DealModifier dmw in groupWs.DM)
                 {
                     var dModifier = new Domain.Hospitality.Menus.DealModifier(dmw.Id);
                     dModifier.Item = GetItem(dmw.ItemId);
@@ -199,10 +199,10 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
                     dModifier.Qty = 0;
                     dModifier.OriginalQty = 0;
                     dModifier.GroupIdRO = dmw.DMGId;
-                    deal.DealModifiers.Add(dModifier);
+                    dealModifierGroup.DealModifiers.Add(dModifier);
                 }
             }
-            return deal;
+            return dealModifierGroup;
         }
 
         private Recipe GetRecipe(string idIn)
@@ -227,7 +227,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
 
         private List<ProductModifierGroup> GetProdModGroup(string idIn, List<string> pgmIds)
         {
-            List<ProductModifierGroup> menu = new List<ProductModifierGroup>();
+            List<ProductModifierGroup> productModifierGroups = new List<ProductModifierGroup>();
             foreach (string pgmId in pgmIds)
             {
                 var prodModGrWs = mobilePOSMenu.ProductModifierGroups.FirstOrDefault(i => i.Id == pgmId);
@@ -268,11 +268,11 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
                         prodModGr.TextModifiers.Add(tMod);
                     }
 
-                    menu.Add(prodModGr);
+                    productModifierGroups.Add(prodModGr);
                 }
             }
 
-            return menu;
+            return productModifierGroups;
         }
 
         private Product GetProduct(string idIn)
@@ -329,19 +329,19 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
             }
             else
             {
-                var productWs = GetProduct(idIn);
-                if (productWs != null)
+                var product = GetProduct(idIn);
+                if (product != null)
                 {
                     item = new Domain.Hospitality.Menus.Item(idIn);
-                    item.Description = String.IsNullOrWhiteSpace(productWs.Description) ? productWs.Id : productWs.Description;
+                    item.Description = String.IsNullOrWhiteSpace(product.Description) ? product.Id : product.Description;
                 }
                 else
                 {
-                    var recipeWs = GetRecipe(idIn);
-                    if (recipeWs != null)
+                    var recipe = GetRecipe(idIn);
+                    if (recipe != null)
                     {
                         item = new Domain.Hospitality.Menus.Item(idIn);
-                        item.Description = String.IsNullOrWhiteSpace(recipeWs.Description) ? recipeWs.Id : recipeWs.Description;
+                        item.Description = String.IsNullOrWhiteSpace(recipe.Description) ? recipe.Id : recipe.Description;
                     }
                 }
             }
