@@ -168,8 +168,7 @@ namespace MelriVik.Mobile.POS.Core.Infrastructure.Data.WS.Hospitality.Menus
             
             foreach (var groupWs in dmgWs)
             {
-                var menu = GetDealModifer(groupWs.Id);
-                dmg.Add(menu);
+                dmg.Add(GetDealModifer(groupWs.Id));
             }
 
             return dmg;
