@@ -26,19 +26,19 @@ namespace Infrastructure.Data.WS.Items
             };
         }
 
-        public decimal BuildPrice(ItemPriceCheckResponse res)
+        public decimal BuildPrice(ItemPriceCheckResponse response)
         {
-            return res.ItemPriceCheckLineResponses[0].Price;
+            return response.ItemPriceCheckLineResponses[0].Price;
         }
 
-        public List<RetailItem> BuildPrice(List<RetailItem> items, ItemPriceCheckResponse res)
+        public List<RetailItem> BuildPrice(List<RetailItem> items, ItemPriceCheckResponse response)
         {
-            foreach (ItemPriceCheckLineResponse lineResponse in res.ItemPriceCheckLineResponses)
+            foreach (ItemPriceCheckLineResponse lineResponse in response.ItemPriceCheckLineResponses)
             {
-                var x = items.Find(s => s.Id == lineResponse.ItemId);
-                if (x != null)
+                var item = items.Find(s => s.Id == lineResponse.ItemId);
+                if (item != null)
                 {
-                    x.Price = new Money(lineResponse.Price, lineResponse.CurrencyCode);
+                    item.Price = new Money(lineResponse.Price, lineResponse.CurrencyCode);
                 }
             }
             return items;
