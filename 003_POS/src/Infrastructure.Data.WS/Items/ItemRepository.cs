@@ -148,8 +148,7 @@ namespace Infrastructure.Data.WS.Items
                 req.ItemPriceCheckLineRequests.Add(lineRequest);
                 
 
-                ItemPriceCheckResponse response = new ItemPriceCheckResponse();
-                response = proxy.ItemPriceCheck(req);
+                ItemPriceCheckResponse response = proxy.ItemPriceCheck(req);
 
                 return fact.BuildPrice(response);
 
@@ -231,8 +230,7 @@ namespace Infrastructure.Data.WS.Items
                 req.ItemPriceCheckLineRequests.Add(lineRequest);
 
 
-                ItemPriceCheckResponse response = new ItemPriceCheckResponse();
-                response = proxy.ItemPriceCheck(req);
+                ItemPriceCheckResponse response = proxy.ItemPriceCheck(req);
 
                 return fact.BuildPrice(response);
 
@@ -313,8 +311,7 @@ namespace Infrastructure.Data.WS.Items
                     req.ItemPriceCheckLineRequests.Add(lineRequest);
                 }
 
-                ItemPriceCheckResponse response = new ItemPriceCheckResponse();
-                response = proxy.ItemPriceCheck(req);
+                ItemPriceCheckResponse response = proxy.ItemPriceCheck(req);
 
                 return fact.BuildPrice(items,response);
             }
@@ -400,8 +397,7 @@ namespace Infrastructure.Data.WS.Items
                     req.ItemPriceCheckLineRequests.Add(lineRequest);
                 }
 
-                ItemPriceCheckResponse response = new ItemPriceCheckResponse();
-                response = proxy.ItemPriceCheck(req);
+                ItemPriceCheckResponse response = proxy.ItemPriceCheck(req);
 
                 return fact.BuildPrice(items, response);
             }
