@@ -129,11 +129,11 @@ namespace Infrastructure.Data.WS.Contacts
 
         public LoyaltyContact CreateLoyaltyContact(LoyaltyContact loyaltyContact)
         {
-            DordaViaServicePCL.POS Service = new DordaViaServicePCL.POS();
+            DordaViaServicePCL.POS service = new DordaViaServicePCL.POS();
             try
             {
                 ContactFactory contactFactory = new ContactFactory();
-                Contact contact = Service.ContactCreate(contactFactory.BuildEntity(loyaltyContact));
+                Contact contact = service.ContactCreate(contactFactory.BuildEntity(loyaltyContact));
                 return contactFactory.BuildEntity(contact);
             }
             catch (Exception ex)
