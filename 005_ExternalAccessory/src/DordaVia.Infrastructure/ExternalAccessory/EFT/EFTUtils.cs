@@ -86,13 +86,13 @@ namespace DordaVia.Infrastructure.ExternalAccessory.EFT
 
 			private static string SerializeIntegerList(List<int> list)
 			{
-				XmlSerializer xsSubmit = new XmlSerializer(typeof(List<int>));
-				StringWriter sww = new StringWriter();
+				XmlSerializer serializer = new XmlSerializer(typeof(List<int>));
+				StringWriter writer = new StringWriter();
 
-				XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
-				ns.Add(string.Empty, string.Empty);
-				xsSubmit.Serialize(sww, list, ns);
-				return sww.ToString();
+				XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
+				namespaces.Add(string.Empty, string.Empty);
+				serializer.Serialize(writer, list, namespaces);
+				return writer.ToString();
 			}
 
 			private static List<int> DeserializeIntegerList(string serializedList)
@@ -100,8 +100,8 @@ namespace DordaVia.Infrastructure.ExternalAccessory.EFT
 				if (string.IsNullOrEmpty(serializedList))
 					return new List<int>();
 
-				StringReader sw = new StringReader(serializedList);
-				return (List<int>)new XmlSerializer(typeof(List<int>)).Deserialize(sw);
+				StringReader reader = new StringReader(serializedList);
+				return (List<int>)new XmlSerializer(typeof(List<int>)).Deserialize(reader);
 			}
 		}
 
