@@ -47,7 +47,7 @@ namespace Presentation.Activities.LoyaltyContact
             tabLayout.SetTabTextColors(new Color(ContextCompat.GetColor(Activity, Resource.Color.lsPosActionBarTabColor)), new Color(ContextCompat.GetColor(Activity, Resource.Color.lsPosActionBarSelectedTabColor)));
             tabLayout.TabMode = TabLayout.ModeScrollable;
             tabLayout.TabGravity = TabLayout.GravityCenter;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.Lollipop)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 tabLayout.Elevation = ((PosActivity)Activity).SupportActionBar.Elevation;
                 ((PosActivity)Activity).SupportActionBar.Elevation = 0;
