@@ -36,11 +36,10 @@ namespace Presentation.Adapters
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            RecyclerView.ViewHolder viewHolder = new SelectUnitOfMeasureViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_unit_of_measure, parent, true), position =>
+            return new SelectUnitOfMeasureViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_unit_of_measure, parent, true), position =>
             {
                 itemClickedListener.Invoke(items[position]);
             });
-            return viewHolder;
         }
 
         public override int ItemCount

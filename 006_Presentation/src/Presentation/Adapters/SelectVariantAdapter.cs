@@ -57,11 +57,10 @@ namespace Presentation.Adapters
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            RecyclerView.ViewHolder viewHolder = new SelectVariantViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_variant, parent, true), position =>
+            return new SelectVariantViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_variant, parent, true), position =>
             {
                 itemClickedListener.Invoke(items[position]);
             });
-            return viewHolder;
         }
 
         public override int ItemCount

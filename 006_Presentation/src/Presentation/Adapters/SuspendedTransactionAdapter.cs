@@ -48,11 +48,10 @@ namespace Presentation.Adapters
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            RecyclerView.ViewHolder viewHolder = new SuspendedTransactionViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_suspended_transaction, parent, true), position =>
+            return new SuspendedTransactionViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_suspended_transaction, parent, true), position =>
             {
                 itemClickedListener.Invoke(items[position]);
             });
-            return viewHolder;
         }
 
         public class SuspendedTransactionViewHolder : RecyclerView.ViewHolder, View.IOnClickListener

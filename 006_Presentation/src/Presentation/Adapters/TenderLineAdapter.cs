@@ -52,7 +52,7 @@ namespace Presentation.Adapters
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            RecyclerView.ViewHolder viewHolder = new TenderLineViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_payment, parent, true),
+            return new TenderLineViewHolder(ViewUtils.Inflate(LayoutInflater.From(parent.Context), Resource.Layout.list_item_payment, parent, true),
                 position =>
                 {
                     TenderLine tenderLine = items[position];
@@ -61,7 +61,6 @@ namespace Presentation.Adapters
                         NotifyDataSetChanged();
                     });
                 });
-            return viewHolder;
         }
 
         public override int ItemCount
