@@ -21,7 +21,7 @@ namespace Presentation.Activities.RetailItemSearch
 
 			if (bundle == null)
 			{
-				var fragment = RetailItemSearchFragment.NewInstance((RetailItemSearchFragment.RetailItemSearchMode)Intent.GetIntExtra("SearchMode", 0));
+				var fragment = RetailItemSearchFragment.NewInstance((RetailItemSearchFragment.RetailItemSearchMode)Intent.GetIntExtra("SearchMode", (int)RetailItemSearchFragment.RetailItemSearchMode.ItemSearch));
 				fragment.Arguments = Intent.Extras;
 				var transaction = SupportFragmentManager.BeginTransaction();
 				transaction.Replace(ContentId, fragment);
