@@ -14,6 +14,7 @@ using MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.Transactions;
 using Presentation.Activities.SelectVariant;
 using Presentation.Dialogs;
 using Presentation.Utils;
+using static Presentation.Utils.Utils;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -71,26 +72,26 @@ namespace Presentation.Models
                 item.SelectedVariant = variant;
                 item.UnitOfMeasure = unitOfMeasure ?? item.UnitOfMeasure;
                 transactionService.AddItemToRetailTransaction(AppData.Transaction, item, qty, originalTransactionLineNo);
-                SendBroadcast("Com.Melrivik.Omni.Pos.RetailItemAddedToTransaction");
+                SendBroadcast(BroadcastUtils.RetailItemAddedToTransaction);
             }
         }
 
         public void VoidSaleLine(SaleLine line)
         {
             AppData.Transaction.VoidLine(line.LineNumber);
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void DecreaseSaleLineQty(SaleLine line)
         {
             AppData.Transaction.DecrementQty(line.LineNumber);
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void IncreaseSaleLineQty(SaleLine line)
         {
             AppData.Transaction.IncrementQty(line.LineNumber);
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void LineDiscountPercentage(SaleLine line, decimal percentage)
@@ -98,7 +99,7 @@ namespace Presentation.Models
             try
             {
                 AppData.Transaction.SetLineDiscountPercentage(line.LineNumber, percentage);
-                SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+                SendBroadcast(BroadcastUtils.TransactionUpdated);
             }
             catch (LineDiscountPercentageTooHighException)
             {
@@ -115,7 +116,7 @@ namespace Presentation.Models
             try
             {
                 AppData.Transaction.SetLineDiscountAmount(line.LineNumber, amount);
-                SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+                SendBroadcast(BroadcastUtils.TransactionUpdated);
             }
             catch (LineDiscountHigherThanSaleLineAmountException)
             {
@@ -130,19 +131,19 @@ namespace Presentation.Models
         public void OverrideSaleLineQty(SaleLine line, decimal qty)
         {
             AppData.Transaction.SetQty(line.LineNumber, qty);
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void OverrideSaleLinePrice(SaleLine line, decimal price)
         {
             AppData.Transaction.PriceOverride(line.LineNumber, price);
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void ReturnNextSaleLine()
         {
             AppData.Transaction.ReturnNextSaleLine = !AppData.Transaction.ReturnNextSaleLine;
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         private RetailTransaction CreateLocalRetailTransaction()
@@ -172,7 +173,7 @@ namespace Presentation.Models
             try
             {
                 AppData.Transaction.SetTotalDiscountPercentage(percentage, true);
-                SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+                SendBroadcast(BroadcastUtils.TransactionUpdated);
             }
             catch (TotalDiscountPercentageTooHighException)
             {
@@ -193,7 +194,7 @@ namespace Presentation.Models
             try
             {
                 AppData.Transaction.SetTotalDiscountAmount(amount, true, false);
-                SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+                SendBroadcast(BroadcastUtils.TransactionUpdated);
             }
             catch (TotalDiscountHighterThanTransactionBalanceException)
             {
@@ -264,25 +265,25 @@ namespace Presentation.Models
         public void AddLoyaltyContactToTransaction(LoyaltyContact contact)
         {
             AppData.Transaction.AddLoyaltyContact(contact, true);
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void RemoveLoyaltyContactFromTransaction()
         {
             AppData.Transaction.RemoveLoyaltyContact();
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void AddCustomerToTransaction(Customer customer)
         {
             AppData.Transaction.AddCustomer(customer, true);
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void RemoveCustomerFromTransaction()
         {
             AppData.Transaction.ClearCustomer();
-            SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+            SendBroadcast(BroadcastUtils.TransactionUpdated);
         }
 
         public void VoidTransactionWithConfirmation(Action onSuccess)
@@ -575,7 +576,7 @@ namespace Presentation.Models
                 (RetailTransactionActionResult transaction) =>
                 {
                     AppData.Transaction = transaction.Transaction;
-                    SendBroadcast("Com.Melrivik.Omni.Pos.TransactionUpdated");
+                    SendBroadcast(BroadcastUtils.TransactionUpdated);
                     if (showDialog)
                     {
                         progressDialog.Dismiss();

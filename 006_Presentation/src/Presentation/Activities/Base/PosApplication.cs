@@ -93,7 +93,7 @@ namespace Presentation.Activities.Base
             {
                 transactionModel.SaveLocalRetailTransaction();
             }
-            BroadcastUtils.SendBroadcast(this, "Com.Melrivik.Omni.Pos.Logoff");            
+            BroadcastUtils.SendBroadcast(this, BroadcastUtils.Logoff);            
         }
 
         public override void OnTrimMemory(Android.Content.TrimMemory level)
