@@ -33,7 +33,7 @@ namespace Presentation.Models
         public TransactionModel(Context context, Utils.IRefreshListener refreshListener = null) : base (context, refreshListener, true)
         {
             transactionService = new TransactionService(new TransactionRepository());
-            if (Utils.Utils.PreferenceUtils.GetBool(Context, "TrainingMode", false))
+            if (PreferenceUtils.GetBool(Context, PreferenceUtils.TrainingMode, false))
             {
                 remoteTransactionRepository = new Infrastructure.Data.WS.Transactions.TrainingTransactionRepository();
             }

@@ -31,7 +31,7 @@ namespace Presentation.Models
 				if (!(userOsposUser is UnknownUser) && Encryption.CheckPasswordValidity (password, userOsposUser.Password)) {
 					user = userOsposUser;
 
-					Utils.Utils.PreferenceUtils.SetString (Context, "StaffLoggedIn", user.Id);
+					Utils.Utils.PreferenceUtils.SetString (Context, Utils.Utils.PreferenceUtils.StaffLoggedIn, user.Id);
 					
 					AppData.TerminalGetCurrent (Context).User = user;
 				} else {

@@ -54,7 +54,7 @@ namespace Presentation.Activities.Base
 
         public void StartReplicationTimer()
         {
-            int intervalMinutes = PreferenceUtils.GetInt(this, "UpdateFrequency", 0);
+            int intervalMinutes = PreferenceUtils.GetInt(this, PreferenceUtils.UpdateFrequency, 0);
             if (intervalMinutes == 0)
             {
                 replicationTimer.Stop();
@@ -69,16 +69,16 @@ namespace Presentation.Activities.Base
         private async void ReplicationTimerOnElapsed(object sender, System.Timers.ElapsedEventArgs elapsedEventArgs)
         {
             var rep = new Main("");
-            var storeId = PreferenceUtils.GetString(this, "StoreId", "");
-            var terminalId = PreferenceUtils.GetString(this, "TerminalId", "");
-            var batchSize = PreferenceUtils.GetInt(this, "BatchSize", 0);
+            var storeId = PreferenceUtils.GetString(this, PreferenceUtils.StoreId, "");
+            var terminalId = PreferenceUtils.GetString(this, PreferenceUtils.TerminalId, "");
+            var batchSize = PreferenceUtils.GetInt(this, PreferenceUtils.BatchSize, 0);
 
             await Task.Run(() =>
             {
                 try
                 {
                     rep.ReplicateAll(storeId, terminalId, false, batchSize, null);
-                    PreferenceUtils.SetLong(this, "LastReplication", DateTime.Now.Ticks);
+                    PreferenceUtils.SetLong(this, PreferenceUtils.LastReplication, DateTime.Now.Ticks);
                 }
                 catch (Exception)
                 {

@@ -84,17 +84,17 @@ namespace Presentation.Activities.Login
         {
             base.OnResume();
 
-            PreferenceUtils.Remove(this.Activity, "StaffLoggedIn");
+            PreferenceUtils.Remove(this.Activity, PreferenceUtils.StaffLoggedIn);
 
-			var url = PreferenceUtils.GetString(this.Activity, "Url", "http://pos-service.example/Service/json.svc");
-            var timeout = PreferenceUtils.GetInt(this.Activity, "Timeout", 0);
+			var url = PreferenceUtils.GetString(this.Activity, PreferenceUtils.Url, "http://pos-service.example/Service/json.svc");
+            var timeout = PreferenceUtils.GetInt(this.Activity, PreferenceUtils.Timeout, 0);
 			Infrastructure.Data.WS.Utils.Utils.InitWebService(DeviceUtils.GetDeviceId(this.Activity.ContentResolver), url, timeout);
 			
             //1. Login Page is Showed for the very first time
 
-            if (!PreferenceUtils.GetBool(this.Activity, "SettingsAreShown", false))
+            if (!PreferenceUtils.GetBool(this.Activity, PreferenceUtils.SettingsAreShown, false))
             {
-                PreferenceUtils.SetBool(this.Activity, "SettingsAreShown", true);
+                PreferenceUtils.SetBool(this.Activity, PreferenceUtils.SettingsAreShown, true);
 
                 Intent intent = new Intent();
                 intent.SetClass(Activity, typeof(SettingsActivity));
@@ -106,7 +106,7 @@ namespace Presentation.Activities.Login
 
             if(!AppData.InitialReplicationDone)
             {
-                var lastReplicationTime = PreferenceUtils.GetLong(this.Activity, "LastReplication", 0L);
+                var lastReplicationTime = PreferenceUtils.GetLong(this.Activity, PreferenceUtils.LastReplication, 0L);
                 LogUtils.Log((DateTime.Now - new DateTime(lastReplicationTime)).TotalMinutes.ToString());
 
                 if ((DateTime.Now - new DateTime(lastReplicationTime)).TotalMinutes > 60)
@@ -151,7 +151,7 @@ namespace Presentation.Activities.Login
 
         private void LoadTerminal()
         {
-            var terminalId = PreferenceUtils.GetString(Activity, "TerminalId", "");
+            var terminalId = PreferenceUtils.GetString(Activity, PreferenceUtils.TerminalId, "");
             AppData.Terminal = terminalModel.GetTerminal(terminalId);
         }
 
@@ -230,10 +230,10 @@ namespace Presentation.Activities.Login
 
 		public async Task Replicate (PosProgressDialog dialog)
 		{
-            var storeId = PreferenceUtils.GetString(Activity, "StoreId", "");
-            var terminalId = PreferenceUtils.GetString(Activity, "TerminalId", "");
-            var fullReplicationDone = PreferenceUtils.GetBool(Activity, "FullReplicationDone", false);
-            var batchSize = PreferenceUtils.GetInt(Activity, "BatchSize", 0);
+            var storeId = PreferenceUtils.GetString(Activity, PreferenceUtils.StoreId, "");
+            var terminalId = PreferenceUtils.GetString(Activity, PreferenceUtils.TerminalId, "");
+            var fullReplicationDone = PreferenceUtils.GetBool(Activity, PreferenceUtils.FullReplicationDone, false);
+            var batchSize = PreferenceUtils.GetInt(Activity, PreferenceUtils.BatchSize, 0);
 
             MelriVik.Mobile.POS.Core.Infrastructure.Data.SQLite.DB.DB.CreateTables(storeId);
 
@@ -251,8 +251,8 @@ namespace Presentation.Activities.Login
                     replicationMain.ReplicateAll(storeId, terminalId, !fullReplicationDone, batchSize);
 
                     AppData.Terminal = new TerminalRepository().GetTerminal(terminalId);
-                    PreferenceUtils.SetBool(Activity, "FullReplicationDone", true);
-                    PreferenceUtils.SetLong(Activity, "LastReplication", DateTime.Now.Ticks);
+                    PreferenceUtils.SetBool(Activity, PreferenceUtils.FullReplicationDone, true);
+                    PreferenceUtils.SetLong(Activity, PreferenceUtils.LastReplication, DateTime.Now.Ticks);
                     hasInitialized = true;
                 }
                 catch (Exception)
