@@ -51,8 +51,8 @@ namespace Presentation.Models
             {
                 Intent intent = new Intent();
                 intent.SetClass(Context, typeof(SelectVariantActivity));
-                intent.PutExtra("RetailItemId", item.Id);
-                intent.PutExtra("RetailItemQty", qty);
+                intent.PutExtra(BundleUtils.RetailItemId, item.Id);
+                intent.PutExtra(BundleUtils.RetailItemQty, qty);
                 Context.StartActivity(intent);
                 return;
             }

@@ -66,9 +66,9 @@ namespace Presentation.Activities.Login
 			loginButton = view.FindViewById<ColoredButton> (Resource.Id.LoginButton);
 			loginButton.SetOnClickListener (this);
 
-            if (savedInstanceState != null && savedInstanceState.ContainsKey("HasInitialized"))
+            if (savedInstanceState != null && savedInstanceState.ContainsKey(BundleUtils.HasInitialized))
             {
-                hasInitialized = savedInstanceState.GetBoolean("HasInitialized");
+                hasInitialized = savedInstanceState.GetBoolean(BundleUtils.HasInitialized);
             }
 
 			return view;
@@ -77,7 +77,7 @@ namespace Presentation.Activities.Login
 		public override void OnSaveInstanceState (Bundle outState)
 		{
 			base.OnSaveInstanceState (outState);
-			outState.PutBoolean ("HasInitialized", hasInitialized);
+			outState.PutBoolean (BundleUtils.HasInitialized, hasInitialized);
 		}
 
         public override async void OnResume()
@@ -126,12 +126,12 @@ namespace Presentation.Activities.Login
                 //we need to load terminal info
                 LoadTerminal();            
 
-                if (Arguments != null && Arguments.ContainsKey("DoLogin") == true)  // app launched by a deeplinking from contact app
+                if (Arguments != null && Arguments.ContainsKey(BundleUtils.DoLogin) == true)  // app launched by a deeplinking from contact app
                 {
-                    userName.Text = Arguments.GetString("StaffId", string.Empty);
-                    password.Text = Arguments.GetString("Password", string.Empty);
+                    userName.Text = Arguments.GetString(BundleUtils.StaffId, string.Empty);
+                    password.Text = Arguments.GetString(BundleUtils.Password, string.Empty);
                     Login();
-                    Arguments.Remove("DoLogin");
+                    Arguments.Remove(BundleUtils.DoLogin);
                 }
             }
             else
@@ -139,12 +139,12 @@ namespace Presentation.Activities.Login
                 //we need to load terminal info
                 LoadTerminal();
                 
-                if (Arguments != null && Arguments.ContainsKey("DoLogin") == true)  // app launched by a deeplinking from contact app
+                if (Arguments != null && Arguments.ContainsKey(BundleUtils.DoLogin) == true)  // app launched by a deeplinking from contact app
                 {
-                    userName.Text = Arguments.GetString("StaffId", string.Empty);
-                    password.Text = Arguments.GetString("Password", string.Empty);
+                    userName.Text = Arguments.GetString(BundleUtils.StaffId, string.Empty);
+                    password.Text = Arguments.GetString(BundleUtils.Password, string.Empty);
                     Login();
-                    Arguments.Remove("DoLogin");
+                    Arguments.Remove(BundleUtils.DoLogin);
                 }
             }
 		}

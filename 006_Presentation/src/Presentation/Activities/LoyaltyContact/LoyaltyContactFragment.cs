@@ -34,9 +34,9 @@ namespace Presentation.Activities.LoyaltyContact
             transactionModel = new TransactionModel(Activity, null);
             loyaltyContactModel = new LoyaltyContactModel(Activity);
 
-            if (Arguments != null && Arguments.ContainsKey("ShowCoupons"))
+            if (Arguments != null && Arguments.ContainsKey(BundleUtils.ShowCoupons))
             {
-                showCoupons = Arguments.GetBoolean("ShowCoupons", false);
+                showCoupons = Arguments.GetBoolean(BundleUtils.ShowCoupons, false);
             }
 
             View view = ViewUtils.Inflate(inflater, Resource.Layout.LoyaltyContact_Fragment, null, true);
@@ -74,17 +74,17 @@ namespace Presentation.Activities.LoyaltyContact
                 LoadLoyaltyContact(AppData.ActivityData as MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts.LoyaltyContact);
                 AppData.ActivityData = null;
             }
-            else if (Arguments.ContainsKey("LoyaltyContactPhoneNumber"))
+            else if (Arguments.ContainsKey(BundleUtils.LoyaltyContactPhoneNumber))
             {
-                loyaltyContactModel.GetLoyaltyContactByPhoneNumber(Arguments.GetString("LoyaltyContactPhoneNumber"), contact=> {
+                loyaltyContactModel.GetLoyaltyContactByPhoneNumber(Arguments.GetString(BundleUtils.LoyaltyContactPhoneNumber), contact=> {
                     LoadLoyaltyContact(contact);
                 }, () => {
                     Activity.Finish();
                 });
             }
-            else if (Arguments.ContainsKey("LoyaltyContactCardId"))
+            else if (Arguments.ContainsKey(BundleUtils.LoyaltyContactCardId))
             {
-                loyaltyContactModel.GetLoyaltyContactByCardId(Arguments.GetString("LoyaltyContactCardId"), contact=> {
+                loyaltyContactModel.GetLoyaltyContactByCardId(Arguments.GetString(BundleUtils.LoyaltyContactCardId), contact=> {
                     LoadLoyaltyContact(contact);
                 }, () => {
                     Activity.Finish();

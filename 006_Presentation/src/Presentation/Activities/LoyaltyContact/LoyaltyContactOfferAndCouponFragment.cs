@@ -22,7 +22,7 @@ namespace Presentation.Activities.LoyaltyContact
                 loyaltyContact = contact,
                 Arguments = new Bundle()
             };
-            fragment.Arguments.PutString("LoyaltyContactCardId", contact.CardId);
+            fragment.Arguments.PutString(BundleUtils.LoyaltyContactCardId, contact.CardId);
             return fragment;
         }
 
@@ -37,7 +37,7 @@ namespace Presentation.Activities.LoyaltyContact
             if (loyaltyContact == null)
             {
                 // Recreated by the system: the transaction's contact if it has the card, else the card's offers are fetched.
-                string cardId = Arguments.GetString("LoyaltyContactCardId");
+                string cardId = Arguments.GetString(BundleUtils.LoyaltyContactCardId);
                 loyaltyContact = AppData.Transaction?.LoyaltyContact?.CardId == cardId ? AppData.Transaction.LoyaltyContact : new MelriVik.Mobile.POS.Core.Domain.LoyaltyContacts.LoyaltyContact() { CardId = cardId };
             }
 

@@ -28,7 +28,7 @@ namespace Presentation.Activities.LoyaltyContact
                 loyaltyContact = contact,
                 Arguments = new Bundle()
             };
-            fragment.Arguments.PutString("LoyaltyContactCardId", contact.CardId);
+            fragment.Arguments.PutString(BundleUtils.LoyaltyContactCardId, contact.CardId);
             return fragment;
         }
 
@@ -52,7 +52,7 @@ namespace Presentation.Activities.LoyaltyContact
 
                 Intent i = new Intent();
                 i.SetClass(Activity, typeof(LoyaltyContactTransactionDetailActivity));
-                i.PutExtra("LoyaltyContactTransaction", transactionJson);
+                i.PutExtra(BundleUtils.LoyaltyContactTransaction, transactionJson);
                 StartActivity(i);
             });
             if (loyaltyContact != null)
@@ -62,7 +62,7 @@ namespace Presentation.Activities.LoyaltyContact
             else
             {
                 // Recreated by the system: the contact is read again by its card.
-                new LoyaltyContactModel(Activity).GetLoyaltyContactByCardId(Arguments.GetString("LoyaltyContactCardId"), contact => adapter.SetItems(contact.Transactions), () => { });
+                new LoyaltyContactModel(Activity).GetLoyaltyContactByCardId(Arguments.GetString(BundleUtils.LoyaltyContactCardId), contact => adapter.SetItems(contact.Transactions), () => { });
             }
 
             RecyclerView list = view.FindViewById<RecyclerView>(Resource.Id.loyaltyContactTransactionFragmentList);

@@ -52,7 +52,7 @@ namespace Presentation.Activities.LoyaltyContactSearch
             {
                 Intent i = new Intent();
                 i.SetClass(Activity, typeof(LoyaltyContactActivity));
-                i.PutExtra("LoyaltyContactCardId", contact.CardId);
+                i.PutExtra(BundleUtils.LoyaltyContactCardId, contact.CardId);
                 StartActivity(i);
             });
 
@@ -144,7 +144,7 @@ namespace Presentation.Activities.LoyaltyContactSearch
                 string cardId = loyaltyContactModel.CardIdGetFromQrCode(result.Text);
                 Intent i = new Intent();
                 i.SetClass(Activity, typeof(LoyaltyContactActivity));
-                i.PutExtra("LoyaltyContactCardId", cardId);
+                i.PutExtra(BundleUtils.LoyaltyContactCardId, cardId);
                 StartActivity(i);
             }
         }

@@ -6,6 +6,7 @@ using MelriVik.Mobile.POS.Core.Domain.Transactions;
 using Presentation.Activities.Base;
 using Presentation.Adapters;
 using Presentation.Utils;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Activities.LoyaltyContactTransactionDetail
 {
@@ -22,7 +23,7 @@ namespace Presentation.Activities.LoyaltyContactTransactionDetail
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
 
             GenericJsonConverter<TransactionForStaticDisplay> jsonConverter = new GenericJsonConverter<TransactionForStaticDisplay>();
-            TransactionForStaticDisplay transaction = jsonConverter.DeserializeItem(Intent.GetStringExtra("LoyaltyContactTransaction"));
+            TransactionForStaticDisplay transaction = jsonConverter.DeserializeItem(Intent.GetStringExtra(BundleUtils.LoyaltyContactTransaction));
 
             LoyaltyContactTransactionDetailAdapter adapter = new LoyaltyContactTransactionDetailAdapter(this);
             adapter.SetItems(transaction);

@@ -9,6 +9,7 @@ using Android.Views;
 using Android.Widget;
 
 using Presentation.Activities.Base;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Activities.Numpad
 {
@@ -48,12 +49,12 @@ namespace Presentation.Activities.Numpad
 		{
 			base.OnCreate(bundle);
 
-			mode = (NumpadMode)Intent.GetIntExtra("NumpadMode", (int)NumpadMode.Money);
-			Title = Intent.GetStringExtra("NumpadTitle");
+			mode = (NumpadMode)Intent.GetIntExtra(BundleUtils.NumpadMode, (int)NumpadMode.Money);
+			Title = Intent.GetStringExtra(BundleUtils.NumpadTitle);
 
-			FindViewById<TextView>(Resource.Id.NumpadPrompt).Text = Intent.GetStringExtra("NumpadPrompt");
+			FindViewById<TextView>(Resource.Id.NumpadPrompt).Text = Intent.GetStringExtra(BundleUtils.NumpadPrompt);
 			amount = FindViewById<EditText>(Resource.Id.NumpadAmount);
-			amount.Text = Intent.GetStringExtra("NumpadDefaultAmount");
+			amount.Text = Intent.GetStringExtra(BundleUtils.NumpadDefaultAmount);
 
 			foreach (var id in digits.Keys)
 				FindViewById(id).SetOnClickListener(this);
@@ -85,7 +86,7 @@ namespace Presentation.Activities.Numpad
 			else if (v.Id == Resource.Id.NumpadDone)
 			{
 				var intent = new Intent();
-				intent.PutExtra("NumpadResult", text);
+				intent.PutExtra(BundleUtils.NumpadResult, text);
 				SetResult(Result.Ok, intent);
 				Finish();
 			}

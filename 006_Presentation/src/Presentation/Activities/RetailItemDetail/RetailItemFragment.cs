@@ -40,11 +40,11 @@ namespace Presentation.Activities.RetailItemDetail
 
 			var view = ViewUtils.Inflate(inflater, Resource.Layout.RetailItemLookupDetailScreen, null, true);
 
-			var item = itemModel.GetRetailItemById(Arguments.GetString("RetailItemId"));
+			var item = itemModel.GetRetailItemById(Arguments.GetString(BundleUtils.RetailItemId));
 			if (item is UnknownItem)
 				return view;
 
-			var variantId = Arguments.GetString("RetailItemVariantId", "");
+			var variantId = Arguments.GetString(BundleUtils.RetailItemVariantId, "");
 			item.SelectedVariant = item.Variants.FirstOrDefault(x => x.Id == variantId);
 
 			view.FindViewById<TextView>(Resource.Id.RetailItemLookupName).Text = item.Description;
@@ -87,7 +87,7 @@ namespace Presentation.Activities.RetailItemDetail
 		{
 			var intent = new Intent();
 			intent.SetClass(Activity, typeof(RetailItemActivity));
-			intent.PutExtra("RetailItemId", item.Id);
+			intent.PutExtra(BundleUtils.RetailItemId, item.Id);
 			StartActivity(intent);
 		}
 	}

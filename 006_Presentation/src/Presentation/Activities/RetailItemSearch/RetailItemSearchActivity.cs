@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Views;
 
 using Presentation.Activities.Base;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Activities.RetailItemSearch
 {
@@ -21,7 +22,7 @@ namespace Presentation.Activities.RetailItemSearch
 
 			if (bundle == null)
 			{
-				var fragment = RetailItemSearchFragment.NewInstance((RetailItemSearchFragment.RetailItemSearchMode)Intent.GetIntExtra("SearchMode", (int)RetailItemSearchFragment.RetailItemSearchMode.ItemSearch));
+				var fragment = RetailItemSearchFragment.NewInstance((RetailItemSearchFragment.RetailItemSearchMode)Intent.GetIntExtra(BundleUtils.SearchMode, (int)RetailItemSearchFragment.RetailItemSearchMode.ItemSearch));
 				fragment.Arguments = Intent.Extras;
 				var transaction = SupportFragmentManager.BeginTransaction();
 				transaction.Replace(ContentId, fragment);

@@ -34,7 +34,7 @@ namespace Presentation.Activities.RetailItemSearch
 		public static RetailItemSearchFragment NewInstance(RetailItemSearchMode mode)
 		{
 			var fragment = new RetailItemSearchFragment() { mode = mode, Arguments = new Bundle() };
-			fragment.Arguments.PutInt("SearchMode", (int)mode);
+			fragment.Arguments.PutInt(BundleUtils.SearchMode, (int)mode);
 			return fragment;
 		}
 
@@ -42,7 +42,7 @@ namespace Presentation.Activities.RetailItemSearch
 		{
 			// The mode is kept in the arguments (extra SearchMode) for when the system recreates the fragment.
 			if (Arguments != null)
-				mode = (RetailItemSearchMode)Arguments.GetInt("SearchMode", (int)mode);
+				mode = (RetailItemSearchMode)Arguments.GetInt(BundleUtils.SearchMode, (int)mode);
 
 			HasOptionsMenu = mode == RetailItemSearchMode.ItemLookup;
 
@@ -83,9 +83,9 @@ namespace Presentation.Activities.RetailItemSearch
 			{
 				var intent = new Intent();
 				intent.SetClass(Activity, typeof(RetailItemActivity));
-				intent.PutExtra("RetailItemId", item.Id);
+				intent.PutExtra(BundleUtils.RetailItemId, item.Id);
 				if (item.SelectedVariant != null)
-					intent.PutExtra("RetailItemVariantId", item.SelectedVariant.Id);
+					intent.PutExtra(BundleUtils.RetailItemVariantId, item.SelectedVariant.Id);
 				StartActivity(intent);
 			}
 			else if (RetailItemAdder.Add(this, item.Id))

@@ -6,6 +6,7 @@ using MelriVik.Mobile.POS.Core.Domain.Items.SpecialCase;
 using Presentation.Activities.Base;
 using Presentation.Activities.SelectUnitOfMeasure;
 using Presentation.Models;
+using static Presentation.Utils.Utils;
 
 namespace Presentation.Activities.RetailPos
 {
@@ -38,7 +39,7 @@ namespace Presentation.Activities.RetailPos
 			{
 				var intent = new Intent();
 				intent.SetClass(fragment.Activity, typeof(SelectUnitOfMeasureActivity));
-				intent.PutExtra("RetailItemId", item.Id);
+				intent.PutExtra(BundleUtils.RetailItemId, item.Id);
 				fragment.StartActivityForResult(intent, SelectUnitOfMeasureRequest);
 				return false;
 			}
@@ -56,8 +57,8 @@ namespace Presentation.Activities.RetailPos
 				return false;
 
 			var itemModel = new RetailItemModel(fragment.Activity);
-			var item = itemModel.GetRetailItemById(data.GetStringExtra("RetailItemId"));
-			item.UnitOfMeasure = itemModel.UnitOfMeasureGetById(data.GetStringExtra("RetailItemUomId"));
+			var item = itemModel.GetRetailItemById(data.GetStringExtra(BundleUtils.RetailItemId));
+			item.UnitOfMeasure = itemModel.UnitOfMeasureGetById(data.GetStringExtra(BundleUtils.RetailItemUomId));
 
 			new TransactionModel(fragment.Activity).AddItemToRetailTransaction(item);
 			return true;

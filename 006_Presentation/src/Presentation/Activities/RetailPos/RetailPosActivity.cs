@@ -264,10 +264,10 @@ namespace Presentation.Activities.RetailPos
 					if (AppData.Transaction != null && AppData.Transaction.TotalDiscount != null 
 						&& AppData.Transaction.TotalDiscount.EntryType == DiscountEntryType.Percent 
 						&& AppData.Transaction.TotalDiscount.Percentage > 0)
-                        percentIntent.PutExtra("NumpadDefaultAmount", AppData.Transaction.TotalDiscount.Percentage.ToString());
-                    percentIntent.PutExtra("NumpadMode", (int)NumpadActivity.NumpadMode.Percentage);
-                    percentIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.RetailPosDrawerBasketDiscountPercentage));
-                    percentIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.RetailPosDrawerDiscountPercentPrompt));
+                        percentIntent.PutExtra(BundleUtils.NumpadDefaultAmount, AppData.Transaction.TotalDiscount.Percentage.ToString());
+                    percentIntent.PutExtra(BundleUtils.NumpadMode, (int)NumpadActivity.NumpadMode.Percentage);
+                    percentIntent.PutExtra(BundleUtils.NumpadTitle, Resources.GetString(Resource.String.RetailPosDrawerBasketDiscountPercentage));
+                    percentIntent.PutExtra(BundleUtils.NumpadPrompt, Resources.GetString(Resource.String.RetailPosDrawerDiscountPercentPrompt));
 
                     StartActivityForResult(percentIntent, TotalDiscountPercentResult);
 
@@ -280,10 +280,10 @@ namespace Presentation.Activities.RetailPos
 					if (AppData.Transaction != null && AppData.Transaction.TotalDiscount != null 
 						&& AppData.Transaction.TotalDiscount.EntryType == DiscountEntryType.Amount 
 						&& AppData.Transaction.TotalDiscount.AmountWithTax.Value > 0)
-						amountIntent.PutExtra("NumpadDefaultAmount", AppData.Transaction.TotalDiscount.AmountWithTax.Value.ToString());
-					amountIntent.PutExtra("NumpadMode", (int)NumpadActivity.NumpadMode.Money);
-                    amountIntent.PutExtra("NumpadTitle", Resources.GetString(Resource.String.RetailPosDrawerBasketDiscountAmount));
-                    amountIntent.PutExtra("NumpadPrompt", Resources.GetString(Resource.String.RetailPosDrawerDiscountAmountPrompt));
+						amountIntent.PutExtra(BundleUtils.NumpadDefaultAmount, AppData.Transaction.TotalDiscount.AmountWithTax.Value.ToString());
+					amountIntent.PutExtra(BundleUtils.NumpadMode, (int)NumpadActivity.NumpadMode.Money);
+                    amountIntent.PutExtra(BundleUtils.NumpadTitle, Resources.GetString(Resource.String.RetailPosDrawerBasketDiscountAmount));
+                    amountIntent.PutExtra(BundleUtils.NumpadPrompt, Resources.GetString(Resource.String.RetailPosDrawerDiscountAmountPrompt));
 
                     StartActivityForResult(amountIntent, TotalDiscountAmountResult);
 
@@ -306,7 +306,7 @@ namespace Presentation.Activities.RetailPos
 
                     var lookupIntent = new Intent();
                     lookupIntent.SetClass(this, typeof(RetailItemSearchActivity));
-                    lookupIntent.PutExtra("SearchMode", (int)RetailItemSearchFragment.RetailItemSearchMode.ItemLookup);
+                    lookupIntent.PutExtra(BundleUtils.SearchMode, (int)RetailItemSearchFragment.RetailItemSearchMode.ItemLookup);
 					StartActivity(lookupIntent);
 
 					break;
@@ -348,14 +348,14 @@ namespace Presentation.Activities.RetailPos
             if (requestCode == TotalDiscountPercentResult && resultCode == Result.Ok)
             {
                 decimal percent = 0;
-                decimal.TryParse(data.Extras.GetString("NumpadResult"), out percent);
+                decimal.TryParse(data.Extras.GetString(BundleUtils.NumpadResult), out percent);
 
                 transactionModel.SetTransactionTotalDiscountPercent(percent);
             }
             else if (requestCode == TotalDiscountAmountResult && resultCode == Result.Ok)
             {
                 decimal amount = 0;
-                decimal.TryParse(data.Extras.GetString("NumpadResult"), out amount);
+                decimal.TryParse(data.Extras.GetString(BundleUtils.NumpadResult), out amount);
 
                 transactionModel.SetTransactionTotalDiscountAmount(amount);
             }

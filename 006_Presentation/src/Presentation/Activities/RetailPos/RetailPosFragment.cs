@@ -220,10 +220,10 @@ namespace Presentation.Activities.RetailPos
 					break;
 				case Resource.Id.RetailItemDetail:
 					var intent = new Intent();
-					intent.PutExtra("RetailItemId", selectedLine.Item.Id);
+					intent.PutExtra(BundleUtils.RetailItemId, selectedLine.Item.Id);
 					var variant = (selectedLine.Item as RetailItem)?.SelectedVariant;
 					if (variant != null)
-						intent.PutExtra("RetailItemVariantId", variant.Id);
+						intent.PutExtra(BundleUtils.RetailItemVariantId, variant.Id);
 					ShowScreen(typeof(RetailItemActivity), intent);
 					break;
 			}
@@ -234,10 +234,10 @@ namespace Presentation.Activities.RetailPos
 			var intent = new Intent();
 			intent.SetClass(Activity, typeof(NumpadActivity));
 			if (defaultAmount != null)
-				intent.PutExtra("NumpadDefaultAmount", defaultAmount);
-			intent.PutExtra("NumpadMode", (int)mode);
-			intent.PutExtra("NumpadTitle", Resources.GetString(title));
-			intent.PutExtra("NumpadPrompt", Resources.GetString(prompt));
+				intent.PutExtra(BundleUtils.NumpadDefaultAmount, defaultAmount);
+			intent.PutExtra(BundleUtils.NumpadMode, (int)mode);
+			intent.PutExtra(BundleUtils.NumpadTitle, Resources.GetString(title));
+			intent.PutExtra(BundleUtils.NumpadPrompt, Resources.GetString(prompt));
 			StartActivityForResult(intent, requestCode);
 		}
 
@@ -249,7 +249,7 @@ namespace Presentation.Activities.RetailPos
 				return;
 
 			decimal value;
-			if (!decimal.TryParse(data.Extras.GetString("NumpadResult"), out value))
+			if (!decimal.TryParse(data.Extras.GetString(BundleUtils.NumpadResult), out value))
 				return;
 
 			switch (requestCode)

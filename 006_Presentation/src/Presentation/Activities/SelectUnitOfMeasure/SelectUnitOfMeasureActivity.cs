@@ -51,7 +51,7 @@ namespace Presentation.Activities.SelectUnitOfMeasure
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			var itemId = Arguments.GetString("RetailItemId");
+			var itemId = Arguments.GetString(BundleUtils.RetailItemId);
 
 			itemModel = new RetailItemModel(Activity);
 
@@ -62,8 +62,8 @@ namespace Presentation.Activities.SelectUnitOfMeasure
 				{
 					// Respond with item uom id
 					var intent = new Intent();
-					intent.PutExtra("RetailItemId", itemId);
-					intent.PutExtra("RetailItemUomId", itemUom.Id);
+					intent.PutExtra(BundleUtils.RetailItemId, itemId);
+					intent.PutExtra(BundleUtils.RetailItemUomId, itemUom.Id);
 
 					Activity.SetResult(Result.Ok, intent);
 

@@ -42,11 +42,11 @@ namespace Presentation.Activities.SelectVariant
 
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			var itemId = Arguments.GetString("RetailItemId");
-			var qty = Arguments.GetInt("RetailItemQty");
+			var itemId = Arguments.GetString(BundleUtils.RetailItemId);
+			var qty = Arguments.GetInt(BundleUtils.RetailItemQty);
 
-			if (Arguments.ContainsKey("VariantMode"))
-				mode = (SelectVariantMode)Arguments.GetInt("VariantMode");
+			if (Arguments.ContainsKey(BundleUtils.VariantMode))
+				mode = (SelectVariantMode)Arguments.GetInt(BundleUtils.VariantMode);
 			else
 				mode = SelectVariantMode.AddToBasket;
 
@@ -69,8 +69,8 @@ namespace Presentation.Activities.SelectVariant
 					{
 						// Respond with variant id
 						var intent = new Intent();
-						intent.PutExtra("RetailItemId", itemId);
-						intent.PutExtra("RetailItemVariantId", variant.Id);
+						intent.PutExtra(BundleUtils.RetailItemId, itemId);
+						intent.PutExtra(BundleUtils.RetailItemVariantId, variant.Id);
 
 						Activity.SetResult(Result.Ok, intent);
 
