@@ -45,9 +45,9 @@ namespace Presentation.Adapters
 
                 const int defaultSize = 100;
                 this.itemModel.ImageGetByRetailItemId(item.Id, new ImageSize(defaultSize, defaultSize),
-                    async (imageView, crossfade) =>
+                    async (itemImage, crossfade) =>
                     {
-                        var imageBitmap = await ImageUtils.DecodeImageAsync(imageView.Image);
+                        var imageBitmap = await ImageUtils.DecodeImageAsync(itemImage.Image);
                         if (myHolder == null || myHolder.Image == null || myHolder.Image.Tag.ToString() != item.Id)
                         {
                             return;

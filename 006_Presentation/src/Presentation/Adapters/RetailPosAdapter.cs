@@ -164,9 +164,9 @@ namespace Presentation.Adapters
                     int imageSize = 100;
                     itemModel.ImageGetByRetailItemId(saleLine.Item.Id,
                         new ImageSize(imageSize, imageSize),
-                        async (imageView, crossfade) =>
+                        async (itemImage, crossfade) =>
                         {
-                            Bitmap image = await ImageUtils.DecodeImageAsync(imageView.Image);
+                            Bitmap image = await ImageUtils.DecodeImageAsync(itemImage.Image);
                             if (viewHolder != null && viewHolder.Image != null && viewHolder.Image.Tag.ToString() == saleLine.Item.Id)
                             {
                                 viewHolder.Image.Tag = string.Empty; // Make sure we don't do two set of the image

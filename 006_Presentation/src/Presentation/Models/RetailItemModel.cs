@@ -108,16 +108,16 @@ namespace Presentation.Models
 
             if (cachedImage == null)
             {
-                remoteItemService.ImageGetByRetailItemIdAsync(itemId, imageSize, AppData.ImageTaskPool, imageView =>
+                remoteItemService.ImageGetByRetailItemIdAsync(itemId, imageSize, AppData.ImageTaskPool, itemImage =>
                 {
-                    if(string.IsNullOrEmpty(imageView.Image))
+                    if(string.IsNullOrEmpty(itemImage.Image))
                     {
                         onError();
                         return;
                     }
-                    imageView.ImgSize = imageSize;
-                    imageCache.AddImageToCache(imageView);
-                    onSuccess(imageView, true);
+                    itemImage.ImgSize = imageSize;
+                    imageCache.AddImageToCache(itemImage);
+                    onSuccess(itemImage, true);
                 }, exception =>
                 {
                     onError();
