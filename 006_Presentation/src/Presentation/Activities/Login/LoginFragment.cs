@@ -268,10 +268,10 @@ namespace Presentation.Activities.Login
 
             if (replicationError)
             {
-                var dialogE = new Android.App.AlertDialog.Builder(Activity);
-                dialogE.SetMessage(Resource.String.ProblemReplication);
-                dialogE.SetPositiveButton(GetString(Resource.String.OK), (sender, args) => {  });
-                dialogE.Show();
+                var replicationErrorDialog = new Android.App.AlertDialog.Builder(Activity);
+                replicationErrorDialog.SetMessage(Resource.String.ProblemReplication);
+                replicationErrorDialog.SetPositiveButton(GetString(Resource.String.OK), (sender, args) => {  });
+                replicationErrorDialog.Show();
             }
 		}
 
@@ -377,9 +377,9 @@ namespace Presentation.Activities.Login
 
 				case Resource.Id.login_errorlog:
 
-					Intent intent1 = new Intent();
-					intent1.SetClass(Activity, typeof(ErrorLogActivity));
-					StartActivity(intent1);
+					Intent errorLogIntent = new Intent();
+					errorLogIntent.SetClass(Activity, typeof(ErrorLogActivity));
+					StartActivity(errorLogIntent);
 
 					break;
 
