@@ -86,20 +86,20 @@ namespace Presentation.Activities.LoyaltyContact
                         {
                             transactionModel.CreateRetailTransaction();
 
-                            Intent i = new Intent();
-                            i.SetClass(Activity, typeof(RetailHomeActivity));
-                            i.AddFlags(ActivityFlags.ClearTop);
-                            i.AddFlags(ActivityFlags.SingleTop);
-                            StartActivity(i);
+                            Intent homeIntent = new Intent();
+                            homeIntent.SetClass(Activity, typeof(RetailHomeActivity));
+                            homeIntent.AddFlags(ActivityFlags.ClearTop);
+                            homeIntent.AddFlags(ActivityFlags.SingleTop);
+                            StartActivity(homeIntent);
                         }
 
                         transactionModel.AddLoyaltyContactToTransaction(loyaltyContact);
 
-                        Intent i2 = new Intent();
-                        i2.SetClass(Activity, typeof(RetailPosActivity));
-                        i2.AddFlags(ActivityFlags.ClearTop);
-                        i2.AddFlags(ActivityFlags.SingleTop);
-                        StartActivity(i2);
+                        Intent retailPosIntent = new Intent();
+                        retailPosIntent.SetClass(Activity, typeof(RetailPosActivity));
+                        retailPosIntent.AddFlags(ActivityFlags.ClearTop);
+                        retailPosIntent.AddFlags(ActivityFlags.SingleTop);
+                        StartActivity(retailPosIntent);
                     }
                     else
                     {
