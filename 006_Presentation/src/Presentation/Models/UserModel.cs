@@ -26,10 +26,10 @@ namespace Presentation.Models
 			User user = new UnknownUser (username);
             
 			try {
-				User userOsposUser = await userService.GetUserAsync (username);
+				User storedUser = await userService.GetUserAsync (username);
 
-				if (!(userOsposUser is UnknownUser) && Encryption.CheckPasswordValidity (password, userOsposUser.Password)) {
-					user = userOsposUser;
+				if (!(storedUser is UnknownUser) && Encryption.CheckPasswordValidity (password, storedUser.Password)) {
+					user = storedUser;
 
 					Utils.Utils.PreferenceUtils.SetString (Context, Utils.Utils.PreferenceUtils.StaffLoggedIn, user.Id);
 					
