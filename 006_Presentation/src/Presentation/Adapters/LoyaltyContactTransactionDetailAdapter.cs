@@ -41,14 +41,14 @@ namespace Presentation.Adapters
             
             var currency = AppData.TerminalGetCurrent(context).Store.Currency;
 
+            var subtotalAndTaxLines = new List<LoyaltyContactTransactionDetailTotalLine>();
             var totalLines = new List<LoyaltyContactTransactionDetailTotalLine>();
-            var taxLines = new List<LoyaltyContactTransactionDetailTotalLine>();
             var discountLines = new List<LoyaltyContactTransactionDetailTotalLine>();
             var tenderLines = new List<LoyaltyContactTransactionDetailTotalLine>();
             
-            totalLines.Add(new LoyaltyContactTransactionDetailTotalLine{Description = context.GetString(Resource.String.Subtotal_Title), Amount = new Money(transaction.NetAmount, currency).RoundForDisplay(true, DecimalUtils.GetDecimalFormat(context))});
-            totalLines.Add(new LoyaltyContactTransactionDetailTotalLine{Description = context.GetString(Resource.String.Tax_Title), Amount = new Money(transaction.VatAmount, currency).RoundForDisplay(true, DecimalUtils.GetDecimalFormat(context))});
-            taxLines.Add(new LoyaltyContactTransactionDetailTotalLine{Description = context.GetString(Resource.String.Total_Title), Amount = new Money(transaction.Amount, currency).RoundForDisplay(true,DecimalUtils.GetDecimalFormat(context))});
+            subtotalAndTaxLines.Add(new LoyaltyContactTransactionDetailTotalLine{Description = context.GetString(Resource.String.Subtotal_Title), Amount = new Money(transaction.NetAmount, currency).RoundForDisplay(true, DecimalUtils.GetDecimalFormat(context))});
+            subtotalAndTaxLines.Add(new LoyaltyContactTransactionDetailTotalLine{Description = context.GetString(Resource.String.Tax_Title), Amount = new Money(transaction.VatAmount, currency).RoundForDisplay(true, DecimalUtils.GetDecimalFormat(context))});
+            totalLines.Add(new LoyaltyContactTransactionDetailTotalLine{Description = context.GetString(Resource.String.Total_Title), Amount = new Money(transaction.Amount, currency).RoundForDisplay(true,DecimalUtils.GetDecimalFormat(context))});
             discountLines.Add(new LoyaltyContactTransactionDetailTotalLine{ Description = context.GetString(Resource.String.Discount_Title), Amount = new Money(transaction.DiscountAmount, currency).RoundForDisplay(true,DecimalUtils.GetDecimalFormat(context))});
             foreach (var item in transaction.TenderLines)
             {
@@ -60,8 +60,8 @@ namespace Presentation.Adapters
                 });
             }
                 
+            items.Add(subtotalAndTaxLines);
             items.Add(totalLines);
-            items.Add(taxLines);
             items.Add(discountLines);
             items.Add(tenderLines);
             
