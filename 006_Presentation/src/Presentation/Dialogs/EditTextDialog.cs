@@ -44,9 +44,9 @@ namespace Presentation.Dialogs
                 cancelMessage = Resource.String.cancel_dialog;
             }
 
-            var modifyLinesDialogView = Utils.Utils.ViewUtils.Inflate (LayoutInflater.From (context), Resource.Layout.DialogEditText);
+            var dialogView = Utils.Utils.ViewUtils.Inflate (LayoutInflater.From (context), Resource.Layout.DialogEditText);
 
-            var editTextField = modifyLinesDialogView.FindViewById<EditText>(Resource.Id.editTextField);
+            var editTextField = dialogView.FindViewById<EditText>(Resource.Id.editTextField);
 
             editTextField.Text = EditTextText;
 
@@ -61,12 +61,12 @@ namespace Presentation.Dialogs
                 dialogBuilder.SetMessage (Message);
             }
 
-            dialogBuilder.SetView (modifyLinesDialogView);
+            dialogBuilder.SetView (dialogView);
 
             if (onOk != null) {
                 dialogBuilder.SetPositiveButton (okMessage,
                     (sender, args) => {
-                        var editText = modifyLinesDialogView.FindViewById<EditText> (Resource.Id.editTextField);
+                        var editText = dialogView.FindViewById<EditText> (Resource.Id.editTextField);
                         onOk (editText.Text);
                     });
             }
