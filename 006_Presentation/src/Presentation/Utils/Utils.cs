@@ -85,23 +85,23 @@ namespace Presentation.Utils
 
             public static void ClearImageView (ImageView image)
             {
-                BitmapDrawable d = image.Drawable as BitmapDrawable;
+                BitmapDrawable drawable = image.Drawable as BitmapDrawable;
 
                 image.DestroyDrawingCache();
                 image.Visibility = ViewStates.Visible;
 
-                if (d != null)
+                if (drawable != null)
                 {
-                    if (d.Bitmap != null)
+                    if (drawable.Bitmap != null)
                     {
-                        d.Bitmap.Recycle();
+                        drawable.Bitmap.Recycle();
                     }
 
 
-                    d.SetCallback(null);
-                    d.InvalidateSelf();
-                    image.InvalidateDrawable(d);
-                    d.Dispose();
+                    drawable.SetCallback(null);
+                    drawable.InvalidateSelf();
+                    image.InvalidateDrawable(drawable);
+                    drawable.Dispose();
 
                     image.SetImageDrawable(null);
                     image.Invalidate();
