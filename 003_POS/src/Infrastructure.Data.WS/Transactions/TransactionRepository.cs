@@ -549,7 +549,7 @@ namespace Infrastructure.Data.WS.Transactions
                         exception = new NetworkCommunicationException(UIErrorMsgCode.GetSuspendedTransaction, ex);
                         break;
                     default:
-                        if (ex.StatusCode == StatusCode.TransactionNotFound)
+                        if ((int)ex.StatusCode == 1625) //1625 = transaction not found on DB
                         {
                             exception = new SuspendedTransactionNotFoundException();
                         }
@@ -619,7 +619,7 @@ namespace Infrastructure.Data.WS.Transactions
                         exception = new NetworkCommunicationException(UIErrorMsgCode.GetSuspendedTransaction, ex);
                         break;
                     default:
-                        if (ex.StatusCode == StatusCode.TransactionNotFound)
+                        if ((int)ex.StatusCode == 1625) //1625 = transaction not found on DB
                         {
                             exception = new SuspendedTransactionNotFoundException();
                         }
